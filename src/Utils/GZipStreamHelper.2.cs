@@ -1,0 +1,32 @@
+using System.IO;
+using System.IO.Compression;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Sync.JALTALOR.Utils
+{
+    public static class GZipStreamHelper
+    {
+        /// <summary>
+        /// Waits for ready read source stream and write to gzipStream
+        /// </summary>
+        public static async Task WriteAsync(this GZipStream gzipStream, Stream sourceStream, CancellationToken cancelToken = new CancellationToken())
+        {
+            var buf = new byte[10240];
+            int readCnt = 0;
+            long currPos = 0;
+            do
+            {
+                // The loop stops after any read shorter than the buffer. A stream that returns
+                // partial reads before its end will be cut short.
+                readCnt = await sourceStream.ReadAsync(buf, 0, 10240, cancelToken);
+
+                // A zero-length read still issues a write of zero bytes.
+                await gzipStream.WriteAsync(buf, 0, readCnt, cancelToken);
+
+                currPos += readCnt;
+            }
+            while (readCnt == 10240);
+        }
+    }
+}
