@@ -28,7 +28,7 @@ namespace Sync.JALTALOR.Services.GeneralClient
         private Uri _basePath;
         private int _persistentConnectionCount;
         /// <summary>
-        /// Needed if we wrap <see cref="System.Net.Http.WebRequestHandler"/> in <see cref="System.Net.Http.DelegatingHandler"/>s to decompress content, as default WebRequestHandler auto-decompression not working<br/>
+        /// Needed if we wrap <see cref="System.Net.Http.HttpClientHandler"/> in <see cref="System.Net.Http.DelegatingHandler"/>s to decompress content, as default HttpClientHandler auto-decompression not working<br/>
         /// because of null decompression method passed in contructor of HttpContent
         /// </summary>
         private DecompressionMethods _decompressionMethod;
@@ -249,23 +249,23 @@ namespace Sync.JALTALOR.Services.GeneralClient
         }
 
         /// <summary>
-        /// Gets the message handler by message handler provider if possible and wraps it in <see cref="WebRequestHandler"/> if <see cref="_decompressionMethod"/> is not None
+        /// Gets the message handler by message handler provider if possible and wraps it in <see cref="HttpClientHandler"/> if <see cref="_decompressionMethod"/> is not None
         /// </summary>
         /// <returns></returns>
         protected virtual HttpMessageHandler GetMessageHandler()
         {
-            // The provider's handler is outermost and the WebRequestHandler innermost, so
+            // The provider's handler is outermost and the HttpClientHandler innermost, so
             // decompression happens before provider handlers see the content.
             var provHandler = _messageHandlerProvider?.MessageHandlerFactory;
 
             HttpMessageHandler innerHandler = null;
             if (_decompressionMethod != DecompressionMethods.None)
             {
-                innerHandler = new WebRequestHandler() { AutomaticDecompression = _decompressionMethod, CachePolicy = new System.Net.Cache.HttpRequestCachePolicy(HttpRequestCacheLevel.Revalidate) };
+                innerHandler = new HttpClientHandler() { AutomaticDecompression = _decompressionMethod };
             }
             else
             {
-                innerHandler = new WebRequestHandler() { CachePolicy = new System.Net.Cache.HttpRequestCachePolicy(HttpRequestCacheLevel.Revalidate) };
+                innerHandler = new HttpClientHandler();
             }
              
             if (provHandler != null)

@@ -30,20 +30,15 @@ namespace Sync.JALTALOR.Services.GeneralClient
             // pass through it before the network.
             var handlerFactory = _messageHandlerProvider?.MessageHandlerFactory ;
             HttpClientHandler handler = null;
-            // Both branches revalidate the cache, so a cached response is used only after the
-            // server confirms it is still current.
             if (_decompressionMethod != DecompressionMethods.None)
             {
-                handler = new WebRequestHandler() {
-                    AutomaticDecompression = _decompressionMethod,
-                    CachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.Revalidate)
+                handler = new HttpClientHandler() {
+                    AutomaticDecompression = _decompressionMethod
                 };
             }
             else
             {
-                handler = new WebRequestHandler() {
-                    CachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.Revalidate)
-                };
+                handler = new HttpClientHandler();
             }
                 
             HttpClient result = null;

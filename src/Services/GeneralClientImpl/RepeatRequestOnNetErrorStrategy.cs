@@ -80,6 +80,17 @@ namespace Sync.JALTALOR.Services.GeneralClientImpl {
                 taskExcept = curExcept as TaskCanceledException;
                 if (taskExcept != null)
                     break;
+                // HttpClientHandler gives no WebException: it tells the failure's kind by
+                // HttpRequestError, read here as the WebExceptionStatus of the same kind.
+                if (curExcept is HttpRequestException requestExcept && requestExcept.InnerException is not WebException)
+                {
+                    var status = ToWebExceptionStatus(requestExcept.HttpRequestError);
+                    if (status != null)
+                    {
+                        webExcept = new WebException(requestExcept.Message, requestExcept, status.Value, null);
+                        break;
+                    }
+                }
             }
 
             var canRepeat = false;
@@ -95,6 +106,18 @@ namespace Sync.JALTALOR.Services.GeneralClientImpl {
             }
 
             return canRepeat;
+        }
+
+        private static WebExceptionStatus? ToWebExceptionStatus(HttpRequestError error)
+        {
+            switch (error)
+            {
+                case HttpRequestError.NameResolutionError: return WebExceptionStatus.NameResolutionFailure;
+                case HttpRequestError.ConnectionError: return WebExceptionStatus.ConnectFailure;
+                case HttpRequestError.SecureConnectionError: return WebExceptionStatus.SecureChannelFailure;
+                case HttpRequestError.ProxyTunnelError: return WebExceptionStatus.RequestProhibitedByProxy;
+                default: return null;
+            }
         }
 
         public static bool CanContinue(WebExceptionStatus status)
