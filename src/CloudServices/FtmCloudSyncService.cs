@@ -12,7 +12,7 @@ using FTM.Data.NextDB.Managers;
 using FTM.Shared;
 using FTM.Shared.Interfaces;
 using FTM.Shared.NetworkManager;
-using FTM.Shared.Utils;
+using static FTM.Shared.Utils;
 using Sync.JALTALOR.SSO.Api;
 using Sync.JALTALOR.SSO.Client;
 using Sync.JALTALOR.SSO.Model;
