@@ -1,5 +1,4 @@
 using System.Threading;
-using Sync.JALTALOR.FTMCloud.Client;
 using Sync.JALTALOR.AlbumWalkGallery.Model;
 using System.Net.Http;
 using Sync.JALTALOR.Services.GeneralClient;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Sync.JALTALOR.FTMCloud.Client;
 using Sync.JALTALOR.AlbumWalkGallery.Model;
 using System.Net.Http;
 

@@ -9,7 +9,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Sync.JALTALOR.Services.Services;
 using Sync.JALTALOR.AlbumWalkGallery.Client;
-using Sync.JALTALOR.AlbumWalkGallery.Media.Api;
 using Sync.JALTALOR.AlbumWalkGallery.Model;
 using Sync.JALTALOR.Services.GeneralClient;
 
@@ -174,7 +173,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                             // bodyStreamContent is read each time an attempt runs, not when the
                             // lambda was created, so an attempt after the rebuild callback sends
                             // the replacement content.
-                            return await client.POSTAsync($"{localVarPath}", body: bodyStreamContent, cancelToken: useCancelToken);
+                            return await client.POSTAsync($"{localVarPath}", data: bodyStreamContent, cancellationToken: useCancelToken);
                         }
                         catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                     }
@@ -313,7 +312,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     {
                         // The same request object is passed on every attempt, so nothing needs
                         // rebuilding between attempts.
-                        return await client.POSTAsync($"{localVarPath}", body: body, cancelToken: useCancelToken);
+                        return await client.POSTAsync($"{localVarPath}", data: body, cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -450,7 +449,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                         {
                             // This DELETE carries a request body, using the captured content
                             // variable so that a rebuilt content is used on the next attempt.
-                            return await client.DELETEAsync($"{localVarPath}", body: bodyStreamContent, cancelToken: useCancelToken);
+                            return await client.DELETEAsync($"{localVarPath}", data: bodyStreamContent, cancellationToken: useCancelToken);
                         }
                         catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                     }
@@ -555,7 +554,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     try
                     {
                         // This DELETE carries the request model as its body.
-                        return await client.DELETEAsync($"{localVarPath}", body: body, cancelToken: useCancelToken);
+                        return await client.DELETEAsync($"{localVarPath}", data: body, cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -677,7 +676,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     try
                     {
                         // Completion is signalled with a GET, not a POST.
-                        return await client.GETAsync($"{localVarPath}", cancelToken: useCancelToken);
+                        return await client.GETAsync($"{localVarPath}", cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -789,7 +788,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     {
                         // The model is passed on every attempt, so the null rebuild callback below
                         // suffices.
-                        return await client.POSTAsync($"{localVarPath}", body: body, cancelToken: useCancelToken);
+                        return await client.POSTAsync($"{localVarPath}", data: body, cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -885,7 +884,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     try
                     {
                         // This DELETE carries no body.
-                        return await client.DELETEAsync($"{localVarPath}", cancelToken: useCancelToken);
+                        return await client.DELETEAsync($"{localVarPath}", cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -985,7 +984,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     useCancelToken = linkedCts.Token;
                     try
                     {
-                        return await client.GETAsync($"{localVarPath}", cancelToken: useCancelToken);
+                        return await client.GETAsync($"{localVarPath}", cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -1092,7 +1091,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                         // ResponseHeadersRead completes once headers arrive, so the media body is
                         // not buffered in memory. The 5-minute limit ends when this lambda
                         // returns, before the caller reads the stream.
-                        return await client.GETAsync($"{localVarPath}", cancelToken: useCancelToken, httpCompletionOption: HttpCompletionOption.ResponseHeadersRead);
+                        return await client.GETAsync($"{localVarPath}", cancellationToken: useCancelToken, httpCompletionOption: HttpCompletionOption.ResponseHeadersRead);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -1222,7 +1221,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     useCancelToken = linkedCts.Token;
                     try
                     {
-                        return await client.GETAsync($"{localVarPath}", cancelToken: useCancelToken);
+                        return await client.GETAsync($"{localVarPath}", cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -1305,7 +1304,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     useCancelToken = linkedCts.Token;
                     try
                     {
-                        return await client.GETAsync($"{localVarPath}", cancelToken: useCancelToken);
+                        return await client.GETAsync($"{localVarPath}", cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -1394,7 +1393,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     try
                     {
                         // This PUT sends the model, which is passed again on each attempt.
-                        return await client.PUTAsync($"{localVarPath}", body: body, cancelToken: useCancelToken);
+                        return await client.PUTAsync($"{localVarPath}", data: body, cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -1494,7 +1493,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     try
                     {
                         // This PUT sends the model, which is passed again on each attempt.
-                        return await client.PUTAsync($"{localVarPath}", body: body, cancelToken: useCancelToken);
+                        return await client.PUTAsync($"{localVarPath}", data: body, cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }
@@ -1598,7 +1597,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                     try
                     {
                         // The GET returns a link model; no media bytes are sent by this method.
-                        return await client.GETAsync($"{localVarPath}", cancelToken: useCancelToken);
+                        return await client.GETAsync($"{localVarPath}", cancellationToken: useCancelToken);
                     }
                     catch (OperationCanceledException) { cancelToken.ThrowIfCancellationRequested(); throw; }
                 }

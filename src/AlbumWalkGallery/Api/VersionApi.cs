@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -170,8 +171,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                 localVarHeaderParams,
                 authService,
                 cancelToken,
-                localVarSpecificExceptionFactory ?? ExceptionFactory,
-                throwIfNullResponse: true, clientExceptionForJson: null);
+                localVarSpecificExceptionFactory ?? ExceptionFactory);
 
             return localVarResultValue;
         }

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using Sync.JALTALOR.Services.Services;
-using Sync.JALTALOR.Services.Serialization;
 using Sync.JALTALOR.Services.GeneralClient;
-using Sync.JALTALOR.AlbumWalkGallery.Client.Apis;
-using Sync.JALTALOR.AlbumWalkGallery.Client.Models;
 
 namespace Sync.JALTALOR.AlbumWalkGallery.Client
 {
@@ -485,8 +482,8 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Client
         public const string StageHost = "https://albumwalk-api.stage.service.example/";
         public const string ProdHost = "https://api.albumwalk.service.example/";
         public const string QAHost = "https://albumwalk-api-qa.stage.service.example/";
-        public const string DevHost = "https:///";
-        public const string PentestHost = "https:///";
+        public const string DevHost = "https://albumwalk-api.stage.service.example/";
+        public const string PentestHost = "https://albumwalk-api-qa.stage.service.example/";
         #endregion hosts
 
         #region context

@@ -25,7 +25,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Model
         /// Initializes a new instance of the <see cref="MediaListResponse" /> class.
         /// </summary>
         /// <param name="medias">medias (required).</param>
-        public MediaListResponse(List<MediaList> medias = null)
+        public MediaListResponse(List<MediaObject> medias = null)
         {
             // to ensure "medias" is required (not null)
             if (medias == null)
@@ -44,7 +44,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Model
         /// Gets or Sets Medias
         /// </summary>
         [DataMember(Name="medias", EmitDefaultValue=true)]
-        public List<MediaList> Medias { get; set; }
+        public List<MediaObject> Medias { get; set; }
 
         /// <summary>
         /// Returns the string presentation of the object

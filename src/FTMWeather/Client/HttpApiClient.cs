@@ -60,7 +60,7 @@ namespace Sync.JALTALOR.FTMWeather.Client
         /// </summary>
         public async Task PerformExchange(Func<HttpClient, Task<HttpResponseMessage>> sendAction, Func<HttpResponseMessage, bool> checkResponce,
             Func<HttpClient, HttpResponseMessage, Task<bool>> proccessResponce, List<KeyValuePair<string, string>> localVarQueryParams, Dictionary<string, string> localVarHeaderParams
-            , Services.IAuthService authSrv, CancellationToken cancelToken, HttpExceptionFactory exceptionFactory, bool isRetriable = true, Func<Task> prepareBeforeRetry = null)
+            , IAuthService authSrv, CancellationToken cancelToken, HttpExceptionFactory exceptionFactory, bool isRetriable = true, Func<Task> prepareBeforeRetry = null)
         {
             // One id per call, so all log lines of this exchange, retries included, can be grouped
             // together.
@@ -87,7 +87,7 @@ namespace Sync.JALTALOR.FTMWeather.Client
                     {
                         // Declared inside the outer loop, so a network-error retry starts a fresh
                         // status-code strategy with its own counter.
-                        Services.IRepeatRequestStrategy repeatStrategy = null;
+                        IRepeatRequestStrategy repeatStrategy = null;
                         while (true)
                         {
                             try

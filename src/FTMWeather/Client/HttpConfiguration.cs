@@ -11,6 +11,7 @@ using System.Net.Http;
 
 namespace Sync.JALTALOR.FTMWeather.Client
 {
+    using Utils = FTM.Shared.Utils;
     /// <summary>
     /// Per-environment settings for the weather service: base address, default headers, client
     /// pool, retry factory, logging and auth provider.
