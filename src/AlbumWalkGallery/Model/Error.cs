@@ -20,22 +20,46 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Model {
         public enum CodeEnum
         {
             /// <summary>
-            /// Enum REQUIRED for value: REQUIRED
+            /// Enum MEDIAOBJECTDOESNOTEXIST for value: MEDIA_OBJECT_DOES_NOT_EXIST
             /// </summary>
-            [EnumMember(Value = "REQUIRED")]
-            REQUIRED = 1,
+            [EnumMember(Value = "MEDIA_OBJECT_DOES_NOT_EXIST")]
+            MEDIAOBJECTDOESNOTEXIST = 1,
 
             /// <summary>
-            /// Enum NOTFOUND for value: NOT_FOUND
+            /// Enum MEDIAOBJECTWASNOTUPLOADED for value: MEDIA_OBJECT_WAS_NOT_UPLOADED
             /// </summary>
-            [EnumMember(Value = "NOT_FOUND")]
-            NOTFOUND = 2,
+            [EnumMember(Value = "MEDIA_OBJECT_WAS_NOT_UPLOADED")]
+            MEDIAOBJECTWASNOTUPLOADED = 2,
 
             /// <summary>
-            /// Enum UNAUTHORIZED for value: UNAUTHORIZED
+            /// Enum THUMBNAILDOESNOTEXIST for value: THUMBNAIL_DOES_NOT_EXIST
             /// </summary>
-            [EnumMember(Value = "UNAUTHORIZED")]
-            UNAUTHORIZED = 3
+            [EnumMember(Value = "THUMBNAIL_DOES_NOT_EXIST")]
+            THUMBNAILDOESNOTEXIST = 3,
+
+            /// <summary>
+            /// Enum AWSS3SIGNEDURLERROR for value: AWS_S3_SIGNED_URL_ERROR
+            /// </summary>
+            [EnumMember(Value = "AWS_S3_SIGNED_URL_ERROR")]
+            AWSS3SIGNEDURLERROR = 4,
+
+            /// <summary>
+            /// Enum FIELDUPLOADERNOTCOMPLETED for value: FIELD_UPLOADER_NOT_COMPLETED
+            /// </summary>
+            [EnumMember(Value = "FIELD_UPLOADER_NOT_COMPLETED")]
+            FIELDUPLOADERNOTCOMPLETED = 5,
+
+            /// <summary>
+            /// Enum INVALIDMIMETYPE for value: INVALID_MIMETYPE
+            /// </summary>
+            [EnumMember(Value = "INVALID_MIMETYPE")]
+            INVALIDMIMETYPE = 6,
+
+            /// <summary>
+            /// Enum INTERNALSERVERERROR for value: INTERNAL_SERVER_ERROR
+            /// </summary>
+            [EnumMember(Value = "INTERNAL_SERVER_ERROR")]
+            INTERNALSERVERERROR = 7
         }
 
         /// <summary>

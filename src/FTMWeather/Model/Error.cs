@@ -26,10 +26,10 @@ namespace Sync.JALTALOR.FTMWeather.Model {
             REQUIRED = 1,
 
             /// <summary>
-            /// Enum UNAUTHORIZED for value: UNAUTHORIZED
+            /// Enum INTERNALSERVERERROR for value: INTERNAL_SERVER_ERROR
             /// </summary>
-            [EnumMember(Value = "UNAUTHORIZED")]
-            UNAUTHORIZED = 2
+            [EnumMember(Value = "INTERNAL_SERVER_ERROR")]
+            INTERNALSERVERERROR = 2
         }
 
         /// <summary>
