@@ -8,6 +8,8 @@ using Sync.JALTALOR.SSO.Model;
 
 namespace Sync.JALTALOR.SSO.Api
 {
+    using Services = Sync.JALTALOR.Services;
+
     /// <summary>
     /// Every operation follows the same steps. It checks the required arguments, copies the default
     /// headers and adds Accept, and wraps the send in a delegate with its own timeout. It then
@@ -278,7 +280,7 @@ namespace Sync.JALTALOR.SSO.Api
                                                 localVarResponse,
                                                 localVarPathParams, localVarHeaderParams, null,
                                                 cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                                canDataBeCreatedMultitimes: localVarFormParams.CanDataBeCreatedMultitimes, client: null);
+                                                isRetriable: localVarFormParams.CanDataBeCreatedMultitimes, prepareBeforeRetry: null);
                 return localVarResultValue;
             }
             finally
@@ -386,7 +388,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, authSetting,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
         }
 
         /// <summary>
@@ -477,7 +479,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, authSetting,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
         }
 
         /// <summary>
@@ -560,7 +562,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, authSetting,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
             return localVarResultValue;
         }
 
@@ -643,7 +645,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, null,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
             return localVarResultValue;
         }
 
@@ -800,7 +802,7 @@ namespace Sync.JALTALOR.SSO.Api
                                                 localVarResponse,
                                                 localVarPathParams, localVarHeaderParams, authSetting,
                                                 cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                                canDataBeCreatedMultitimes: localVarFormParams.CanDataBeCreatedMultitimes, client: null);
+                                                isRetriable: localVarFormParams.CanDataBeCreatedMultitimes, prepareBeforeRetry: null);
                 return localVarResultValue;
             }
             finally
@@ -879,7 +881,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, authSetting,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
         }
 
         /// <summary>
@@ -1033,7 +1035,7 @@ namespace Sync.JALTALOR.SSO.Api
                                                 localVarResponse,
                                                 localVarPathParams, localVarHeaderParams, authSetting,
                                                 cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                                canDataBeCreatedMultitimes: localVarFormParams.CanDataBeCreatedMultitimes, client: null);
+                                                isRetriable: localVarFormParams.CanDataBeCreatedMultitimes, prepareBeforeRetry: null);
                 return localVarResultValue;
             }
             finally
@@ -1128,7 +1130,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, null,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
         }
 
         /// <summary>
@@ -1220,7 +1222,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, authSetting,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
         }
 
         /// <summary>
@@ -1294,7 +1296,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, authSetting,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
             return localVarResultValue;
         }
 
@@ -1381,7 +1383,7 @@ namespace Sync.JALTALOR.SSO.Api
                                             localVarResponse,
                                             localVarPathParams, localVarHeaderParams, authSetting,
                                             cancelToken, localExcFactory ?? this.ExceptionFactory,
-                                            canDataBeCreatedMultitimes: true, client: null);
+                                            isRetriable: true, prepareBeforeRetry: null);
             return localVarResultValue;
         }
     }
