@@ -62,6 +62,10 @@ namespace Sync.JALTALOR.Utils
                 info.MessageText = GlobalStrings.AnErrorOccurredWhileSynchronizingThisTreeTryAgainLater;
             }
 
+            // The message is shown as a dialog when there is a message box service.
+            info.Service?.CreateStandardDialog(info.Title, info.MessageText, info.DetailedText, info.Icon, info.LeftToRightButtons,
+                info.DefaultButton, System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle)?.ShowDialog();
+
             return info.DetailedText;
         }
 

@@ -69,13 +69,13 @@ namespace FTM.Shared
         /// <summary>Writes the values to the settings file.</summary>
         public void Save()
         {
-            string json;
             lock (_values)
-                json = JsonSerializer.Serialize(_values, new JsonSerializerOptions { WriteIndented = true });
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_path)));
-            var temp = _path + ".tmp";
-            File.WriteAllText(temp, json);
-            File.Move(temp, _path, true);
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_path)));
+                var temp = _path + ".tmp";
+                File.WriteAllText(temp, JsonSerializer.Serialize(_values, new JsonSerializerOptions { WriteIndented = true }));
+                File.Move(temp, _path, true);
+            }
         }
 
         /// <summary>Cloud user name (email).</summary>
