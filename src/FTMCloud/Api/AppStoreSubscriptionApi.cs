@@ -178,8 +178,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 localVarHeaderParams,
                 token,
                 cancelToken,
-                innerExceptionFactory ?? ExceptionFactory,
-				usesAuth: true);
+                innerExceptionFactory ?? ExceptionFactory);
             return resultValue;
         }
 
@@ -282,8 +281,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 localVarHeaderParams,
                 token,
                 cancelToken,
-                innerExceptionFactory ?? ExceptionFactory,
-				usesAuth: true);
+                innerExceptionFactory ?? ExceptionFactory);
         }
     }
 }

@@ -234,7 +234,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             // The operation name is passed so that one shared ResponseChecker can tell the calls
             // apart. ResponseChecker is invoked through this lambda and must be non-null by the
             // time a response arrives.
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("CountFactTableFilteredRecords", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("CountFactTableFilteredRecords", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             // A null result is possible if the exchange completes without invoking the processor.
             return resultValue;
@@ -342,7 +342,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 return ex;
             });
 
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("CountPreferredMediaFileTableRecords", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("CountPreferredMediaFileTableRecords", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             // This returns the parsed count, or null if the processor never ran.
             return resultValue;
@@ -462,7 +462,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
 
             // The operation name passed to the checker is "CountTableRecords", so the checker can
             // treat this call separately from the filtered counts.
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("CountTableRecords", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("CountTableRecords", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             return resultValue;
         }
@@ -616,7 +616,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
 
             // A failed download raises through customExceptionFactory. In that case no stream
             // provider is created.
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadFactTableFiltered", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadFactTableFiltered", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             // This is non-null only when the processor ran and the stream was opened.
             return resultValue;
@@ -747,7 +747,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 return ex;
             });
 
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadFactTableFilteredByPersonId", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadFactTableFilteredByPersonId", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             // The caller owns this provider and must dispose it.
             return resultValue;
@@ -865,7 +865,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 return ex;
             });
 
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadMaxidsRecord", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadMaxidsRecord", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             return resultValue;
         }
@@ -994,7 +994,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 return ex;
             });
 
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadPreferredMediaFileTable", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadPreferredMediaFileTable", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             return resultValue;
         }
@@ -1129,7 +1129,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 return ex;
             });
 
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadTable", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("DownloadTable", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             return resultValue;
         }
@@ -1231,7 +1231,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 return ex;
             });
 
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("GetDocumentStatus", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("GetDocumentStatus", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             return resultValue;
         }
@@ -1348,7 +1348,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 return ex;
             });
 
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("GetServerStatus", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("GetServerStatus", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             return resultValue;
         }
@@ -1462,7 +1462,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 return ex;
             });
 
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("UpdateDocument", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("UpdateDocument", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
 
             // This may be null if the processor was not invoked.
             return resultValue;
@@ -1586,7 +1586,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             });
 
             // No result is read: the method completes once the exchange accepts the response.
-            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("UploadMaxidsRecord", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
+            await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("UploadMaxidsRecord", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory);
         }
 
 
@@ -1752,7 +1752,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 // let the provider reopen the stream, then wrap the new stream with the same
                 // Content-Type and Content-Encoding headers. If the headers were not re-added, a
                 // retried gzip upload would go out without its Content-Encoding.
-                await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("UploadTableContent", response), resultProcessor, localVarRequestOptions: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, localVarAuthService: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory, retryAction: async () =>
+                await Configuration.ApiClient.PerformExchange(executor, (response) => ResponseChecker("UploadTableContent", response), resultProcessor, localVarQueryParams: localVarQueryParams, localVarHeaderParams: localVarHeaderParams, authSrv: authSettings, cancelToken: cancelToken, exceptionFactory: customExceptionFactory ?? ExceptionFactory, prepareBeforeRetry: async () =>
                 {
                     // Disposing this content also closes the provider's current stream, before
                     // ReInitializeStream supplies a new one.

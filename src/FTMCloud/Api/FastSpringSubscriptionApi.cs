@@ -180,8 +180,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 localVarHeaderParams,
                 token,
                 cancelToken,
-                innerExceptionFactory ?? ExceptionFactory,
-				usesAuth: true);
+                innerExceptionFactory ?? ExceptionFactory);
             return resultValue;
         }
 
@@ -261,8 +260,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 localVarHeaderParams,
                 token,
                 cancelToken,
-                innerExceptionFactory ?? ExceptionFactory,
-				usesAuth: true);
+                innerExceptionFactory ?? ExceptionFactory);
             return resultValue;
         }
 
@@ -373,8 +371,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 localVarHeaderParams,
                 token,
                 cancelToken,
-                innerExceptionFactory ?? ExceptionFactory,
-				usesAuth: true);
+                innerExceptionFactory ?? ExceptionFactory);
             return resultValue;
         }
     }

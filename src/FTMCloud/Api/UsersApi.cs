@@ -139,7 +139,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             // throwing, and the literal path stays in use. Only a non-empty list would rebuild the
             // path with a query string.
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/subscription/cancel", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/subscription/cancel", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -157,7 +157,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     {
                         // The POST carries no body, and the token here is the linked one, so the
                         // caller's token and the 5-minute limit both apply.
-                        return await client.POSTAsync(uri: localVarPath, cancelToken: requestToken);
+                        return await client.POSTAsync(requestUri: localVarPath, cancellationToken: requestToken);
                     }
                     catch (OperationCanceledException)
                     {
@@ -206,14 +206,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             // one checker treat each endpoint differently, so the string has to stay as it is for
             // any checker that relies on it.
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("CancelSubscription", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("CancelSubscription", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
         }
 
         /// <summary>
@@ -249,7 +249,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/resources", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/resources", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -263,7 +263,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                         // ResponseContentRead asks for the whole body to be buffered before the
                         // response comes back. The 5-minute limit therefore covers the download,
                         // and the ReadAsAsync in onResponseFunc reads from memory.
-                        return await client.GETAsync(uri: localVarPath, cancelToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
+                        return await client.GETAsync(requestUri: localVarPath, cancellationToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
                     }
                     catch (OperationCanceledException)
                     {
@@ -304,14 +304,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("GetListOfResources", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("GetListOfResources", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
 
             // Null is possible here, as noted where resultValue is declared.
             return resultValue;
@@ -350,7 +350,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/copilot", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/copilot", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -363,7 +363,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     {
                         // Buffers the whole body before returning, so the 5-minute limit also
                         // covers the download of the copilot data.
-                        return await client.GETAsync(uri: localVarPath, cancelToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
+                        return await client.GETAsync(requestUri: localVarPath, cancellationToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
                     }
                     catch (OperationCanceledException)
                     {
@@ -398,14 +398,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("GetUserCoPilot", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("GetUserCoPilot", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
 
             // Null is possible if onResponseFunc never ran.
             return resultValue;
@@ -444,7 +444,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/size", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/size", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -457,7 +457,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     {
                         // Buffered read, as in the other GET calls, so the timeout covers the size
                         // data transfer as well.
-                        return await client.GETAsync(uri: localVarPath, cancelToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
+                        return await client.GETAsync(requestUri: localVarPath, cancellationToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
                     }
                     catch (OperationCanceledException)
                     {
@@ -492,14 +492,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("GetUserSize", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("GetUserSize", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
 
             // Null is possible if onResponseFunc never ran.
             return resultValue;
@@ -538,7 +538,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/status", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/status", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -551,7 +551,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     {
                         // The body is buffered even though nothing reads it, since onResponseFunc
                         // is null for this call.
-                        return await client.GETAsync(uri: localVarPath, cancelToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
+                        return await client.GETAsync(requestUri: localVarPath, cancellationToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
                     }
                     catch (OperationCanceledException)
                     {
@@ -579,14 +579,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("GetUserStatus", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("GetUserStatus", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
         }
 
         /// <summary>
@@ -622,7 +622,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/subscription", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/subscription", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -634,7 +634,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     try
                     {
                         // Buffered GET on the same path that UpdateSubscriptionAsync posts to.
-                        return await client.GETAsync(uri: localVarPath, cancelToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
+                        return await client.GETAsync(requestUri: localVarPath, cancellationToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
                     }
                     catch (OperationCanceledException)
                     {
@@ -669,14 +669,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("GetUserSubscription", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("GetUserSubscription", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
 
             // Null is possible if onResponseFunc never ran.
             return resultValue;
@@ -715,7 +715,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/subscription/resume", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/subscription/resume", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -727,7 +727,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     try
                     {
                         // Bodyless POST, the same form as the cancel call but on the resume path.
-                        return await client.POSTAsync(uri: localVarPath, cancelToken: requestToken);
+                        return await client.POSTAsync(requestUri: localVarPath, cancellationToken: requestToken);
                     }
                     catch (OperationCanceledException)
                     {
@@ -754,14 +754,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("ResumeCanceledSubscription", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("ResumeCanceledSubscription", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
         }
 
         /// <summary>
@@ -802,7 +802,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/subscription", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/subscription", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -816,7 +816,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                         // The request object is sent as the POST body through the generic
                         // overload, and it is non-null because of the check at the top of the
                         // method.
-                        return await client.POSTAsync<Sync.JALTALOR.FTMCloud.Model.UserSubscriptionUpdateRequest>(uri: localVarPath, body: body, cancelToken: requestToken);
+                        return await client.POSTAsync<Sync.JALTALOR.FTMCloud.Model.UserSubscriptionUpdateRequest>(requestUri: localVarPath, data: body, cancellationToken: requestToken);
                     }
                     catch (OperationCanceledException)
                     {
@@ -858,14 +858,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("UpdateSubscription", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("UpdateSubscription", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
 
             // Null is possible if onResponseFunc never ran.
             return resultValue;
@@ -904,7 +904,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/sharing", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/sharing", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -916,7 +916,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     try
                     {
                         // Buffered GET of the sharing list.
-                        return await client.GETAsync(uri: localVarPath, cancelToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
+                        return await client.GETAsync(requestUri: localVarPath, cancellationToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
                     }
                     catch (OperationCanceledException)
                     {
@@ -951,14 +951,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("WebUIGetListOfSharedDocuments", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("WebUIGetListOfSharedDocuments", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
 
             // Null is possible if onResponseFunc never ran.
             return resultValue;
@@ -1002,7 +1002,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/sharing/" + linkId + "/info", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/sharing/" + linkId + "/info", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -1014,7 +1014,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     try
                     {
                         // Buffered GET, so the timeout also covers reading the document info.
-                        return await client.GETAsync(uri: localVarPath, cancelToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
+                        return await client.GETAsync(requestUri: localVarPath, cancellationToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
                     }
                     catch (OperationCanceledException)
                     {
@@ -1054,14 +1054,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("WebUIGetNameAndOwnerEmailOfSharedDocumentToUserInEmailLinkByToken", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("WebUIGetNameAndOwnerEmailOfSharedDocumentToUserInEmailLinkByToken", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
 
             // Null is possible if onResponseFunc never ran.
             return resultValue;
@@ -1100,7 +1100,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/profile", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/profile", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -1112,7 +1112,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     try
                     {
                         // Buffered GET of the profile data.
-                        return await client.GETAsync(uri: localVarPath, cancelToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
+                        return await client.GETAsync(requestUri: localVarPath, cancellationToken: requestToken, httpCompletionOption: HttpCompletionOption.ResponseContentRead);
                     }
                     catch (OperationCanceledException)
                     {
@@ -1147,14 +1147,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("WebUIGetUserProfile", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("WebUIGetUserProfile", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
 
             // Null is possible if onResponseFunc never ran.
             return resultValue;
@@ -1205,7 +1205,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             // Both values go in as path segments, so acceptState selects the endpoint, for example
             // ".../accept/" followed by the state text.
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/sharing/" + syncId + "/accept/" + acceptState, queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/sharing/" + syncId + "/accept/" + acceptState, queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -1217,7 +1217,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     try
                     {
                         // Bodyless POST, since the accept state is carried in the path.
-                        return await client.POSTAsync(uri: localVarPath, cancelToken: requestToken);
+                        return await client.POSTAsync(requestUri: localVarPath, cancellationToken: requestToken);
                     }
                     catch (OperationCanceledException)
                     {
@@ -1249,14 +1249,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("WebUISetAcceptedOrNotToViewDocument", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("WebUISetAcceptedOrNotToViewDocument", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
         }
 
         /// <summary>
@@ -1302,7 +1302,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
             IAuthService authenticationService = Configuration.AuthService;
 
             if (localVarQueryParams?.Count > 0)
-                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(path: "users/sharing/" + syncId + "/setting", queryParameters: localVarQueryParams);
+                localVarPath = Configuration.ApiClient.GeneratePathAndQuery(relativePath: "users/sharing/" + syncId + "/setting", queryParams: localVarQueryParams);
 
             Func<HttpClient, Task<HttpResponseMessage>> performRequestFunc = async (client) =>
             {
@@ -1315,7 +1315,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                     {
                         // The setting object goes in the body, while syncId is carried in the
                         // path.
-                        return await client.POSTAsync<Sync.JALTALOR.FTMCloud.Model.SharedDocumentSetting>(uri: localVarPath, body: body, cancelToken: requestToken);
+                        return await client.POSTAsync<Sync.JALTALOR.FTMCloud.Model.SharedDocumentSetting>(requestUri: localVarPath, data: body, cancellationToken: requestToken);
                     }
                     catch (OperationCanceledException)
                     {
@@ -1346,14 +1346,14 @@ namespace Sync.JALTALOR.FTMCloud.Api
             };
 
             await Configuration.ApiClient.PerformExchange(
-                performRequestFunc: performRequestFunc,
-                isValidResponse: (response) => ResponseChecker("WebUISetSettingOfSharedDocuments", response),
-                onResponse: onResponseFunc,
-                queryParameters: localVarQueryParams,
-                headerParameters: localVarHeaderParams,
-                authenticationService: authenticationService,
+                sendAction: performRequestFunc,
+                checkResponce: (response) => ResponseChecker("WebUISetSettingOfSharedDocuments", response),
+                proccessResponce: onResponseFunc,
+                localVarQueryParams: localVarQueryParams,
+                localVarHeaderParams: localVarHeaderParams,
+                authSrv: authenticationService,
                 cancelToken: cancelToken,
-                onError: onErrorFunc ?? ExceptionFactory);
+                exceptionFactory: onErrorFunc ?? ExceptionFactory);
         }
 
     }

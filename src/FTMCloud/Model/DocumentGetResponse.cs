@@ -46,7 +46,7 @@ namespace Sync.JALTALOR.FTMCloud.Model
         public static double GetServerTimeToSpecificTimeDeltaMilliseconds(this DocumentGetResponse doc, DateTime utcTime)
         {
             // By its inline note, the helper yields server time minus the given time.
-            var timeOffset = Utils.DetectDifferenceTime(doc.ServerDate, utcTime); //服务器时间 - 指定时间
+            var timeOffset = FTM.Shared.Utils.DetectDifferenceTime(doc.ServerDate, utcTime); //服务器时间 - 指定时间
             // The sign is flipped so that adding the result to a server timestamp moves it onto
             // the given clock. Example: if the helper returns 5000, this returns -5000.
             return -timeOffset; //指定时间 - 服务器时间 = -(服务器时间 - 指定时间)

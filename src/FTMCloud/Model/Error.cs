@@ -635,7 +635,13 @@ namespace Sync.JALTALOR.FTMCloud.Model
             /// Enum SUBSCRIPTIONMEDIANOTSUPPORTED for value: SUBSCRIPTION_MEDIA_NOT_SUPPORTED
             /// </summary>
             [EnumMember(Value = "SUBSCRIPTION_MEDIA_NOT_SUPPORTED")]
-            SUBSCRIPTIONMEDIANOTSUPPORTED = 102
+            SUBSCRIPTIONMEDIANOTSUPPORTED = 102,
+            
+            /// <summary>
+            /// Enum MAXCOUNTLIMITOFUSERINVITATIONPERDAY for value: MAX_COUNT_LIMIT_OF_USER_INVITATION_PER_DAY
+            /// </summary>
+            [EnumMember(Value = "MAX_COUNT_LIMIT_OF_USER_INVITATION_PER_DAY")]
+            MAXCOUNTLIMITOFUSERINVITATIONPERDAY = 103
         }
 
         /// <summary>

@@ -39,7 +39,13 @@ namespace Sync.JALTALOR.FTMCloud.Model
             /// Enum Media for value: media
             /// </summary>
             [EnumMember(Value = "media")]
-            Media = 3
+            Media = 3,
+            
+            /// <summary>
+            /// Enum Sync for value: sync
+            /// </summary>
+            [EnumMember(Value = "sync")]
+            Sync = 4
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Runtime.Serialization;
-namespace Sync.JALTALOR.VELBELIOCloud.Model
+namespace Sync.JALTALOR.FTMCloud.Model
 {
     /// <summary>
     /// Value model for one synchronised change. Equality covers all seven members, so two changes

@@ -4,7 +4,7 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Runtime.Serialization;
-namespace Sync.JALTALOR.VELBELIOCloud.Model
+namespace Sync.JALTALOR.FTMCloud.Model
 {
     /// <summary>
     /// Holds a single record count. Equality and the hash depend only on that count.
