@@ -33,7 +33,7 @@ namespace Sync.JALTALOR.Utils
 		/// Reads a JSON array of row objects and inserts them into tableName on conn, in batches of
 		/// 20, 10 or 1 rows; an empty array writes nothing.
 		/// </summary>
-		public static Task InsertContentIntoTable(StreamReader tableContentJsonStream, string tableName, SQLiteConnection conn, CancellationToken cancelToken)
+		public static Task InsertContentIntoTable(this StreamReader tableContentJsonStream, string tableName, SQLiteConnection conn, CancellationToken cancelToken)
 		{
 			return Task.Factory.StartNew(() => 
 			{

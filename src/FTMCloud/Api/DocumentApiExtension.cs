@@ -27,7 +27,6 @@ using Newtonsoft.Json.Linq;
 using System.Data.SQLite;
 using FTM.Data;
 using System.Collections;
-using Sync.JALTALOR.Services.Enums;
 using System.Diagnostics.Eventing.Reader;
 using System.Runtime.ExceptionServices;
 

@@ -2,7 +2,7 @@ using FTM.Data;
 using FTM.Data.DF;
 using FTM.Shared;
 using Sync.JALTALOR.CloudServices.Media;
-using Sync.JALTALOR.FTMCloud.Model.Error;
+using static Sync.JALTALOR.FTMCloud.Model.Error;
 using Sync.JALTALOR.Services.GeneralClient;
 using Sync.JALTALOR.Utils;
 using System;
