@@ -67,7 +67,7 @@ namespace Sync.JALTALOR.CloudServices
         public async Task<long> GetSizeOfAllMedia(CancellationToken cancelToken = default(CancellationToken))
         {
             // Size in bytes of all media of the document under SyncId.
-            WebUIGetDocumentMediaSizeResponse sizeResponse = await MediaApi.WebUIGetDocumentMediaSizeAsync(SyncId, cancelToken);
+            WebUIDocumentGetMediaSizeResponse sizeResponse = await MediaApi.WebUIGetDocumentMediaSizeAsync(SyncId, cancelToken);
             return sizeResponse.MediaSize;
         }
 
