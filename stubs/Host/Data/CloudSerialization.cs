@@ -1,12 +1,11 @@
-// Stands in for the host program (FTM.Shared.CloudSerialization): the JSON form of table rows and journal
-// records that the sync engine uploads and downloads, and the stream proxy that counts what is written.
+// Stands in for the host program (FTM.Shared.CloudSerialization): the JSON form of table rows that the sync
+// engine uploads and downloads, the columns it leaves out, and the stream proxy that counts what is written.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using FTM.Data.DB.SQLite;
-using FTM.Data.DF.DataObjectProvider.Journal;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -90,54 +89,6 @@ namespace FTM.Shared.CloudSerialization
                     return value is string date ? DateTime.Parse(date, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind) : value;
                 default:
                     return value;
-            }
-        }
-    }
-
-    /// <summary>
-    /// A journal record as {"id": .., "table_name": .., "operation_type": "Insert"|"Update"|"Delete", "values_data": {column: value}},
-    /// the values in the form of <see cref="ValuesDataConverter"/>.
-    /// </summary>
-    public class JournalRecordConverter : JsonConverter
-    {
-        public override bool CanConvert(Type objectType) => objectType == typeof(JournalRecord);
-
-        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
-        {
-            var record = (JournalRecord)value;
-            writer.WriteStartObject();
-            writer.WritePropertyName("id");
-            writer.WriteValue(record.Id);
-            writer.WritePropertyName("table_name");
-            writer.WriteValue(record.TableName);
-            writer.WritePropertyName("operation_type");
-            writer.WriteValue(record.OperationType == OperationType.Insert ? "Insert" : record.OperationType == OperationType.Delete ? "Delete" : "Update");
-            writer.WritePropertyName("values_data");
-            new ValuesDataConverter(record.TableName).WriteJson(writer, record.ValuesData, serializer);
-            writer.WriteEndObject();
-        }
-
-        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
-        {
-            if (reader.TokenType == JsonToken.Null)
-                return null;
-            var dateParseHandling = reader.DateParseHandling;
-            reader.DateParseHandling = DateParseHandling.None;
-            try
-            {
-                var json = JObject.Load(reader);
-                var tableName = (string)json["table_name"];
-                return new JournalRecord
-                {
-                    Id = (long)json["id"],
-                    TableName = tableName,
-                    OperationType = (OperationType)Enum.Parse(typeof(OperationType), (string)json["operation_type"]),
-                    ValuesData = ValuesDataConverter.ReadValues(tableName, json["values_data"] as JObject),
-                };
-            }
-            finally
-            {
-                reader.DateParseHandling = dateParseHandling;
             }
         }
     }

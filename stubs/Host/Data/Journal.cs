@@ -1,6 +1,7 @@
 // Stands in for the host program (FTM.Data.DF): the tree's journal. While journaling is on, SQLite triggers on
 // the journaled tables record every insert, update and delete in the Journal/JournalValue tables; the sync
 // state (SyncId, PendingJobId, VersionMergedToCloud, ForkId, media flags) is kept in JournalState, in the tree file.
+// Journal records travel to the cloud as JSON through JournalRecordConverter.
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -9,6 +10,8 @@ using FTM.Data.DB.SQLite;
 using FTM.Data.DF.DataObjectProvider;
 using FTM.Data.DF.DataObjectProvider.Journal;
 using FTM.Shared.CloudSerialization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace FTM.Data.DF.DataObjectProvider.Journal
 {
@@ -34,6 +37,70 @@ namespace FTM.Data.DF.DataObjectProvider.Journal
         public string TableName { get; set; }
         public OperationType OperationType { get; set; }
         public IDictionary<string, object> ValuesData { get; set; } = new Dictionary<string, object>();
+    }
+
+    /// <summary>
+    /// A journal record as {"id": .., "table_name": .., "operation_type": "Insert"|"Update"|"Delete", "values_data": {column: value}},
+    /// the values in the form of <see cref="ValuesDataConverter"/> (the journal is uploaded and read back in it).
+    /// </summary>
+    public class JournalRecordConverter : JsonConverter
+    {
+        public override bool CanConvert(Type objectType) => objectType == typeof(JournalRecord);
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            var record = (JournalRecord)value;
+            writer.WriteStartObject();
+            writer.WritePropertyName("id");
+            writer.WriteValue(record.Id);
+            writer.WritePropertyName("table_name");
+            writer.WriteValue(record.TableName);
+            writer.WritePropertyName("operation_type");
+            writer.WriteValue(record.OperationType == OperationType.Insert ? "Insert" : record.OperationType == OperationType.Delete ? "Delete" : "Update");
+            writer.WritePropertyName("values_data");
+            new ValuesDataConverter(record.TableName).WriteJson(writer, record.ValuesData, serializer);
+            writer.WriteEndObject();
+        }
+
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            if (reader.TokenType == JsonToken.Null)
+                return null;
+            var dateParseHandling = reader.DateParseHandling;
+            reader.DateParseHandling = DateParseHandling.None;
+            try
+            {
+                var json = JObject.Load(reader);
+                var tableName = (string)json["table_name"];
+                return new JournalRecord
+                {
+                    Id = (long)json["id"],
+                    TableName = tableName,
+                    OperationType = (OperationType)Enum.Parse(typeof(OperationType), (string)json["operation_type"]),
+                    ValuesData = ValuesDataConverter.ReadValues(tableName, json["values_data"] as JObject),
+                };
+            }
+            finally
+            {
+                reader.DateParseHandling = dateParseHandling;
+            }
+        }
+    }
+
+    /// <summary>A byte array as base64 text (an optional "base64:" prefix is accepted when reading).</summary>
+    public class BinaryConverter : JsonConverter
+    {
+        public override bool CanConvert(Type objectType) => objectType == typeof(byte[]);
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => writer.WriteValue(Convert.ToBase64String((byte[])value));
+
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            var text = reader.Value as string;
+            if (text == null)
+                return null;
+            return Convert.FromBase64String(text.StartsWith("base64:", StringComparison.OrdinalIgnoreCase) ? text.Substring(7) : text);
+        }
     }
 
     public interface ITreeVaultJournalProvider : IJournalProvider
@@ -169,12 +236,14 @@ namespace FTM.Data.DF.SQLiteImpl.DataObjectProvider
             });
         }
 
+        /// <summary>Makes the journal's tables and those cloud-specific tables that the cloud copy has records in.</summary>
         public void EnsureCloudRelatedTablesAreCreated(IDictionary<string, long> recordsCountInTables)
         {
             _db.Write(conn =>
             {
                 EnsureJournalTables(conn);
-                foreach (var table in TreeSchema.Tables.Where(t => CloudSpecificTables.Contains(t.Name) || CloudSpecificDynamicJournaledTables.Contains(t.Name)))
+                foreach (var table in TreeSchema.Tables.Where(t => (CloudSpecificTables.Contains(t.Name) || CloudSpecificDynamicJournaledTables.Contains(t.Name))
+                    && recordsCountInTables.TryGetValue(t.Name, out var count) && count > 0))
                     TreeSchema.CreateTable(conn, table.Name, table.Columns);
             });
         }

@@ -43,7 +43,7 @@ namespace FTM.Data.DB
         StickyNoteChangesType PendingChanges { get; set; }
 
         void ResetPendingChanges();
-        /// <summary>Saves and sets UpdateDate to now.</summary>
+        /// <summary>Saves and sets UpdateDate to now (UTC).</summary>
         void Save();
         void SaveWithoutTimeStamp();
     }
@@ -365,7 +365,7 @@ namespace FTM.Data.NextDB.Entity
 
         public void Save()
         {
-            UpdateDate = DateTime.Now;
+            UpdateDate = DateTime.UtcNow;
             SaveWithoutTimeStamp();
         }
 
