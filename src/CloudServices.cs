@@ -30,11 +30,8 @@ using FTM.Shared.TreeVault;
 using Microsoft.Practices.ObjectBuilder;
 using MyFamily.Shared.ExpirationHandlers;
 using Sync.JALTALOR.AlbumWalkGallery.Model;
-using Sync.JALTALOR.CommerceFlow.Services;
 using Sync.JALTALOR.FTMCloud.Model;
 using Sync.JALTALOR.Services.Services;
-using Sync.JALTALOR.SSO.Model.AuthApi;
-using Sync.JALTALOR.Extensions;
 
 namespace Sync.JALTALOR
 {
@@ -42,13 +39,13 @@ namespace Sync.JALTALOR
 
 	public interface ICloudSyncService
 	{
-		event EventHandler<Tuple<bool, String>> LoginStateChanged;
+		event EventHandler<LoginStateChangedArgs> LoginStateChanged;
 		event EventHandler LogoutedByCloud;
 
 		/// <summary>
 		/// Raised with a document id and the operation, which at present can only be Deleted.
 		/// </summary>
-		event EventHandler<System.ValueTuple<string, CloudDocumentOperation>> DocumentsChanged;
+		event EventHandler<(string documentId, CloudDocumentOperation operation)> DocumentsChanged;
 
 		bool IsLoggedIn { get; }
 		string Id { get; }
@@ -68,7 +65,7 @@ namespace Sync.JALTALOR
 		IFileSyncJaltalorCloudService GetFileSyncService(IDatabaseManager databaseManager, string mediaDirectory, ITreeVaultSettings settings,
 			IDbMediaFileManager mediaFileManager, IDbStickyNoteManager stickyNoteManager, bool suspendByCreate, IProgressNotificationTV progressNotification = null);
 
-		Task SSORegisterAsync(string userEmail, string firstName, string lastName, string password, DateTime birthDay, string userResidenceRegion, string state, string language, CancellationToken cancelToken = default(CancellationToken));
+		Task SSORegisterAsync(string userEmail, string firstName, string lastName, string password, DateTime? birthDay, string userResidenceRegion, string state, string otherCountry, string language, CancellationToken cancelToken = default(CancellationToken));
 		/// <summary>
 		/// The SecureString and string overloads take the same arguments, so callers choose by how
 		/// the password is held.
@@ -85,12 +82,12 @@ namespace Sync.JALTALOR
 		bool IsAuthorizingNow { get; }
 		bool SuppressIsExpiredNotification { get; set; }
 
-		event EventHandler<(HttpApiException, FtmServiceId)> HttpApiException;
-		event EventHandler<(bool, FtmServiceId)> ServiceRequestCompleted;
-		event EventHandler<(bool, FtmServiceId)> CloudServiceRequestCompleted;
+		event EventHandler<(HttpApiException exception, FtmServiceId ftmServiceId)> HttpApiException;
+		event EventHandler<(bool serviceCompleteSuccessfull, FtmServiceId ftmServiceId)> ServiceRequestCompleted;
+		event EventHandler<(bool serviceCompleteSuccessfull, FtmServiceId ftmServiceId)> CloudServiceRequestCompleted;
 		Task HandleOnline();
 
-		Task SendErrorLog(string jobId, long? sqlError = null, string message = null, string stackTrace = null, CancellationToken cancellationToken = default(CancellationToken));
+		Task SendErrorLog(string syncId, string jobId, long? sqlError = null, string message = null, string stackTrace = null, CancellationToken cancellationToken = default(CancellationToken));
 
 		/// <summary>
 		///     Clear all unused (canceled/failed) jobs.
@@ -101,6 +98,22 @@ namespace Sync.JALTALOR
 		/// Lets a caller wait for a sign-in that is already in progress; see IsAuthorizingNow.
 		/// </summary>
 		Task<bool> WaitForAuthorizeAsync(CancellationToken ct);
+	}
+
+	/// <summary>
+	/// Control of a tree's sync by its owner: suspending and resuming it (the calls nest), and the
+	/// state changes the owner follows.
+	/// </summary>
+	public interface IFileSyncJaltalorCloudServiceController
+	{
+		int SuspendSync();
+		int ResumeSync();
+		bool IsSyncSuspended { get; }
+		event EventHandler<bool> IsSyncSuspendChanged;
+
+		event Action FileSyncStateChanged;
+		event Action<string> FileNameChanged;
+		bool SyncingMustBeContinued(IJournalProvider journalProvider);
 	}
 
 	/// <summary>
@@ -204,7 +217,8 @@ namespace Sync.JALTALOR
 		None = 0,
 		DocumentsAmountExceeded = 1,
 		SizeLimitExceeded = 2,
-		ServerBusy = 3
+		ServerBusy = 3,
+		LockedByNok = 4
 	}
 
 	public enum TreeSharingOperations
@@ -239,11 +253,11 @@ namespace Sync.JALTALOR
 		Task CreateDocument2(string documentName, DocumentType docType, IDatabaseManager databaseManager,
 			string pathToMediaDirectory, bool includeMedia, Action<string> storeJobIdAction,
 			IProgressNotificationTV progressUpload = null, string documentId = null, long? documentSize = null,
-			long? totalRecordCount = null, CancellationToken cancelToken = default(CancellationToken));
-		Task DeleteDocument(string documentId, CancellationToken cancelToken = default(CancellationToken));
-		event EventHandler DocumentDeleted;
+			long? totalRecordCount = null, Action<string> syncIdHasBeenCreatedCallback = null, CancellationToken cancelToken = default(CancellationToken));
+		Task DeleteDocument(string documentId, bool? replace = null, IList<long> cleanNotesPersonIds = null, CancellationToken cancelToken = default(CancellationToken));
+		event EventHandler<string> DocumentDeleted;
 		IDocumentCloudService GetDocument(string documentId);
-		(long DatabaseSize, long SettingsSize, long TotalMediaSizeInBytes) CalculateTreeSize(IFtmFileDatabase ftmFileDatabase, string pathToMediaDirectory);
+		(long documentSize, long mediaSize, long totalRecordCount) CalculateTreeSize(IFtmFileDatabase ftmFileDatabase, string pathToMediaDirectory);
 		/// <summary>
 		/// Both overloads answer the same question; this one works out the sizes from the database
 		/// and media folder, the other takes the sizes directly.
@@ -268,6 +282,11 @@ namespace Sync.JALTALOR
 		/// Reports the outcome of the job started by StartJob.
 		/// </summary>
 		void PendingJobCompleted(bool isSuccessfully);
+		/// <summary>
+		/// Ends a failed commit of the job: cancels it on the server, and throws the failure on
+		/// only when the document or job is not found.
+		/// </summary>
+		Task AbortCommitAndExitIfNotFound(string jobId, HttpApiException exception);
 		/// <summary>
 		/// The cancellation token comes before progress, so passing progress without a token
 		/// requires a named argument.
@@ -341,7 +360,7 @@ namespace Sync.JALTALOR
 		/// <summary>
 		/// The sizes are in KB held as int, so the largest value is 2,147,483,647 KB, about 2 TiB.
 		/// </summary>
-		Task<(int TotalSize, int TotalDataSize, int TotalMediaSize)> GetUserSizeInKbAsync(TimeSpan acceptableCachePeriod, CancellationToken cancelToken = default(CancellationToken));
+		Task<(int usedKb, int maxKb, int limitKb)> GetUserSizeInKbAsync(TimeSpan acceptableCachePeriod, CancellationToken cancelToken = default(CancellationToken));
 		Task<string> GetUserIdAsync(CancellationToken ct = default);
 
 		ISubscriptionService SubscriptionService { get; }
@@ -402,6 +421,7 @@ namespace Sync.JALTALOR
 
 		Task Login(ILoginDelegate loginDelegate);
 		Task ProcessUserHasBeenLockedByNOKError(string email);
+		void ProcessGuestUserLogin();
 	}
 
 	public interface ICloudSyncManagementService
@@ -419,9 +439,10 @@ namespace Sync.JALTALOR
 
 		string GetToken();
 
-		Task DeleteAntenaTree(CancellationToken cancellationToken = default(CancellationToken));
+		Task DeleteFenlenoTree(CancellationToken cancellationToken = default(CancellationToken));
 
-		Task UpdateToken(CancellationToken cancellationToken = default(CancellationToken));
+		Task UpdateSessionToken(CancellationToken cancellationToken = default(CancellationToken));
+		Task UpdateRefreshToken(CancellationToken cancellationToken = default(CancellationToken));
 	}
 
 	public enum CloudDocumentOperation
@@ -456,7 +477,7 @@ namespace Sync.JALTALOR
 
 		event Action UploadStarted;
 		event Action UploadStartWaitingChanged;
-		event Action<bool> UploadFinished;
+		event Action<UploadFinishedArgs> UploadFinished;
 		event Action<int, int, string> UploadProgressChanged;
 		event Action<Exception> UploadFailed;
 
@@ -467,7 +488,7 @@ namespace Sync.JALTALOR
 		/// </summary>
 		Task<IFileSyncJaltalorCloudService> Upload(IFtmFileDatabase dbStorage, IDbMediaFileManager mediaFileManager,
 			IDbStickyNoteManager snManager, DocumentType docType, string pathToMediaDirectory, string fileName,
-			ITreeVaultSettings settings, IDbDynamicFilterManager dbDynamicFilterManager);
+			ITreeVaultSettings settings, IDbDynamicFilterManager dbDynamicFilterManager, Action<string> syncIdHasBeenCreatedCallback = null);
 		Task Cancel();
 		/// <summary>
 		/// The overload with a CancellationReason lets the cause of the cancellation be passed
@@ -491,7 +512,7 @@ namespace Sync.JALTALOR
 	public interface ITreeVaultMediaCloudService : IMediaCloudService
 	{
 		Task UploadMedias(IDatabaseManager databaseManager, string pathToMediaDirectory, IJobService job,
-			MediaType mediaType, IProgressNotificationTV progressUpload = null, CancellationToken cancelToken = default(CancellationToken));
+			MediaType mediaType, bool skipMediaOnError, IProgressNotificationTV progressUpload = null, CancellationToken cancelToken = default(CancellationToken));
 		Task DownloadMedias(IDatabaseManager databaseManager, string pathToMediaDirectory, bool? service = null,
 			CancellationToken cancelToken = default(CancellationToken), IProgressExtender progress = null);
 		Task SyncMedias(IDatabaseManager databaseManager, IEnumerable<JournalRecord> changes, string pathToMediaDirectory,
@@ -502,7 +523,7 @@ namespace Sync.JALTALOR
 		/// Size-limit failures are reported through the onSizeLimitExceed callback rather than
 		/// returned in the tuple.
 		/// </summary>
-		Task<(bool, bool)> StartUploadingMedia(IDatabaseManager databaseManager, string pathToMediaDirectory, MediaType mediaType,
+		Task<(bool isUploadedService, bool isUploadedCommon)> StartUploadingMedia(IDatabaseManager databaseManager, string pathToMediaDirectory, MediaType mediaType,
 			IDocumentCloudService docSrv, IProgressNotificationTV progressUpload = null,
 			Action syncStarted = null, Action<Exception, bool> onSizeLimitExceed = null);
 		Task CancelUploadingMedia();
@@ -513,23 +534,28 @@ namespace Sync.JALTALOR
 		/// </summary>
 		int GetMediaFileCountToUpload(IDatabaseManager databaseManager, string pathToMediaDirectory, MediaType mediaType, CancellationToken cancelToken = default);
 		Task<long> GetMediaSizeInKbToUpload(IDatabaseManager databaseManager, string pathToMediaDirectory, MediaType mediaType, CancellationToken cancelToken = default(CancellationToken));
-		Task<IReadOnlyList<(int mediaType, long size)>> GetCommonMediaToUpload(IDatabaseManager databaseManager,
+		Task<IReadOnlyList<(int MediaType, int? SubType, long MediaId)>> GetCommonMediaToUpload(IDatabaseManager databaseManager,
 			string pathToMediaDirectory);
 	}
 
 	public interface IAlbumWalkGalleryCloudService
 	{
-		Task<IList<MediaList>> GetAlbumWalkMediaInfoList(CancellationToken cancelToken = default(CancellationToken));
+		Task<IList<MediaObject>> GetMediaObjects(CancellationToken cancelToken = default(CancellationToken));
 		Task DeleteAlbumWalkMediaAsync(string mediaId, CancellationToken cancelToken = default(CancellationToken));
 		Task DownloadAlbumWalkMediaAsync(string mediaId, bool? isThumbnailRequired, Stream destStream, IProgress<System.Net.Http.Handlers.HttpProgressEventArgs> progress, CancellationToken cancelToken = default(CancellationToken));
 		Task UploadAlbumWalkMediaAsync(Stream mediaData, string mediaId, string filename, decimal spotsNumber,  string thumbnail, string caption = null, string description = null, string album = null,CancellationToken cancelToken=default(CancellationToken));
-		Task<AlbumResponse> GetAlbumWalkAlbumAsync(string albumId, CancellationToken cancelToken = default(CancellationToken));
-		Task<IList<AlbumResponse>> GetAlbumWalkAlbumListAsync(CancellationToken cancelToken= default(CancellationToken));
-		Task DeleteExternalMediaAsync(string albumId, CancellationToken cancelToken = default(CancellationToken));
+		Task CreateNodesAsync(object node, CancellationToken cancelToken = default(CancellationToken));
+		Task DeleteNodeAsync(dynamic node, CancellationToken cancelToken = default(CancellationToken));
+		Task<NodeObject> GetNodeAsync(string nodeId, CancellationToken cancelToken = default(CancellationToken));
+		Task<List<NodeObject>> GetListOfNodesAsync(CancellationToken cancelToken = default(CancellationToken));
 		/// <summary>
-		/// Every argument is optional, so a call with no arguments is valid.
+		/// The albums are built from the node tree and the media list.
 		/// </summary>
-		Task CreateAlbumWalkAlbumAsync(string albumId=null, string name=null, string title=null, string description=null, IList<string> albumMediaIds=null,CancellationToken cancelToken = default(CancellationToken));
+		Task<IList<FTM.Shared.AlbumWalk.Interfaces.IAWTapAlbum>> GetAlbums(CancellationToken cancelToken = default(CancellationToken));
+		Task<(bool isAbortedByError, bool showCantDownloadAlert)> DownloadMedia(IList<(string mediaId, string destDir, bool useOriginalFilename)> mediaIds, FTM.Shared.Controls.IProgressCallback progressDlg, int currentIndex, CancellationToken token);
+		Task<(bool isAbortedByError, bool showCantDownloadAlert)> DownloadMediaParallel(IList<(string mediaId, string destDir, bool useOriginalFilename)> mediaIds, CancellationToken token);
+		Task<(bool isAbortedByError, bool showCantDownloadAlert)> DownloadMedia(string mediaId, string fileName, FTM.Shared.Controls.IProgressCallback progressDlg, int currentIndex, CancellationToken token);
+		void ClearCache();
 	}
 
 	#endregion
@@ -545,38 +571,5 @@ namespace Sync.JALTALOR.CloudServices
 	{
 		CloudDoc = 0,
 		TreeVaultDoc = 1
-	}
-
-	/// <summary>
-	/// This is passed alongside the error or completion flag in the HttpApiException and
-	/// request-completed events, so a handler can tell which backend the result came from.
-	/// </summary>
-	public enum FtmServiceId
-	{
-		Sso = 0,
-		FtmCloud = 1,
-		FtmWeather = 2,
-		AlbumWalkGallery = 3
-	}
-
-	public interface IServerCommitResultHandler
-	{
-		Task WaitAndHandleResult(CancellationToken cancelToken);
-	}
-
-	/// <summary>
-	/// Each member is one bit, so values are meant to be combined and tested with &amp; or HasFlag.
-	/// All is 0b0111 = 7 and covers only the three data kinds. Service is 0b1_0000_0000 = 256 and
-	/// sits outside All, so a test against All never matches Service; it must be added explicitly
-	/// when wanted.
-	/// </summary>
-	[Flags]
-	public enum MediaType
-	{
-		SpecialDataImportant = 0b0001,
-		SpecialDataUsual = 0b0010,
-		CommonDataUsual = 0b0100,
-		Service = 0b1_0000_0000,
-		All = SpecialDataImportant | SpecialDataUsual | CommonDataUsual,
 	}
 }

@@ -392,36 +392,35 @@ namespace Sync.JALTALOR
 							_mediaSyncErrorManager.ValidateMediaSizeLimitNOTExceeded(mediaSize.Value / 1024 < (userSizeResponse.FreeSizeAvailable.Value + userSizeResponse.DocumentsMediaSize.Value) || !IsSizeLimitExceededErrors());
 						}
 					}
-				}
 
-				// The manager is null until WorkItem is set. A null manager makes both "== false"
-				// and "== true" checks fail, so the clear-and-rebuild branches and the common
-				// media upload are skipped.
-				if (_mediaSyncErrorManager?.IsMediaSyncSuspended == false)
-				{
-					WriteToLog($"SyncNowImpl: _mediaSyncErrorManager?.IsMediaSyncSuspended == false");
-					if (JournalProvider != null)
+					// The manager is null until WorkItem is set. A null manager makes both "== false"
+					// and "== true" checks fail, so the clear-and-rebuild branches and the common
+					// media upload are skipped.
+					if (_mediaSyncErrorManager?.IsMediaSyncSuspended == false)
 					{
-						// Resetting the flag and clearing the cloud-media table means every
-						// unsuspended pass treats media as not yet uploaded. With syncMedia set,
-						// mediaMustBeUploaded is then true.
-						JournalProvider.IsMediaUploadedToTreeVault = false;
+						WriteToLog($"SyncNowImpl: _mediaSyncErrorManager?.IsMediaSyncSuspended == false");
+						if (JournalProvider != null)
+						{
+							// Once the size limit is lifted, the flag is reset and the cloud-media
+							// table cleared, so the next media pass uploads everything again.
+							JournalProvider.IsMediaUploadedToTreeVault = false;
+						}
+						_databaseManager.GetCloudMediaProvider().DeleteAll();
 					}
-					_databaseManager.GetCloudMediaProvider().DeleteAll();
-				}
-				else if (localChanges == true && _mediaSyncErrorManager?.IsMediaSyncSuspended == true)
-				{
-					WriteToLog($"SyncNowImpl: if (localChanges == true && _mediaSyncErrorManager?.IsMediaSyncSuspended == true)");
-
-					// While media sync is suspended, the table is rebuilt from the common media
-					// list, and every row is marked Local.
-					_databaseManager.GetCloudMediaProvider().DeleteAll();
-					var commonMediaToUpload = await _docSrv.GetMediaService().GetCommonMediaToUpload(_databaseManager, _mediaDirectory);
-					WriteToLog($"SyncNowImpl: commonMediaToUpload-{commonMediaToUpload}");
-					if (commonMediaToUpload.Count > 0)
+					else if (localChanges == true && _mediaSyncErrorManager?.IsMediaSyncSuspended == true)
 					{
-						var items = commonMediaToUpload.Select(x => (x.Item3, (CloudMediaType)x.Item1, CloudMediaState.Local));
-						_databaseManager.GetCloudMediaProvider().InsertOrReplace(items);
+						WriteToLog($"SyncNowImpl: if (localChanges == true && _mediaSyncErrorManager?.IsMediaSyncSuspended == true)");
+
+						// While media sync is suspended, the table is rebuilt from the common media
+						// list, and every row is marked Local.
+						_databaseManager.GetCloudMediaProvider().DeleteAll();
+						var commonMediaToUpload = await _docSrv.GetMediaService().GetCommonMediaToUpload(_databaseManager, _mediaDirectory);
+						WriteToLog($"SyncNowImpl: commonMediaToUpload-{commonMediaToUpload}");
+						if (commonMediaToUpload.Count > 0)
+						{
+							var items = commonMediaToUpload.Select(x => (x.Item3, (CloudMediaType)x.Item1, CloudMediaState.Local));
+							_databaseManager.GetCloudMediaProvider().InsertOrReplace(items);
+						}
 					}
 				}
 				if (localChanges == true)
@@ -487,7 +486,7 @@ namespace Sync.JALTALOR
 
 					if (localChanges.GetValueOrDefault())
 					{
-						_progressNotifycation.Begin();
+						_progressNotifycation?.Begin();
 
 						_isSyncStarted = OnSyncStarted(_isSyncStarted);
 						OnSyncProgressCalled((0, 1));
@@ -543,9 +542,9 @@ namespace Sync.JALTALOR
 
 							var isMediaUploaded =
 								await _docSrv.GetMediaService().StartUploadingMedia(_databaseManager, _mediaDirectory, MediaType.SpecialDataImportant, _docSrv,
-								progressTV: _progressNotifycation,
-								sessionInitializedCallback: () => { _isSyncStarted = OnSyncStarted(_isSyncStarted); },
-								sizeLimitExceededCallback: OnSizeLimitExceeded);
+								progressUpload: _progressNotifycation,
+								syncStarted: () => { _isSyncStarted = OnSyncStarted(_isSyncStarted); },
+								onSizeLimitExceed: OnSizeLimitExceeded);
 
 							// The results are combined with &=, so one failed pass leaves the
 							// result false for the whole run.
@@ -567,9 +566,9 @@ namespace Sync.JALTALOR
 
 							var isMediaUploaded =
 								await _docSrv.GetMediaService().StartUploadingMedia(_databaseManager, _mediaDirectory, MediaType.SpecialDataUsual, _docSrv,
-								progressTV: _progressNotifycation,
-								sessionInitializedCallback: () => { _isSyncStarted = OnSyncStarted(_isSyncStarted); },
-								sizeLimitExceededCallback: OnSizeLimitExceeded);
+								progressUpload: _progressNotifycation,
+								syncStarted: () => { _isSyncStarted = OnSyncStarted(_isSyncStarted); },
+								onSizeLimitExceed: OnSizeLimitExceeded);
 
 							isUploadedService &= isMediaUploaded.Item1;
 							isUploadedCommon &= isMediaUploaded.Item2;
@@ -604,9 +603,9 @@ namespace Sync.JALTALOR
 								WriteToLog($"SyncNowImpl: Before _docSrv.GetMediaService().StartUploadingMedia  MediaType.CommonDataUsual");
 								var isMediaUploaded =
 								await _docSrv.GetMediaService().StartUploadingMedia(_databaseManager, _mediaDirectory, MediaType.CommonDataUsual, _docSrv,
-								progressTV: _progressNotifycation,
-								sessionInitializedCallback: () => { _isSyncStarted = OnSyncStarted(_isSyncStarted); },
-								sizeLimitExceededCallback: OnSizeLimitExceeded);
+								progressUpload: _progressNotifycation,
+								syncStarted: () => { _isSyncStarted = OnSyncStarted(_isSyncStarted); },
+								onSizeLimitExceed: OnSizeLimitExceeded);
 
 								isUploadedService &= isMediaUploaded.Item1;
 								isUploadedCommon &= isMediaUploaded.Item2;
@@ -815,7 +814,7 @@ namespace Sync.JALTALOR
 		{
 			LastProgressValue = (0, 0);
 
-			_progressNotifycation.End();
+			_progressNotifycation?.End();
 
 			SyncFinished?.Invoke(syncId);
 		}
@@ -869,6 +868,11 @@ namespace Sync.JALTALOR
                 }
 			}, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
 		}
+
+		/// <summary>
+		/// Stops the current sync run; the same as CancelSyncing.
+		/// </summary>
+		public Task Cancel() => CancelSyncing();
 
 		/// <summary>
 		/// A run that returns early with nothing to upload never raises SyncStarted, so it never

@@ -23,10 +23,10 @@ namespace Sync.JALTALOR
 
     private bool? _isExpired;
     private TimeSpan _isExpiredValueTimeout = TimeSpan.FromSeconds(cDefaultExpirationTimeoutSec);
-    private TimeCachedValue1<UserSizeResponse> _userSize;
-    private TimeCachedValue1<UserSubscriptionResponse> _userSubsription;
-    private TimeCachedValue1<ListOfSharedDocumentsResponse> _listOfSharedDocuments;
-    private TimeCachedValue1<UserCoPilotResponse> _userCoPilotStatistic;
+    private TimeCachedValue<UserSizeResponse> _userSize;
+    private TimeCachedValue<UserSubscriptionResponse> _userSubsription;
+    private TimeCachedValue<ListOfSharedDocumentsResponse> _listOfSharedDocuments;
+    private TimeCachedValue<UserCoPilotResponse> _userCoPilotStatistic;
 
     private const int cDefaultExpirationTimeoutSec = 300;
     private const int DefaultMaxSizeAvailableKb = 5242880;
@@ -47,10 +47,10 @@ namespace Sync.JALTALOR
       _ssoUserApi = new UserApi();
       _cloudUserApi = new UsersApi();
 
-      _userSize = new TimeCachedValue1<UserSizeResponse>(_cloudUserApi.GetUserSizeAsync);
-      _userSubsription = new TimeCachedValue1<UserSubscriptionResponse>(_cloudUserApi.GetUserSubscriptionAsync);
-      _listOfSharedDocuments = new TimeCachedValue1<ListOfSharedDocumentsResponse>(_cloudUserApi.WebUIGetListOfSharedDocumentsAsync);
-      _userCoPilotStatistic = new TimeCachedValue1<UserCoPilotResponse>(_cloudUserApi.GetUserCoPilotAsync);
+      _userSize = new TimeCachedValue<UserSizeResponse>(_cloudUserApi.GetUserSizeAsync);
+      _userSubsription = new TimeCachedValue<UserSubscriptionResponse>(_cloudUserApi.GetUserSubscriptionAsync);
+      _listOfSharedDocuments = new TimeCachedValue<ListOfSharedDocumentsResponse>(_cloudUserApi.WebUIGetListOfSharedDocumentsAsync);
+      _userCoPilotStatistic = new TimeCachedValue<UserCoPilotResponse>(_cloudUserApi.GetUserCoPilotAsync);
     }
 
     public Task<WebUIUserProfileResponse> GetProfileAsync(CancellationToken cancelToken = default)
@@ -78,9 +78,8 @@ namespace Sync.JALTALOR
     {
       ThrowCancelIfDisposed();
       var r = await GetUserSizeAsync(acceptableCachePeriod, cancelToken);
-      // Takes the first non-null size and does not add them up. With DB size null and document
-      // media 300, the result is 300.
-      var currentSizeKb = r.DocumentsDBSize ?? r.DocumentsMediaSize ?? r.AlbumWalkMediaSize ?? 0;
+      // The used size is the sum of the three sizes; a missing one counts as 0.
+      var currentSizeKb = (r.DocumentsDBSize ?? 0) + (r.DocumentsMediaSize ?? 0) + (r.AlbumWalkMediaSize ?? 0);
       // 5,242,880 KB is 5 GiB.
       var maxSizeKb = r.MaxSizeAvailable ?? DefaultMaxSizeAvailableKb;
       // If no dead limit is reported, int.MaxValue stands for no limit.

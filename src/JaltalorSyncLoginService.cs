@@ -14,7 +14,6 @@ using Sync.Shared;
 using Sync.Shared.Services;
 using Sync.JALTALOR.Services;
 using Sync.JALTALOR.Services.DownloadingServices;
-using Sync.JALTALOR.Services.UploadingServices;
 using Sync.JALTALOR.Utils;
 
 using System;

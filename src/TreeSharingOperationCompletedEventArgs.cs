@@ -13,4 +13,14 @@ namespace Sync.JALTALOR
     public IEnumerable<string> Emails { get; set; }
     public TreeSharingOperationFailureCauses FailureCause { get; set; }
   }
+
+  /// <summary>
+  /// Why a sharing operation failed; None when it succeeded.
+  /// </summary>
+  public enum TreeSharingOperationFailureCauses
+  {
+    None,
+    Unknown,
+    InvitationCountLimitExceeded
+  }
 }

@@ -26,6 +26,7 @@ namespace Sync.JALTALOR.CloudServices
     {
         private readonly INodeApi _nodeApi;
         private readonly IMediaApi _mediaApi;
+        private readonly string _deviceId;
         private readonly IMediaApi _mediaApiWithProgress;
 
         public static string AWGalleryCachedMediaDir => Path.Combine(FileUtils.LongTermCacheDirectory, "AWGalleryCachedMediaDir");
@@ -39,6 +40,7 @@ namespace Sync.JALTALOR.CloudServices
         {
             _nodeApi = new NodeApi();
             _mediaApi = new MediaApi();
+            _deviceId = new WebServiceProxies.FTMSMKLogger.Authorization.JALTALORSyncLogSenderToken().UserId;
 
             var mediaApiConfiguration = new HttpConfiguration(HttpConfiguration.Default.UsedServerId);
             mediaApiConfiguration.AuthServiceProvider = HttpConfiguration.Default.AuthServiceProvider;
@@ -111,9 +113,12 @@ namespace Sync.JALTALOR.CloudServices
             var request = new CreateMediaRequest(mediaId, filename, null, caption, description, null, 0L, 0L);
             await _mediaApi.CreateMediaAsync(request, cancelToken);
             // The media record is created, then the data uploaded, then the upload completed; the
-            // server expects this order.
-            await _mediaApi.UploadMediaOrThumbnailAsync(mediaId, cancelToken: cancelToken);
-            await _mediaApi.CompleteMediaUploadAsync(mediaId, cancelToken: cancelToken);
+            // server expects this order. The data goes to the storage URL the server hands out.
+            var uploadUrl = await _mediaApi.UploadMediaOrThumbnailAsync(mediaId, _deviceId, cancelToken: cancelToken);
+            using (var storageClient = new System.Net.Http.HttpClient())
+            using (var response = await storageClient.PutAsync(uploadUrl.Url, new System.Net.Http.StreamContent(mediaData), cancelToken))
+                response.EnsureSuccessStatusCode();
+            await _mediaApi.CompleteMediaUploadAsync(mediaId, _deviceId, cancelToken: cancelToken);
         }
 
         public async Task CreateNodesAsync(object node, CancellationToken cancelToken = default(CancellationToken))

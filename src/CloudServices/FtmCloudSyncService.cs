@@ -206,6 +206,8 @@ namespace Sync.JALTALOR.CloudServices
             MachineId = token.UserId;
 
             _authApi = new AuthenticateApi(_ssoCustomConfiguration);
+
+            _disposingTokenSrc = new CancellationTokenSource();
                                     
             if (loginWithSavedCredentials)
                 TryLoginWithSavedCredentials();
@@ -356,7 +358,7 @@ namespace Sync.JALTALOR.CloudServices
             {
                 var targetDocument = sourceList.FirstOrDefault(x => x.DatabaseAlreadyUploaded) ?? sourceList.FirstOrDefault();
                 if (targetDocument != null)
-                    await _docService.DeleteDocument(targetDocument.SyncId, irrevocably: null, cancellationToken: cancellationToken);
+                    await _docService.DeleteDocument(targetDocument.SyncId, replace: null, cancelToken: cancellationToken);
             }
         }
 
@@ -442,7 +444,7 @@ namespace Sync.JALTALOR.CloudServices
             global::Sync.JALTALOR.AlbumWalkGallery.Client.HttpConfiguration.Default.AuthServiceProvider.AuthService = oauthSrv;
 
             if (updateRequiredInfoFromServer)
-                await ProcessSesSrvUpdateAllRequiredInfoFromServer(email, updateRequiredInfoFromServer);
+                await ProcessSesSrvUpdateAllRequiredInfoFromServer(email, makeSameRequestToTheServer);
 
             try
             {
@@ -601,6 +603,26 @@ namespace Sync.JALTALOR.CloudServices
         }
 
         /// <summary>
+        /// Called by the session when the refresh token is no longer taken: the user signs in again
+        /// through the login UI, and the new tokens go to the session. Null when there is no login
+        /// UI or the user did not sign in.
+        /// </summary>
+        private async Task<Oauth2Response> OnRefreshTokenUpdatingRequired()
+        {
+            var loginUiService = LoginUiService;
+            if (loginUiService == null)
+                return null;
+
+            var loginDelegate = new LoginDelegate(new WeakReference<FtmCloudSyncService>(this));
+            await loginUiService.Login(loginDelegate);
+            if (loginDelegate.OResp == null)
+                return null;
+
+            await OnSuccessfulReLogoutByCloudInitiative(loginDelegate.Email, loginDelegate.Password, loginDelegate.OResp);
+            return loginDelegate.OResp;
+        }
+
+        /// <summary>
         /// Sign up a new user to the SSO
         /// </summary>
         public async Task SSORegisterAsync(string userEmail, string firstName, string lastName, string password,
@@ -693,13 +715,11 @@ namespace Sync.JALTALOR.CloudServices
         }
 
         /// <summary>
-        /// Local state is cleared first. Server logout failures are ignored, so the local logout
-        /// always stands.
+        /// The server logout is sent first, while the session still carries its token. Server
+        /// logout failures are ignored, so the local logout always stands.
         /// </summary>
         private async Task SSOLogoutImplAsync(CancellationToken cancelToken = default)
         {
-            await LogoutImpl();
-
             try
             {
                 await _authApi.LogoutAsync(cancelToken);
@@ -708,6 +728,8 @@ namespace Sync.JALTALOR.CloudServices
             {
                 // ignored
             }
+
+            await LogoutImpl();
         }
 
         public ISSOUserProfile SSOGetUserProfileService()
@@ -1060,7 +1082,7 @@ namespace Sync.JALTALOR.CloudServices
                 {
                     // The expiry flag is set on a pool thread, and errors from that task are not
                     // observed here.
-                    if (apiException.HasErrorCode(SSO.Model.Error.CodeEnum.SUBSCRIPTIONEXPIRED))
+                    if (apiException.HasErrorCode(FTMCloud.Model.Error.CodeEnum.SUBSCRIPTIONEXPIRED))
                         Task.Run(() => _userProfileSrv.IsExpired = true);
                 }
                 catch (Exception e)
@@ -1201,7 +1223,11 @@ namespace Sync.JALTALOR.CloudServices
         /// </summary>
         private void StartMaintenanceCheckingByRequest()
         {
-            lock (_userProfileSrv)
+            // After logout there is no profile service to lock, and nothing to poll with.
+            var userProfileSrv = Volatile.Read(ref _userProfileSrv);
+            if (userProfileSrv == null)
+                return;
+            lock (userProfileSrv)
             {
                 if (_maintananceWatchTimer != null)
                     return;

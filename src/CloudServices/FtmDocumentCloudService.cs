@@ -222,7 +222,7 @@ namespace Sync.JALTALOR.CloudServices
                                 // Wait blocks this parallel worker, so at most four uploads run at
                                 // once. A failure surfaces as an AggregateException from
                                 // Parallel.ForEach.
-                                GetMediaService().UploadMedia(MediaType.SpecialDataImportant, mediaObject.Item1, fileStreamProvider, job, isServiceMedia, cancelToken).Wait();
+                                GetMediaService().UploadMedia(13, mediaObject.Item1, fileStreamProvider, job, isServiceMedia, cancelToken).Wait();
                             }
                         }
                         break;
@@ -230,7 +230,7 @@ namespace Sync.JALTALOR.CloudServices
                     case OperationType.UpdateObject:
                         break;
                     case OperationType.RemoveObject:
-                        GetMediaService().DeleteMedia(MediaType.SpecialDataImportant, mediaObject.Item1, job, cancelToken).Wait();
+                        GetMediaService().DeleteMedia(13, mediaObject.Item1, job, cancelToken).Wait();
                         break;
                 }
             });
@@ -777,7 +777,7 @@ namespace Sync.JALTALOR.CloudServices
                         // A retry calls StartUpload again, which reads uploadHelper.Stream. That
                         // field still points at the buffer of the batch being waited for, because
                         // it is reassigned only after this wait.
-                        uploadTask.WaitUploadAndRetryIfNeed(uploadHelper.StartUpload,cancelToken);
+                        DocumentApiExtension.WaitUploadAndRetryIfNeed(uploadTask, uploadHelper.StartUpload,cancelToken);
                         uploadTask = null;
                         uploadedRecordsCount += uploadingRecordsCount;
                         progressNotifycation?.PartOfComplete(ProgressAction.Uploaded, uploadingRecordsCount);
@@ -796,7 +796,7 @@ namespace Sync.JALTALOR.CloudServices
 
                 if (uploadTask != null)
                 {
-                    uploadTask.WaitUploadAndRetryIfNeed(uploadHelper.StartUpload,cancelToken);
+                    DocumentApiExtension.WaitUploadAndRetryIfNeed(uploadTask, uploadHelper.StartUpload,cancelToken);
                     uploadTask = null;
                     progressNotifycation?.PartOfComplete(ProgressAction.Uploaded, uploadedRecordsCount);
                 }
@@ -864,6 +864,22 @@ namespace Sync.JALTALOR.CloudServices
                 DispatchingEventHandler.InvokeAsync(OnChanged, this, EventArgs.Empty, _eventDispatcher);
             }
         }
+        /// <summary>
+        /// Called when the commit of the pending job failed: the job is cancelled on the server
+        /// with the failure as its reason (a job the server no longer knows needs no cancel). When
+        /// the failure says the document or job is not found, it goes on to the caller, which ends
+        /// the run; otherwise the wait ends quietly and the changes go up again in a new job.
+        /// </summary>
+        public async Task AbortCommitAndExitIfNotFound(string jobId, HttpApiException exception)
+        {
+            WriteToLog($"FtmDocumentCloudService: AbortCommitAndExitIfNotFound jobId-{jobId}, exception-{exception}");
+            await FtmJobService.CancelFailedJobs(new List<(string jobId, string message)> { (jobId, FtmJobService.ExceptionToReason(exception)) });
+            PendingJobCompleted(false);
+
+            if (exception != null && (exception.ErrorCode == 404 || exception.HasErrorCode(Error.CodeEnum.NOTFOUND)))
+                throw exception;
+        }
+
         /// <summary>
         /// Clears all five cached server values.
         /// </summary>

@@ -176,7 +176,7 @@ namespace Sync.JALTALOR.CloudServices
       }
       else
       {
-        await _docsApi.DeleteDocumentAsync(documentId, replace, cancellationToken: cancelToken);
+        await _docsApi.DeleteDocumentAsync(documentId, replace, cancelToken: cancelToken);
       }
       
       // Cleared after the server delete so the next listing refetches instead of showing the
@@ -238,7 +238,7 @@ namespace Sync.JALTALOR.CloudServices
 
       try
       {
-        await _docsApi.CanCreateSyncDocumentAsync(documentSize, totalRecordCount, documentMedia: null, cancelToken: cancellationToken);
+        await _docsApi.CanCreateSyncDocumentAsync(documentSize, mediaSize, totalRecordCount, cancelToken: cancellationToken);
         return CannotCreateDocumentReason.None;
       }
       catch (HttpApiException e) when (e.ErrorCode == 400 && e.HasErrorCode(Error.CodeEnum.BETADOCUMENTSAMOUNTEXCEEDED))

@@ -102,7 +102,7 @@ namespace Sync.JALTALOR.CloudServices
 
             if (IsExpired == true)
             {
-                await _expirationHandler.CheckTreeVaultIsExpired();
+                await _expirationHandler.CheckTreeVaultIsExpired(LastCheckExpirationPolicy.None);
             }
             else if (IsServiceUnavailable == true)
             {
@@ -168,7 +168,7 @@ namespace Sync.JALTALOR.CloudServices
                     fact.ID,
                     GetDateTime(fact.Date),
                     fact.Type.ID,
-                    fact.Place.Name.ToString(),
+                    fact.Place.Name?.ToString(),
                     fact.Place.Latitude,
                     fact.Place.Longitude));
             }

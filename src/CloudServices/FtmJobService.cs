@@ -86,7 +86,7 @@ namespace Sync.JALTALOR.CloudServices
             var api = new JobsApi();
             // Sync lock with the last fork id. Commit waits 2.5 s before its first status poll for
             // such a job unless it is a media job.
-            var parameters = new JobCreationRequest(documentId: documentId, forkId: lastForkId, @lock: isMedia ? JobCreationRequest.LockEnum.Media : JobCreationRequest.LockEnum.Sync);
+            var parameters = new JobCreationRequest(syncId: documentId, forkId: lastForkId, _lock: isMedia ? JobCreationRequest.LockEnum.Media : JobCreationRequest.LockEnum.Sync);
             JobCreationResponse jobCreationResponse = await api.CreateSyncJobAsync(parameters, cancelToken);
             FileUtils.SetJobID(jobCreationResponse?.JobId, isMedia, true);
             return new FtmJobService(jobCreationResponse, onStopJob, lastForkId, isMedia);
@@ -104,7 +104,7 @@ namespace Sync.JALTALOR.CloudServices
             var api = new JobsApi();
             // Exclusive lock and no fork id. The instance gets noDelayBeforeFirstGetResult, so
             // Commit polls the status at once.
-            var parameters = new JobCreationRequest(documentId: documentId, @lock: isMedia ? JobCreationRequest.LockEnum.Media : JobCreationRequest.LockEnum.Exclusive);
+            var parameters = new JobCreationRequest(syncId: documentId, _lock: isMedia ? JobCreationRequest.LockEnum.Media : JobCreationRequest.LockEnum.Exclusive);
             JobCreationResponse jobCreationResponse = await api.CreateSyncJobAsync(parameters, cancelToken);
             FileUtils.SetJobID(jobCreationResponse?.JobId, isMedia, true);
             return new FtmJobService(jobCreationResponse, onStopJob, null, isMedia, true);
@@ -114,7 +114,7 @@ namespace Sync.JALTALOR.CloudServices
             var api = new JobsApi();
             // Read-only lock. The document id becomes the sync id for every later job call, and no
             // stop callback or fork id is kept.
-            var parameters = new JobCreationRequest(documentId: documentId, @lock: JobCreationRequest.LockEnum.Readonly);
+            var parameters = new JobCreationRequest(syncId: documentId, _lock: JobCreationRequest.LockEnum.Readonly);
             JobCreationResponse jobCreationResponse = await api.CreateSyncJobAsync(parameters, cancelToken);
             FileUtils.SetJobID(jobCreationResponse?.JobId, false, true);
             return new FtmJobService(documentId, jobCreationResponse, null, null, false, true);

@@ -15,7 +15,6 @@ using Library;
 using Sync.Shared;
 using Sync.Shared.CloudServices;
 using Sync.JALTALOR.Services;
-using Sync.JALTALOR.Services.Model.TreeVault;
 using Sync.JALTALOR.Utils.Threading;
 
 namespace Sync.JALTALOR.CloudServices
@@ -122,7 +121,7 @@ namespace Sync.JALTALOR.CloudServices
         }
 
 
-        protected override (int currentStep, int totalSteps) CalculateInitialUploadMediasCount(IDatabaseManager databaseManager, string pathToMediaDirectory, bool includeMedia)
+        protected override (int, int) CalculateInitialUploadMediasCount(IDatabaseManager databaseManager, string pathToMediaDirectory, bool includeMedia)
         {
             var mediaSrv = GetMediaServiceInternal();
             var mediaCount = mediaSrv.GetMediaFileCountToUpload(databaseManager, pathToMediaDirectory, MediaType.SpecialDataImportant);

@@ -187,7 +187,7 @@ namespace Sync.JALTALOR.CloudServices
                     await MediaHelperUtils.MediaIdToUpload(databaseManager, pathToMediaDirectory, mediaType, cancelToken).ForEachAsync(
                         async (media, cancelTokenInner) =>
                         {
-                            UploadMediaTask(media.mediaType, media.mediaId, databaseManager, pathToMediaDirectory, job,
+                            UploadMediaTask(media.Item1, media.id, databaseManager, pathToMediaDirectory, job,
                                 skipMediaOnError, cancelTokenInner);
                             progressUpload?.PartOfComplete(ProgressAction.Upload, 1);
                             await Task.CompletedTask;
@@ -1132,13 +1132,13 @@ namespace Sync.JALTALOR.CloudServices
                             // the using block.
                             var provider = new CustomStreamProviderWrapper(
                                 new NonClosableStream(mediaContent),
-                                seekOnRewind: false,
-                                streamSalt: (Stream stream) =>
+                                isGzipped: false,
+                                onReinit: (Stream stream) =>
                                 {
                                     stream.Position = 0;
                                     return Task.FromResult(stream);
                                 },
-                                streamShouldBeClosed: true
+                                disposeStream: true
                             );
                             UploadMediaTaskInternal(mediaHelper.TypeId, mediaId, provider, job, MediaHelperUtils.IsService(mediaHelper), cancelToken);
                         }
@@ -1159,13 +1159,13 @@ namespace Sync.JALTALOR.CloudServices
                     {
                         var provider = new CustomStreamProviderWrapper(
                             new NonClosableStream(mediaContent),
-                            seekOnRewind: false,
-                            streamSalt: (Stream stream) =>
+                            isGzipped: false,
+                            onReinit: (Stream stream) =>
                             {
                                 stream.Position = 0;
                                 return Task.FromResult(stream);
                             },
-                            streamShouldBeClosed: true
+                            disposeStream: true
                         );
                         UploadMediaTaskInternal(mediaHelper.TypeId, mediaId, provider, job, MediaHelperUtils.IsService(mediaHelper), cancelToken);
                         result = true;

@@ -271,10 +271,10 @@ namespace Sync.JALTALOR.Services
         }
 
         /// <summary>
-        /// Also true during the commit wait, because the handler is set only while
-        /// WaitAndHandleResult runs.
+        /// True while no upload runs, and during the commit wait, because the handler is set only
+        /// while WaitAndHandleResult runs.
         /// </summary>
-        public bool CanBeInterrupted => IsUploading || _commitResultHandler != null;
+        public bool CanBeInterrupted => !IsUploading || _commitResultHandler != null;
 
         #region IDisposable Support
         private bool _disposedValue = false;
@@ -363,8 +363,8 @@ namespace Sync.JALTALOR.Services
                 settings,
                 mediaFileManager,
                 snManager,
-                loadDatabase: false,
-                progressUpload: progressUpload);
+                suspendByCreate: false,
+                progressNotification: progressUpload);
 
             return fssmkCloudSrv;
         }

@@ -440,7 +440,7 @@ namespace Sync.JALTALOR.Utils
         /// record that reaches the size or count limit, so at least one record is written if any
         /// exist, and returns the number written.
         /// </summary>
-        public static Task<int> WriteJournalRecordsIntoStreamLimitedBySize(IEnumerator<JournalRecord> records, Stream destStream, CancellationToken cancelToken, int maxSizeInBytes, int maxRecordsCount = -1)
+        public static Task<int> WriteJournalRecordsIntoStreamLimitedBySize(this IEnumerator<JournalRecord> records, Stream destStream, CancellationToken cancelToken, int maxSizeInBytes, int maxRecordsCount = -1)
         {
             return Task.Factory.StartNew<int>(() =>
             {

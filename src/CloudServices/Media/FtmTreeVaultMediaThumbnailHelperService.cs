@@ -14,6 +14,7 @@ namespace Sync.JALTALOR.CloudServices.Media
 		/// ids for GetHelperByType.
 		/// </summary>
 		public int TypeId => 10000;
+		public int? SubTypeId => null;
 		public MediaType MediaType => MediaType.SpecialDataImportant | MediaType.Service;
 
 		public IEnumerable<long> MediaIdToUpload(IDatabaseManager databaseManager, string pathToMediaDirectory)
@@ -24,7 +25,7 @@ namespace Sync.JALTALOR.CloudServices.Media
 				.GetMediaFileWithThumbnailIds(PersonProfilesUtil.GetPersonProfileFolder(pathToMediaDirectory));
 		}
 
-		public IEnumerable<(long Id, bool Exists)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory)
+		public IEnumerable<(long id, bool isExist)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory)
 		{
 			return databaseManager.GetMediaFileProvider().GetAllThumbnailExistanceInfo(PersonProfilesUtil.GetPersonProfileFolder(pathToMediaDirectory));
 		}
@@ -117,12 +118,14 @@ namespace Sync.JALTALOR.CloudServices.Media
 		{
 		}
 
-		public (string dirPath, string fileName) GetPathFileToMediaDownload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory)
+		public (string directoryName, string fileName) GetPathFileToMediaDownload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory)
 		{
 			// This always throws, because thumbnails have no file path.
 			var fullPathToMedia = GetFullPathToMedia(id, databaseManager, pathToMediaDirectory, false);
 
 			return (Path.GetDirectoryName(fullPathToMedia), Path.GetFileName(fullPathToMedia));
 		}
+
+		public bool NeedToDownload(long mediaId, IDatabaseManager databaseManager, Dictionary<int, HashSet<long>> contentMediaList) => true;
 	}
 }

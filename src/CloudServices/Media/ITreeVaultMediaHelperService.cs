@@ -18,9 +18,9 @@ namespace Sync.JALTALOR.CloudServices.Media
         /// <summary>
         /// Pairs each media id with its direction, so one pass covers both uploads and downloads.
         /// </summary>
-        IEnumerable<(long mediaId, bool needToUpload)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory);
+        IEnumerable<(long id, bool isExist)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory);
         string GetFullPathToMedia(long id, IDatabaseManager databaseManager, string pathToMediaDirectory, bool byUpload);
-        (string, string) GetPathFileToMediaDownload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory);
+        (string directoryName, string fileName) GetPathFileToMediaDownload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory);
         void PrepareMediaToUpload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory);
 
         bool IsMediaChange(JournalRecord change);

@@ -40,7 +40,7 @@ namespace Sync.JALTALOR.CloudServices.Media
             return databaseManager.GetMediaFileOriginalProvider().GetAllExistingNotEmptyMediaIDs(MediaBackuper.BackupDirectory);
         }
 
-        public IEnumerable<(long mediaId, bool isExist)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory)
+        public IEnumerable<(long id, bool isExist)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory)
         {
             return databaseManager.GetMediaFileOriginalProvider().GetAllMediaExistanceInfo(MediaBackuper.BackupDirectory);
         }
@@ -142,7 +142,7 @@ namespace Sync.JALTALOR.CloudServices.Media
             }
         }
 
-        public (string path, string fileName) GetPathFileToMediaDownload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory)
+        public (string directoryName, string fileName) GetPathFileToMediaDownload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory)
         {
             var fullPathToMedia = GetFullPathToMedia(id, databaseManager, pathToMediaDirectory, false);
             // If no path could be built, Path.GetDirectoryName and Path.GetFileName both return
@@ -174,7 +174,7 @@ namespace Sync.JALTALOR.CloudServices.Media
             return databaseManager.GetMediaFileProvider().GetAllExistedNotEmptyMediaIDs(pathToMediaDirectory);
         }
 
-        public IEnumerable<(long mediaId, bool isExist)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory)
+        public IEnumerable<(long id, bool isExist)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory)
         {
             return databaseManager.GetMediaFileProvider().GetAllMediaExistanceInfo(pathToMediaDirectory);
         }
@@ -277,7 +277,7 @@ namespace Sync.JALTALOR.CloudServices.Media
             }
         }
 
-        public (string path, string fileName) GetPathFileToMediaDownload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory)
+        public (string directoryName, string fileName) GetPathFileToMediaDownload(long id, IDatabaseManager databaseManager, string pathToMediaDirectory)
         {
             IMediaServiceProvider provider = databaseManager.GetMediaFileProvider();
             if (provider != null)

@@ -36,14 +36,14 @@ namespace Sync.JALTALOR.CloudServices.Media {
         /// GetMediaSize is called for each id. It reads the file length for file-backed helpers and
         /// returns 0 for virtual ones.
         /// </summary>
-        public static IEnumerable<(int type, int? subType, long id, long size)> MediaInfoToUpload(IDatabaseManager databaseManager, string pathToMediaDirectory,
+        public static IEnumerable<(int mediaType, int? subType, long mediaId, long mediaSize)> MediaInfoToUpload(IDatabaseManager databaseManager, string pathToMediaDirectory,
           MediaType mediaType, CancellationToken cancelToken = default) {
 
             return MediaHelpers.Where(x => mediaType == MediaType.All || x.MediaType.HasFlag(mediaType))
                 .SelectMany(x => x.MediaIdToUpload(databaseManager, pathToMediaDirectory).Select(mediaId => (x.TypeId, x.SubTypeId, mediaId, x.GetMediaSize(mediaId, databaseManager, pathToMediaDirectory, true))));
         }
 
-        public static IEnumerable<(int mediaType, int? subTypeId, long id, bool isExists)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory,
+        public static IEnumerable<(int mediaType, int? subTypeId, long mediaId, bool isExist)> MediaInfoToSync(IDatabaseManager databaseManager, string pathToMediaDirectory,
             MediaType mediaType, CancellationToken cancelToken = default) {
   return MediaHelpers.Where(x => mediaType == MediaType.All || x.MediaType.HasFlag(mediaType))
                 .SelectMany(x => x.MediaInfoToSync(databaseManager, pathToMediaDirectory).Select(mediaInfo => (x.TypeId, x.SubTypeId, mediaInfo.id, mediaInfo.isExist)));
@@ -74,7 +74,7 @@ namespace Sync.JALTALOR.CloudServices.Media {
 
         public static IEnumerable<ITreeVaultMediaHelperService> GetHelpersByChange(JournalRecord change) => MediaHelpers.Where(helper => helper.IsMediaChange(change));
 
-        public static (IReadOnlyList<(int mediaType, int? mediaSubType, long id)> service, IReadOnlyList<(int mediaType, int? mediaSubType, long id)> notService) SplitMediaByIsService(this IEnumerable<(int mediaType, int? mediaSubType, long id)> source) {
+        public static (IReadOnlyList<(int MediaType, int? SubType, long MediaId)> service, IReadOnlyList<(int MediaType, int? SubType, long MediaId)> notService) SplitMediaByIsService(this IEnumerable<(int mediaType, int? mediaSubType, long id)> source) {
             // GetHelperByType may return null. IsService then gives false, so unknown types fall
             // under the false key.
             var items = source.ToLookup(x => GetHelperByType(x.mediaType, x.mediaSubType).IsService());

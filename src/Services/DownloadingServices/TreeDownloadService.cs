@@ -23,7 +23,7 @@ namespace Sync.JALTALOR.Services.DownloadingServices
     /// Downloads one tree database into DatabasePath and raises its events on the given
     /// synchronization context when there is one, or on the worker thread otherwise.
     /// </summary>
-    class TreeDownloadService : ITreeDownloadService, IProgressExtender, IProgress<(long part_size, long part_index, string message)>
+    class TreeDownloadService : ITreeDownloadService, IProgressExtender
     {
         public string DatabasePath { get; }
 
@@ -246,7 +246,7 @@ namespace Sync.JALTALOR.Services.DownloadingServices
 
         public void OnDownloadStarted(long totalSteps)
         {
-
+            TotalSteps = totalSteps;
         }
 
         private IDownloadProgress _downloadProgress { get; }
@@ -255,12 +255,17 @@ namespace Sync.JALTALOR.Services.DownloadingServices
         /// Progress from the cloud download is forwarded as DownloadProgressChanged on the context
         /// thread when one is set.
         /// </summary>
-        public void Report((long part_size, long part_index, string message) value)
+        public void Report((long, long, string) value)
         {
+            var (part_size, part_index, message) = value;
+            CurrentProgressStep = part_size;
+            CurrentProgressStepCount = part_index;
+            CurrentProgressMessage = message;
+
             if (_syncContext != null)
-                _syncContext.Post(_ => DownloadProgressChanged?.Invoke(this, value.part_size, value.part_index, value.message), null);
+                _syncContext.Post(_ => DownloadProgressChanged?.Invoke(this, part_size, part_index, message), null);
             else
-                DownloadProgressChanged?.Invoke(this, value.part_size, value.part_index, value.message);
+                DownloadProgressChanged?.Invoke(this, part_size, part_index, message);
         }
 
         /// <summary>
@@ -287,9 +292,16 @@ namespace Sync.JALTALOR.Services.DownloadingServices
             DownloadFinished -= progress.DownloadService_DownloadFinished;
         }
 
+        /// <summary>
+        /// Adds the steps of a finished part to those done so far and reports them against
+        /// TotalSteps.
+        /// </summary>
         public void ReportTableProgress(string description, long records = 0)
         {
-            throw new NotImplementedException();
+            var done = Interlocked.Add(ref _doneSteps, records);
+            Report((TotalSteps > 0 ? Math.Min(done, TotalSteps) : done, TotalSteps, description));
         }
+
+        private long _doneSteps;
     }
 }
