@@ -880,7 +880,7 @@ namespace Sync.JALTALOR.AlbumWalk
 			InitializeJsPropFromNodeObject(bgm, storyNode, bgmXfm);
 			if (!string.IsNullOrWhiteSpace(bgm.SyncableMediaPrefixBackgroundSound) || !string.IsNullOrWhiteSpace(bgm.Filename) || !string.IsNullOrWhiteSpace(bgm.Name))
 			{
-				if (AlbumWalkTapFile.MappedBgMusicNames.ContainsKey(bgm.Name))
+				if (bgm.Name != null && AlbumWalkTapFile.MappedBgMusicNames.ContainsKey(bgm.Name))
 				{
 					tap.BackGroundSoundServerMediaId = null;
 					tap.MediaIdList.Remove(bgm.SyncableMediaPrefixBackgroundSound);

@@ -621,7 +621,7 @@ namespace Sync.JALTALOR.CloudServices
 
         public string CancelJobReasonToString(CancelJobReason reason)
         {
-            return  $"{CancelJobReason.ErrorOther}:not provided";
+            return  $"{reason}:not provided";
         }
 
     }

@@ -1281,10 +1281,9 @@ namespace Sync.JALTALOR.CloudServices
         private void ResetCachedMediaInfoList()
         {
             // Moving the timestamp back 2*CacheTime (240 s) makes the next cached read refetch.
-            // The stored list is cleared in place, so a caller still holding the list returned
-            // earlier sees it empty.
+            // The stored list is dropped, not cleared, so a list handed out earlier stays intact.
             _mediaListTime = DateTime.UtcNow.AddSeconds(-(FtmTreeVaultMediaCloudService.CacheTime * 2));
-            _lastGotMediaListFromServer.Clear();
+            _lastGotMediaListFromServer = null;
         }
 
         private IList<MedialistResponse> _lastGotMediaListFromServer;
