@@ -1,10 +1,18 @@
-// Stand-in for the cloud servers: the /api/ endpoints (the tree cloud). The account answers are
-// computed from what is stored for the user; the subscription answers are a billing stand-in:
-// every user is unpaid and expired unless a test's own in-process call made it paid.
+// Stand-in for the cloud servers: the /api/ endpoints (the tree cloud) of the account, the documents
+// and their sharing; the jobs, tables, journal and media are in ApiJobEndpoints.cs, the sticky notes in
+// ApiStickyNoteEndpoints.cs. The account answers are computed from what is stored for the user; the
+// subscription answers are a billing stand-in: every user is unpaid and expired unless a test's own
+// in-process call made it paid. Errors answer the client's Error model ({"code", "error", ...}).
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
@@ -23,9 +31,27 @@ namespace CloudStandIn
         /// <summary>How long a paid subscription runs from the moment it is asked for.</summary>
         private static readonly TimeSpan PaidPeriod = TimeSpan.FromDays(365);
 
+        /// <summary>The invitation mail the client fills in and hands to the user's mail program.</summary>
+        private const string MailTemplate = "<html><body><p>{{ownerName}} has shared the family tree \"{{treeName}}\" with you.</p>" +
+            "<p><a href=\"{{link}}\">Open the tree</a></p></body></html>";
+
         public static void Map(RouteGroupBuilder group, CloudState state)
         {
             var api = state.Api();
+
+            group.AddEndpointFilter(async (context, next) =>
+            {
+                if (api.MaintenanceStatus is int status)
+                {
+                    var request = context.HttpContext.Request;
+                    var url = $"{request.Scheme}://{request.Host}/api/maintenance?cancelTime={Uri.EscapeDataString(api.MaintenanceCancelTime.ToString("o"))}";
+                    return Error(status, "SERVER_MAINTENANCE", "The service is under maintenance", url);
+                }
+                return await next(context);
+            });
+
+            ApiJobEndpoints.Map(group, state);
+            ApiStickyNoteEndpoints.Map(group, state);
 
             group.MapGet("users/profile", (HttpRequest request) => Authorized(state, request, user =>
                 Json(new { email = user.Email, firstName = user.FirstName, lastName = user.LastName })));
@@ -58,44 +84,325 @@ namespace CloudStandIn
             group.MapGet("subscription/prices", (HttpRequest request) => Authorized(state, request, user =>
                 Json(new { basicPlan = "$39.99", mediaPlan = "$59.99" })));
 
+            // UserCoPilotResponse: the user's figures, counted from what is stored.
+            group.MapGet("users/copilot", (HttpRequest request) => Authorized(state, request, user =>
+            {
+                var documents = api.DocumentsOf(user).ToList();
+                return Json(new { documentsCount = documents.Count, personsCount = documents.Sum(d => d.PersonsCount), mediaCount = documents.Sum(d => d.Media.Count) });
+            }));
+
+            group.MapGet("users/status", (HttpRequest request) => Authorized(state, request, user =>
+                api.LockedByNextOfKin.ContainsKey(user.Email)
+                    ? Error(423, "USER_HAS_BEEN_LOCKED_BY_NOK", "The account has been locked by the next of kin")
+                    : Json(new { status = "active" })));
+
+            // ListOfSharedDocumentsResponse: the trees others have shared with the user.
+            group.MapGet("users/sharing", (HttpRequest request) => Authorized(state, request, user =>
+                Json(new
+                {
+                    documents = api.Documents.Values.Where(d => d.Viewers.ContainsKey(user.Email)).Select(d => new
+                    {
+                        syncId = d.SyncId,
+                        docName = d.Name,
+                        ownerEmail = d.OwnerEmail,
+                        status = (string)d.Viewers[user.Email]["status"],
+                        accepted = (string)d.Viewers[user.Email]["accepted"]
+                    }).ToList()
+                })));
+
             group.MapGet("documents", (HttpRequest request) => Authorized(state, request, user =>
                 Json(new { documents = api.DocumentsOf(user).Select(ToDocumentGetResponse).ToList() })));
 
             group.MapGet("documents/cancreate", (HttpRequest request) => Authorized(state, request, user =>
             {
-                if (api.DocumentsOf(user).Count() >= api.MaxDocumentsPerUser)
-                    return Error(400, "BETA_DOCUMENTS_AMOUNT_EXCEEDED", "Documents amount exceeded");
-
+                if (api.ServerBusy)
+                    return Error(429, "SERVER_BUSY", "The server is busy, try again later");
+                if (api.LockedByNextOfKin.ContainsKey(user.Email))
+                    return Error(423, "USER_HAS_BEEN_LOCKED_BY_NOK", "The account has been locked by the next of kin");
                 long.TryParse(request.Query["documentSize"], out var documentSize);
                 long.TryParse(request.Query["mediaSize"], out var mediaSize);
-                var usedKb = api.DocumentsOf(user).Sum(d => ToKb(d.DbSize) + ToKb(d.MediaSize));
-                if (usedKb + ToKb(documentSize) + ToKb(mediaSize) > api.QuotaKbOf(user))
-                    return Error(400, "SIZE_LIMIT_EXCEEDED", "Size limit exceeded");
+                return CannotCreate(api, user, documentSize + mediaSize) ?? Results.Ok();
+            }));
 
-                return Results.Ok();
+            // DocumentRequest -> DocumentResponse (the new document)
+            group.MapPost("documents", (HttpRequest request) => AuthorizedAsync(state, request, async user =>
+            {
+                var body = await ReadJson(request) as JsonObject;
+                var syncId = (string)body?["syncId"];
+                if (string.IsNullOrEmpty(syncId))
+                    return Error(400, "REQUIRED", "syncId is required");
+                if (api.Documents.ContainsKey(syncId))
+                    return Error(400, "ALREADY_EXISTS", "A document with this syncId already exists");
+                var documentSize = body["documentSize"]?.GetValue<long>() ?? 0;
+                var refusal = CannotCreate(api, user, documentSize);
+                if (refusal != null)
+                    return refusal;
+                var document = api.AddDocument(user.Email, syncId, (string)body["docName"]);
+                document.AncestryTreeId = body["ancestryTreeId"]?.GetValue<long>() ?? 0;
+                return Json(ToDocumentGetResponse(document));
             }));
 
             group.MapGet("documents/{syncId}", (HttpRequest request, string syncId) => Authorized(state, request, user =>
             {
                 var document = api.DocumentOf(user, syncId);
-                return document == null ? Error(404, "NOT_FOUND", "Document not found") : Json(ToDocumentGetResponse(document));
+                return document == null ? NotFound("Document") : Json(ToDocumentGetResponse(document));
+            }));
+
+            // DocumentUpdateRequest -> DocumentGetResponse
+            group.MapPut("documents/{syncId}", (HttpRequest request, string syncId) => AuthorizedAsync(state, request, async user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                var body = await ReadJson(request) as JsonObject;
+                if (body?["docName"] != null)
+                    document.Name = (string)body["docName"];
+                if (body?["ancestryTreeId"] != null)
+                    document.AncestryTreeId = body["ancestryTreeId"].GetValue<long>();
+                document.ModifyDate = DateTime.UtcNow;
+                return Json(ToDocumentGetResponse(document));
+            }));
+
+            // ?replace&clean_notes_person_ids: the document goes with everything stored for it, so
+            // neither leaves anything to keep or to clean.
+            group.MapDelete("documents/{syncId}", (HttpRequest request, string syncId) => Authorized(state, request, user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                api.DeleteDocument(document);
+                return Results.Ok();
+            }));
+
+            // PersonIdsToCleanupInStickyNotes: the notes of those persons go with the document's own.
+            group.MapPost("documents/specialdelete/{syncId}", (HttpRequest request, string syncId) => Authorized(state, request, user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                api.DeleteDocument(document);
+                return Results.Ok();
+            }));
+
+            group.MapGet("documents/{syncId}/status", (HttpRequest request, string syncId) => Authorized(state, request, user =>
+                Json(new { exists = api.DocumentOf(user, syncId) != null })));
+
+            // SyncStatusResponse: the stored version and the last record committed to the journal.
+            group.MapGet("documents/{syncId}/sync/status", (HttpRequest request, string syncId) => Authorized(state, request, user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                lock (document.SyncRoot)
+                {
+                    var last = document.Journal.LastOrDefault();
+                    return Json(new
+                    {
+                        Version = document.Version.ToString(),
+                        InternalVersion = document.Journal.Count,
+                        Time = new DateTimeOffset(last.Record == null ? document.ModifyDate : last.Time).ToUnixTimeMilliseconds(),
+                        Type = last.Record == null ? 0 : Array.IndexOf(new[] { "Insert", "Update", "Delete" }, (string)last.Record["operation_type"]) + 1,
+                        TableName = (string)last.Record?["table_name"],
+                        OID = last.Record?["id"]?.GetValue<long>() ?? 0,
+                        ValuesData = last.Record?["values_data"]
+                    });
+                }
+            }));
+
+            group.MapGet("documents/{syncId}/table/{table}/count", (HttpRequest request, string syncId, string table) => Authorized(state, request, user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                lock (document.SyncRoot)
+                    return Json(new { recordsCount = document.Tables.TryGetValue(table, out var rows) ? rows.Count : 0 });
+            }));
+
+            // The rows as a JSON array of column-to-value objects, skip and limit applied. Like the rows of a
+            // database table, every row has the table's columns in one order (a column a row lacks is null):
+            // the client binds the values of each row by the order of the first row's columns.
+            group.MapGet("documents/{syncId}/table/{table}", (HttpRequest request, string syncId, string table) => Authorized(state, request, user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                lock (document.SyncRoot)
+                {
+                    var rows = document.Tables.TryGetValue(table, out var stored) ? stored : new List<JsonObject>();
+                    var columns = rows.SelectMany(row => row.Select(column => column.Key)).Distinct().ToList();
+                    var text = Page(rows, request).Select(row =>
+                        "{" + string.Join(",", columns.Select(c => JsonSerializer.Serialize(c) + ":" + (row[c]?.ToJsonString() ?? "null"))) + "}");
+                    return Results.Text("[" + string.Join(",", text) + "]", "application/json");
+                }
+            }));
+
+            // The journal records committed after from_version, as a JSON array in the upload's form.
+            group.MapGet("documents/{syncId}/sync/journal", (HttpRequest request, string syncId) => Authorized(state, request, user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                long.TryParse(request.Query["from_version"], out var fromVersion);
+                lock (document.SyncRoot)
+                    return JsonArrayText(Page(document.Journal.Where(r => r.Version > fromVersion).Select(r => r.Record), request));
+            }));
+
+            MapSharing(group, state, api);
+        }
+
+        private static void MapSharing(RouteGroupBuilder group, CloudState state, ApiState api)
+        {
+            // SharedDocumentsListResponse: the user's trees that are shared, with their viewers.
+            group.MapGet("documents/sharing", (HttpRequest request) => Authorized(state, request, user =>
+                JsonText(new JsonObject
+                {
+                    ["documents"] = new JsonArray(api.DocumentsOf(user).Where(d => !d.Viewers.IsEmpty).Select(d => (JsonNode)new JsonObject
+                    {
+                        ["syncId"] = d.SyncId,
+                        ["docName"] = d.Name,
+                        ["viewers"] = new JsonArray(d.Viewers.Values.Select(v => v.DeepClone()).ToArray())
+                    }).ToArray())
+                })));
+
+            // SharingMailTemplateResponse: the template, base64.
+            group.MapGet("documents/sharing/mail-template", (HttpRequest request) => Authorized(state, request, user =>
+                Json(new { template = Convert.ToBase64String(Encoding.UTF8.GetBytes(MailTemplate)) })));
+
+            // SharedDocumentInfoResponse: the tree's viewers; none is answered SHARING_LIST_EMPTY.
+            group.MapGet("documents/sharing/{syncId}", (HttpRequest request, string syncId) => Authorized(state, request, user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                if (document.Viewers.IsEmpty)
+                    return Error(404, "SHARING_LIST_EMPTY", "The document is not shared");
+                return JsonText(new JsonObject { ["viewers"] = new JsonArray(document.Viewers.Values.Select(v => v.DeepClone()).ToArray()) });
+            }));
+
+            // DocumentShareRequest: the emails and the invitations' emails become viewers (invited), within
+            // the user's daily invitation count.
+            group.MapPost("documents/sharing/{syncId}", (HttpRequest request, string syncId) => AuthorizedAsync(state, request, async user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                var body = await ReadJson(request) as JsonObject;
+                var emails = (body?["emails"] as JsonArray ?? new JsonArray()).Select(e => (string)e)
+                    .Concat((body?["invitations"] as JsonArray ?? new JsonArray()).Select(i => (string)i?["email"]))
+                    .Where(e => !string.IsNullOrWhiteSpace(e)).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+                if (emails.Count == 0)
+                    return Error(400, "REQUIRED", "No email to share with");
+                if (emails.Any(e => string.Equals(e, user.Email, StringComparison.OrdinalIgnoreCase)
+                    || (document.Viewers.ContainsKey(e) && !state.Users.ContainsKey(e))))
+                    return Error(409, "CONFLICT", "The document belongs to the user or the invited user is already pending");
+                var day = DateTime.UtcNow.Date;
+                var sent = api.InvitationsSent.GetOrAdd((user.Email, day), 0);
+                if (sent + emails.Count > api.MaxInvitationsPerDay)
+                    return Error(400, "MAX_COUNT_LIMIT_OF_USER_INVITATION_PER_DAY", "The daily count of invitations is used up");
+                api.InvitationsSent[(user.Email, day)] = sent + emails.Count;
+                foreach (var email in emails)
+                {
+                    document.Viewers[email] = new JsonObject
+                    {
+                        ["email"] = email,
+                        ["viewerId"] = state.Users.TryGetValue(email, out var viewer) ? viewer.Id : null,
+                        ["status"] = "invited",
+                        ["accepted"] = "none"
+                    };
+                }
+                api.PublishSharingChanged(syncId);
+                return Results.Ok();
+            }));
+
+            // DocumentStopSharingRequest: the viewer of that email is removed.
+            group.MapPut("documents/sharing/{syncId}", (HttpRequest request, string syncId) => AuthorizedAsync(state, request, async user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                var email = (string)(await ReadJson(request))?["email"];
+                if (email == null || !document.Viewers.TryRemove(email, out _))
+                    return NotFound("Viewer");
+                api.PublishSharingChanged(syncId);
+                return Results.Ok();
+            }));
+
+            group.MapGet("documents/sharing/stop/{syncId}", (HttpRequest request, string syncId) => Authorized(state, request, user =>
+            {
+                var document = api.DocumentOf(user, syncId);
+                if (document == null)
+                    return NotFound("Document");
+                document.Viewers.Clear();
+                api.PublishSharingChanged(syncId);
+                return Results.Ok();
             }));
         }
 
         /// <summary>Answers 401 unless the request carries the bearer token of a signed-in user.</summary>
-        private static IResult Authorized(CloudState state, HttpRequest request, Func<CloudUser, IResult> answer)
+        internal static IResult Authorized(CloudState state, HttpRequest request, Func<CloudUser, IResult> answer)
         {
             var user = state.Authorize(request);
             return user == null ? Error(401, "NO_AUTHORIZATION", "Not authorized") : answer(user);
         }
 
-        private static IResult Json(object value) => Results.Json(value, JsonOptions);
+        internal static async Task<IResult> AuthorizedAsync(CloudState state, HttpRequest request, Func<CloudUser, Task<IResult>> answer)
+        {
+            var user = state.Authorize(request);
+            return user == null ? Error(401, "NO_AUTHORIZATION", "Not authorized") : await answer(user);
+        }
+
+        internal static IResult Json(object value) => Results.Json(value, JsonOptions);
+
+        internal static IResult JsonText(JsonNode node) => Results.Text(node.ToJsonString(), "application/json");
+
+        internal static IResult JsonArrayText(IEnumerable<JsonObject> items) =>
+            Results.Text("[" + string.Join(",", items.Select(i => i.ToJsonString())) + "]", "application/json");
 
         /// <summary>An error answer in the client's Error model.</summary>
-        private static IResult Error(int status, string code, string message) =>
-            Results.Json(new { code, error = message }, JsonOptions, statusCode: status);
+        internal static IResult Error(int status, string code, string message, string explanationUrl = null) =>
+            Results.Json(new { code, error = message, explanationURL = explanationUrl }, JsonOptions, statusCode: status);
 
-        private static int ToKb(long bytes) => (int)((bytes + 1023) / 1024);
+        internal static IResult NotFound(string what) => Error(404, "NOT_FOUND", what + " not found");
+
+        /// <summary>The request body, unzipped when it came with Content-Encoding: gzip.</summary>
+        internal static async Task<byte[]> ReadBody(HttpRequest request)
+        {
+            using (var buffer = new MemoryStream())
+            {
+                var body = request.Headers.ContentEncoding.ToString().Contains("gzip", StringComparison.OrdinalIgnoreCase)
+                    ? new GZipStream(request.Body, CompressionMode.Decompress) : request.Body;
+                await body.CopyToAsync(buffer);
+                return buffer.ToArray();
+            }
+        }
+
+        internal static async Task<JsonNode> ReadJson(HttpRequest request)
+        {
+            var bytes = await ReadBody(request);
+            return bytes.Length == 0 ? null : JsonNode.Parse(bytes);
+        }
+
+        /// <summary>The items after ?skip, at most ?limit of them.</summary>
+        internal static IEnumerable<T> Page<T>(IEnumerable<T> items, HttpRequest request)
+        {
+            if (int.TryParse(request.Query["skip"], out var skip))
+                items = items.Skip(skip);
+            if (int.TryParse(request.Query["limit"], out var limit))
+                items = items.Take(limit);
+            return items.ToList();
+        }
+
+        internal static int ToKb(long bytes) => (int)((bytes + 1023) / 1024);
+
+        /// <summary>The answer refusing one more document of that many bytes, or null.</summary>
+        private static IResult CannotCreate(ApiState api, CloudUser user, long bytes)
+        {
+            if (api.DocumentsOf(user).Count() >= api.MaxDocumentsPerUser)
+                return Error(400, "BETA_DOCUMENTS_AMOUNT_EXCEEDED", "Documents amount exceeded");
+            if (api.UsedBytesOf(user) + bytes > api.QuotaKbOf(user) * 1024L)
+                return Error(400, "SIZE_LIMIT_EXCEEDED", "Size limit exceeded");
+            return null;
+        }
 
         private static long ToUnixMs(DateTimeOffset time) => time.ToUnixTimeMilliseconds();
 

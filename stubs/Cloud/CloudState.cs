@@ -69,10 +69,15 @@ namespace CloudStandIn
                 if (string.Equals(pair.Value.Email, email, StringComparison.OrdinalIgnoreCase)) _accessTokens.TryRemove(pair.Key, out _);
         }
 
-        /// <summary>Test-only billing switch: nothing but a test's own in-process call makes a user paid.</summary>
+        /// <summary>
+        /// Test-only billing switch: nothing but a test's own in-process call makes a user paid. The change is
+        /// announced on the user's subscription topic.
+        /// </summary>
         public void MakePaid(string email)
         {
-            Users[email].Paid = true;
+            var user = Users[email];
+            user.Paid = true;
+            Publish($"tv/{user.Id}/subscription", "{\"t\":\"tv:subscription:updated\",\"p\":{}}");
         }
     }
 }
