@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MQTTnet;
-using MQTTnet.Client;
 using MQTTnet.Extensions.ManagedClient;
 using Newtonsoft.Json;
 using FTM.Shared;
@@ -81,7 +80,7 @@ namespace Sync.JALTALOR.CloudServices
             _optionsTemplate = new MqttClientOptionsBuilder()
                 .WithWebSocketServer( builder => {builder.WithUri(GetWssPath());})
                                 .WithTlsOptions(new MqttClientTlsOptions { UseTls = true });
-            _mqttClient = new MqttFactory().CreateManagedMqttClient();
+            _mqttClient = new MqttClientFactory().CreateManagedMqttClient();
             _mqttClient.ConnectedAsync += OnConnectHandler;
             _mqttClient.ApplicationMessageReceivedAsync += OnSubscriberMessageReceived;
             _mqttClient.DisconnectedAsync += OnDisconnectHandler;
@@ -599,18 +598,23 @@ namespace Sync.JALTALOR.CloudServices
 
         private string GetWssPath()
         {
-            const string DEV_WSSPATH = "wss://wss-stage.stage.service.example/";
-            const string TEST_WSSPATH = "wss://wss-dev.stage.service.example/";
+            // The host's setting, when set, points at another broker (ws://127.0.0.1:PORT/mqtt).
+            if (!string.IsNullOrEmpty(FTM.Shared.Settings.Default.CloudWssPath))
+            {
+                return FTM.Shared.Settings.Default.CloudWssPath;
+            }
+            const string TEST_WSSPATH = "wss://wss-stage.stage.service.example/";
+            const string DEV_WSSPATH = "wss://wss-dev.stage.service.example/";
             const string STAGE_WSSPATH = "wss://wss.stage.service.example/";
             const string PROD_WSSPATH = "wss://wss.service.example/";
             switch (FTM.Shared.Utils.GetFtmCloudServiceId())
             {
                 case FTM.Shared.Utils.FtmCloudServiceId.Test:
-                    return DEV_WSSPATH;
+                    return TEST_WSSPATH;
                 case FTM.Shared.Utils.FtmCloudServiceId.Stage:
                     return STAGE_WSSPATH;
                 case FTM.Shared.Utils.FtmCloudServiceId.Dev:
-                    return TEST_WSSPATH;
+                    return DEV_WSSPATH;
                 case FTM.Shared.Utils.FtmCloudServiceId.Prod:
                     return PROD_WSSPATH;
                 default:

@@ -19,9 +19,9 @@ namespace Sync.JALTALOR.CloudServices
         event EventHandler<bool> ProfileChanged;
         event EventHandler UserChanged;
         /// <summary>
-        /// The payload names the affected person ids, so handlers can refresh just those persons.
+        /// True for deleted notes, false for created or updated ones, with the ids of the notes.
         /// </summary>
-        event EventHandler<(bool isSystem, string[] personIds)> StickyNoteChanged;
+        event EventHandler<(bool deleted, string[] notes)> StickyNoteChanged;
         event EventHandler ConnectedToServer;
         event EventHandler DisconnectedFromServer;
         /// <summary>
