@@ -260,7 +260,7 @@ namespace CloudStandIn
             Documents.TryRemove(document.SyncId, out _);
             foreach (var job in Jobs.Values.Where(j => j.SyncId == document.SyncId).ToList())
                 Jobs.TryRemove(job.Id, out _);
-            _cloud.Publish("tv/document/" + document.SyncId, Message("tv:document:deleted", new { syncId = document.SyncId }));
+            _cloud.Publish("tv/document/" + document.SyncId, Message("tv:document:updated", new { syncId = document.SyncId }));
         }
 
         /// <summary>Test-only: sets the user's storage quota (KB), e.g. low to reach SIZE_LIMIT_EXCEEDED.</summary>
