@@ -561,15 +561,3 @@ namespace Sync.JALTALOR
 	#endregion
 }
 
-namespace Sync.JALTALOR.CloudServices
-{
-	/// <summary>
-	/// The numbers are fixed explicitly, so reordering the members does not change the stored or
-	/// compared values.
-	/// </summary>
-	public enum DocumentType
-	{
-		CloudDoc = 0,
-		TreeVaultDoc = 1
-	}
-}

@@ -155,8 +155,8 @@ namespace Sync.JALTALOR.Services
 
     void DeleteLocalStickyNotes(string[] iDs)
     {
-      // A null server item paired with the local note sends these through the branch for notes
-      // that exist only locally.
+      // A null server item paired with the local note, merged as deleted on the server, so the
+      // local note is deleted too instead of being uploaded again.
       var deleteNotes = _dbStickyNoteManager.GetNotes()
         .Where(x => iDs.Any(y => y == x.NoteID))
         .Select(x => ((StickyNoteItem)null, x, x.PersonID))
@@ -165,7 +165,7 @@ namespace Sync.JALTALOR.Services
       if (deleteNotes.Count == 0)
         return;
 
-      MergeStickyNotesProcess(deleteNotes);
+      MergeStickyNotesProcess(deleteNotes, deletedOnServer: true);
     }
 
     void UpdateLocalStickyNotes(string[] iDs)
@@ -328,7 +328,7 @@ namespace Sync.JALTALOR.Services
       MergeStickyNotesProcess(valueToMerge);
     }
 
-    private void MergeStickyNotesProcess(IEnumerable<(StickyNoteItem, IDbStickyNote, long?)> values)
+    private void MergeStickyNotesProcess(IEnumerable<(StickyNoteItem, IDbStickyNote, long?)> values, bool deletedOnServer = false)
     {
       // Grouped by person id, so each person gets one pair of events. A null key is reported as
       // person 0 through GetValueOrDefault.
@@ -412,6 +412,15 @@ namespace Sync.JALTALOR.Services
 
             note2 = _dbStickyNoteManager.CreateStickyNote(note1.PersonId, fullName?.FullName, note1.NoteId, note1.Note, note1.Email, note1.Alias, note1.AuthorId, note1.AuthorPersonId, note1.IsDeleted ?? false, note1.Created, note1.Modified);
             stickyNotesAdded.Add(note2);
+          }
+          else if (note1 == null && deletedOnServer)
+          {
+            if (note2 != null && !note2.IsDeleted)
+            {
+              note2.IsDeleted = true;
+              note2.SaveWithoutTimeStamp();
+              stickyNotesDeleted.Add(note2.ID);
+            }
           }
           else if (note1 == null)
           {
