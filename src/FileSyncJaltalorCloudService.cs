@@ -416,7 +416,7 @@ namespace Sync.JALTALOR
 						_databaseManager.GetCloudMediaProvider().DeleteAll();
 						var commonMediaToUpload = await _docSrv.GetMediaService().GetCommonMediaToUpload(_databaseManager, _mediaDirectory);
 						WriteToLog($"SyncNowImpl: commonMediaToUpload-{commonMediaToUpload}");
-						if (commonMediaToUpload.Count > 0)
+						if (commonMediaToUpload?.Count > 0)
 						{
 							var items = commonMediaToUpload.Select(x => (x.Item3, (CloudMediaType)x.Item1, CloudMediaState.Local));
 							_databaseManager.GetCloudMediaProvider().InsertOrReplace(items);
