@@ -15,33 +15,15 @@ namespace Sync.JALTALOR.Tests.FtmCloud
 {
     public class FtmCloudClientTests
     {
-        /// <summary>Puts the signed-in user's access token on each request as its bearer token.</summary>
-        class BearerAuthService : IAuthService
-        {
-            private readonly string _accessToken;
-            public BearerAuthService(string accessToken) { _accessToken = accessToken; }
-            public void PrepareHttpClient(HttpClient client)
-            {
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _accessToken);
-            }
-        }
-
         static CloudState State => TestCloud.Server.State;
 
-        /// <summary>A user registered with the sign-in stand-in and its access token.</summary>
-        static (CloudUser user, string accessToken) SignIn()
-        {
-            var email = "ftm-" + Guid.NewGuid().ToString("N") + "@example.org";
-            var user = new CloudUser { Id = Guid.NewGuid().ToString("N"), Email = email, Password = "pw", FirstName = "Ann", LastName = "Lee" };
-            State.Users[email] = user;
-            return (user, State.IssueTokens(user).accessToken);
-        }
+        static (CloudUser user, string accessToken) SignIn() => TestCloud.NewUser("ftm");
 
         /// <summary>The client's configuration pointed at the stand-in, signed in with the token.</summary>
         static HttpConfiguration Configuration(string accessToken)
         {
             var configuration = new HttpConfiguration { BasePath = TestCloud.Server.ApiPath };
-            configuration.AuthServiceProvider.AuthService = accessToken == null ? null : new BearerAuthService(accessToken);
+            configuration.AuthServiceProvider.AuthService = accessToken == null ? null : new BearerAuth(accessToken);
             return configuration;
         }
 

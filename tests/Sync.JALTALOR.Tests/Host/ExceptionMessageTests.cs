@@ -89,11 +89,8 @@ namespace Sync.JALTALOR.Tests.Host
         public async Task QuotaErrorShowsTheServersReason()
         {
             // A signed-in user asks to upload a tree far past his storage plan.
-            var email = "host-" + Guid.NewGuid().ToString("N") + "@example.org";
-            var user = new CloudUser { Id = Guid.NewGuid().ToString("N"), Email = email, Password = "pw" };
-            TestCloud.Server.State.Users[email] = user;
             var configuration = new FTMCloud.Client.HttpConfiguration { BasePath = TestCloud.Server.ApiPath };
-            configuration.AuthServiceProvider.AuthService = new Bearer(TestCloud.Server.State.IssueTokens(user).accessToken);
+            configuration.AuthServiceProvider.AuthService = BearerAuth.ForNewUser("host");
             var ex = await Failure(() => new DocumentsApi(configuration).CanCreateSyncDocumentAsync(documentSize: 1L << 40, mediaSize: 0, totalRecordCount: 1));
             Assert.Equal(FtmError.CodeEnum.SIZELIMITEXCEEDED, Assert.IsType<FtmError>(Assert.IsType<HttpApiException>(ex).ErrorContent).Code);
 
@@ -101,14 +98,6 @@ namespace Sync.JALTALOR.Tests.Host
 
             Assert.Equal(GlobalStrings.ServerUnknownErrorTV_Title, box.message);
             Assert.Equal("Size limit exceeded", box.details);
-        }
-
-        /// <summary>Puts the user's access token on each request.</summary>
-        class Bearer : IAuthService
-        {
-            readonly string _token;
-            public Bearer(string token) => _token = token;
-            public void PrepareHttpClient(HttpClient client) => client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _token);
         }
     }
 }

@@ -12,12 +12,7 @@ namespace Sync.JALTALOR.Tests.Mqtt
     {
         static readonly TimeSpan Patience = TimeSpan.FromSeconds(20);
 
-        static (CloudUser user, string token) NewUser()
-        {
-            var user = new CloudUser { Id = Guid.NewGuid().ToString("N"), Email = "mqtt-" + Guid.NewGuid().ToString("N") + "@example.test" };
-            TestCloud.Server.State.Users[user.Email] = user;
-            return (user, TestCloud.Server.State.IssueTokens(user).accessToken);
-        }
+        static (CloudUser user, string token) NewUser() => TestCloud.NewUser("mqtt");
 
         static async Task WaitAsync(Task task)
         {
