@@ -79,5 +79,13 @@ namespace CloudStandIn
             user.Paid = true;
             Publish($"tv/{user.Id}/subscription", "{\"t\":\"tv:subscription:updated\",\"p\":{}}");
         }
+
+        /// <summary>Test-only: the user's subscription ends; announced as <see cref="MakePaid"/> is.</summary>
+        public void EndSubscription(string email)
+        {
+            var user = Users[email];
+            user.Paid = false;
+            Publish($"tv/{user.Id}/subscription", "{\"t\":\"tv:subscription:updated\",\"p\":{}}");
+        }
     }
 }

@@ -210,8 +210,13 @@ namespace FTM.Data.DF.SQLiteImpl.DataObjectProvider
         public IEnumerable<(long, bool)> GetAllMediaExistanceInfo(string mediaDirectory) =>
             FileNames().Select(f => (f.Id, File.Exists(MediaPathService.Resolve(f.FileName, mediaDirectory) ?? ""))).ToList();
 
-        /// <summary>Media files recorded as empty: the cloud keeps no content for them.</summary>
-        public IList<long> GetZeroLengthMediaFileIds() => GetIdOfObjectsByFilter("FileSize = 0");
+        /// <summary>
+        /// Media files recorded as empty (the cloud keeps no content for them) whose file is not there yet: once
+        /// an empty file is made and recorded as the media's file, the media is no longer listed.
+        /// </summary>
+        public IList<long> GetZeroLengthMediaFileIds() =>
+            Query(conn => Db.Rows(conn, "SELECT ID, FileName FROM MediaFile WHERE FileSize = 0"))
+                .Where(r => !File.Exists(MediaPathService.Resolve(r[1] as string, null) ?? "")).Select(r => (long)r[0]).ToList();
 
         /// <summary>Media files with a thumbnail that no person uses as their picture.</summary>
         public IEnumerable<long> GetMediaFileWithThumbnailIds(string personProfileFolder) =>
