@@ -44,6 +44,7 @@ namespace Sync.JALTALOR.CloudServices
 
             var mediaApiConfiguration = new HttpConfiguration(HttpConfiguration.Default.UsedServerId);
             mediaApiConfiguration.AuthServiceProvider = HttpConfiguration.Default.AuthServiceProvider;
+            mediaApiConfiguration.BasePath = HttpConfiguration.Default.BasePath;
             // Only downloads use this client, so progress handlers attach to download traffic
             // alone; it shares the default server and authentication, and accepts gzip and deflate
             // responses.
@@ -123,7 +124,7 @@ namespace Sync.JALTALOR.CloudServices
 
         public async Task CreateNodesAsync(object node, CancellationToken cancelToken = default(CancellationToken))
         {
-            var request = new CreateNodeRequest(new List<NodeObject>() { new NodeObject() });
+            var request = new CreateNodeRequest(new List<NodeObject>() { (NodeObject)node });
             await _nodeApi.CreateNodesAsync(request, cancelToken);
         }
 
