@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading.Tasks;
-using FTM.Data.DB.SQLite;
 using FTM.Data.DF.SQLiteImpl.DataObjects;
-using FTM.Shared.Interfaces;
-using FTM.Shared.TreeVault;
 using CloudStandIn;
 using Sync.JALTALOR.CloudServices;
 using Sync.JALTALOR.FTMCloud.Model;
@@ -21,10 +16,6 @@ namespace Sync.JALTALOR.Tests.Media
     /// </summary>
     public class MediaLimitTests
     {
-        private static List<(long Id, int Type, int State)> CloudMediaRows(MediaTree t) =>
-            MediaTree.Rows(t.Db, "SELECT MediaID, MediaType, State FROM CloudMedia ORDER BY MediaType, MediaID")
-                .Select(r => ((long)r[0], (int)(long)r[1], (int)(long)r[2])).ToList();
-
         [Fact]
         public async Task SizeLimitExceededMarksTheRowsAndCallsBack()
         {
@@ -41,7 +32,7 @@ namespace Sync.JALTALOR.Tests.Media
             var call = Assert.Single(calls);
             Assert.True(call.Item1.HasErrorCode(Error.CodeEnum.SIZELIMITEXCEEDED));
             Assert.False(call.Item2);
-            Assert.Equal(new[] { 1L, 2L, 3L }.Select(id => (id, 13, (int)CloudMediaState.SizeLimitExceeded)), CloudMediaRows(t));
+            Assert.Equal(new[] { 1L, 2L, 3L }.Select(id => (id, 13, (int)CloudMediaState.SizeLimitExceeded)), t.CloudMediaRows());
             Assert.DoesNotContain(t.Stored().Keys, k => k.Item1 == 13 || k.Item1 == 14);
         }
 
@@ -60,7 +51,7 @@ namespace Sync.JALTALOR.Tests.Media
             Assert.Equal(0, started);
             var job = Assert.Single(TestCloud.State.Api().Jobs.Values, j => j.SyncId == t.SyncId && j.Lock == "media");
             Assert.True(job.Cancelled);
-            Assert.Equal(new[] { 1L, 2L, 3L }.Select(id => (id, 13, (int)CloudMediaState.Queued)), CloudMediaRows(t));
+            Assert.Equal(new[] { 1L, 2L, 3L }.Select(id => (id, 13, (int)CloudMediaState.Queued)), t.CloudMediaRows());
             Assert.DoesNotContain(t.Stored().Keys, k => k.Item1 == 13 || k.Item1 == 14);
         }
     }

@@ -1,17 +1,8 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading.Tasks;
-using FTM.Data.DB.SQLite;
-using FTM.Data.DF.SQLiteImpl.DataObjects;
-using FTM.Shared.Interfaces;
-using FTM.Shared.TreeVault;
 using CloudStandIn;
 using Sync.JALTALOR.CloudServices;
-using Sync.JALTALOR.FTMCloud.Model;
-using Sync.JALTALOR.Utils;
 using Xunit;
 
 namespace Sync.JALTALOR.Tests.Media
@@ -48,7 +39,7 @@ namespace Sync.JALTALOR.Tests.Media
         }
 
         [Fact]
-        public async Task MediaDeletedLocallyAreDeletedInTheCloudWithTheJournal()
+        public async Task MediaAreKeptInStepWithTheJournal()
         {
             // A tree with media of every kind, that syncs its media.
             var t = await MediaTree.UploadAsync("media-journal", tree =>
@@ -61,11 +52,21 @@ namespace Sync.JALTALOR.Tests.Media
             t.Exec("DELETE FROM MediaFile WHERE ID = 3");
             t.Exec("DELETE FROM Publication WHERE ID = 1");
             File.Delete(Path.Combine(t.MediaDir, "letter.png"));
+            // Photo 2 edited: new content, hash and thumbnail.
+            var edited = Enumerable.Range(0, 2500).Select(i => (byte)(i * 17)).ToArray();
+            File.WriteAllBytes(Path.Combine(t.MediaDir, "mary_smith.jpg"), edited);
+            t.Exec("UPDATE MediaFile SET FileSize = ?, FileHash = 'edited', Thumbnail = ? WHERE ID = 2", edited.LongLength, edited.Take(32).ToArray());
 
+            // As a sync does: the changes with their media, then the media still to upload.
             await t.Document.UploadChanges(t.Db, t.MediaDir);
-
             var gone = new[] { (13, 3L), (10000, 3L), (21, 1L) };
+            Assert.Equal(before.Except(gone).Except(new[] { (13, 2L) }).OrderBy(k => k), t.Stored().Keys.OrderBy(k => k));
+            Assert.Equal(edited.Take(32), t.Stored()[(10000, 2)]);
+            Assert.False(t.Db.GetTreeVaultJournalProvider().IsMediaUploadedToTreeVault);
+            await t.Media.StartUploadingMedia(t.Db, t.MediaDir, MediaType.All, t.Document);
+
             Assert.Equal(before.Except(gone).OrderBy(k => k), t.Stored().Keys.OrderBy(k => k));
+            Assert.Equal(edited, t.Stored()[(13, 2)]);
             Assert.Equal(TestCloud.State.Api().Documents[t.SyncId].Version.ToString(), t.Db.GetTreeVaultJournalProvider().VersionMergedToCloud);
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
 using FTM.Data.DB.SQLite;
 using FTM.Data.DF.Utils.Media;
@@ -81,7 +82,7 @@ namespace Sync.JALTALOR.Tests.Media
                 Path.Combine(MediaDir, "empty.txt"));
             Exec("UPDATE Person SET PreferredMediaFileID = 2, PreferredMediaFileCrop = '10,10,80,80' WHERE ID = 2");
             for (int i = 1; i <= publications; i++)
-                Exec("INSERT INTO Publication (ID, Name, Xml) VALUES (?, ?, ?)", i, "Book " + i, $"<book n=\"{i}\">The Smiths</book>");
+                Exec("INSERT INTO Publication (ID, Name, Xml) VALUES (?, ?, ?)", i, "Book " + i, Encoding.UTF8.GetString(Xml(i)));
         }
 
         public void Exec(string sql, params object[] args)
@@ -109,6 +110,14 @@ namespace Sync.JALTALOR.Tests.Media
             });
             return rows;
         }
+
+        /// <summary>The content of publication <paramref name="n"/>.</summary>
+        public static byte[] Xml(int n) => Encoding.UTF8.GetBytes($"<book n=\"{n}\">The Smiths</book>");
+
+        /// <summary>The rows of the tree's cloud-media table: the upload state of common media.</summary>
+        public List<(long Id, int Type, int State)> CloudMediaRows() =>
+            Rows(Db, "SELECT MediaID, MediaType, State FROM CloudMedia ORDER BY MediaType, MediaID")
+                .Select(r => ((long)r[0], (int)(long)r[1], (int)(long)r[2])).ToList();
 
         /// <summary>What the cloud keeps for the tree: (type, id) to bytes.</summary>
         public Dictionary<(int, long), byte[]> Stored() =>

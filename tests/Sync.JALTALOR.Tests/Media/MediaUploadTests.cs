@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -10,25 +9,16 @@ using FTM.Shared.Interfaces;
 using FTM.Shared.TreeVault;
 using CloudStandIn;
 using Sync.JALTALOR.CloudServices;
-using Sync.JALTALOR.FTMCloud.Model;
-using Sync.JALTALOR.Utils;
 using Xunit;
 
 namespace Sync.JALTALOR.Tests.Media
 {
     /// <summary>
-    /// The sample tree uploaded by a paid user, media of every kind added (originals among them, which the host
-    /// finds through one process-wide folder: these tests run one after the other), then uploaded in the background
+    /// The sample tree uploaded by a paid user and media of every kind added, then uploaded in the background
     /// through the tree's media service as the engine joins it, stopped or cancelled, and downloaded again.
     /// </summary>
     public class MediaUploadTests
     {
-        private static byte[] Xml(int n) => Encoding.UTF8.GetBytes($"<book n=\"{n}\">The Smiths</book>");
-
-        private static List<(long Id, int Type, int State)> CloudMediaRows(MediaTree t) =>
-            MediaTree.Rows(t.Db, "SELECT MediaID, MediaType, State FROM CloudMedia ORDER BY MediaType, MediaID")
-                .Select(r => ((long)r[0], (int)(long)r[1], (int)(long)r[2])).ToList();
-
         private static int JobsOf(MediaTree t, string lockKind) =>
             TestCloud.State.Api().Jobs.Values.Count(j => j.SyncId == t.SyncId && j.Lock == lockKind);
 
@@ -54,7 +44,7 @@ namespace Sync.JALTALOR.Tests.Media
             Assert.Equal(t.Files["letter.png"].Take(40), stored[(10000, 3)]);
             Assert.Equal(t.Files["john_smith.jpg"].Take(64), stored[(10000, 1)]);
             for (int i = 1; i <= 41; i++)
-                Assert.Equal(Xml(i), stored[(21, i)]);
+                Assert.Equal(MediaTree.Xml(i), stored[(21, i)]);
             // 44 service media in jobs of 40, the 4 common media in one media job.
             Assert.Equal(2, JobsOf(t, "sync") - syncJobs);
             Assert.Equal(1, JobsOf(t, "media") - mediaJobs);
@@ -62,7 +52,7 @@ namespace Sync.JALTALOR.Tests.Media
             var journal = t.Db.GetTreeVaultJournalProvider();
             Assert.True(journal.IsMediaAllowed);
             Assert.Equal(TestCloud.State.Api().Documents[t.SyncId].Version.ToString(), journal.VersionMergedToCloud);
-            Assert.Empty(CloudMediaRows(t));
+            Assert.Empty(t.CloudMediaRows());
         }
 
         [Fact]
@@ -80,7 +70,7 @@ namespace Sync.JALTALOR.Tests.Media
             Assert.Equal((false, false), stopped);
             // The first job of 40 service media was committed; nothing more.
             Assert.Equal(1 + 40, t.Stored().Count);
-            Assert.Equal(4, CloudMediaRows(t).Count(r => r.State == (int)CloudMediaState.Queued));
+            Assert.Equal(4, t.CloudMediaRows().Count(r => r.State == (int)CloudMediaState.Queued));
 
             Task cancelling = null;
             var cancel = new Progress { OnPartOfComplete = () => cancelling = cancelling ?? media.CancelUploadingMedia() };
@@ -126,7 +116,7 @@ namespace Sync.JALTALOR.Tests.Media
             Assert.Equal(Path.Combine(folder, "empty.txt"), rows[3][1]);
             // The thumbnail of person 1's picture; person 2's picture came as a profile picture of its own.
             Assert.Equal(t.Files["john_smith.jpg"].Take(64), (byte[])rows[0][2]);
-            Assert.Equal(Encoding.UTF8.GetString(Xml(1)), MediaTree.Rows(copyDb, "SELECT Xml FROM Publication WHERE ID = 1")[0][0]);
+            Assert.Equal(Encoding.UTF8.GetString(MediaTree.Xml(1)), MediaTree.Rows(copyDb, "SELECT Xml FROM Publication WHERE ID = 1")[0][0]);
             copy.Close();
         }
 
