@@ -178,5 +178,37 @@ namespace Sync.JALTALOR.Tests.Notes
                 Assert.Equal(StickyNoteChangesType.None, linked.Local(SampleTree.NoteId).PendingChanges);
             }
         }
+
+        [Fact]
+        public async Task ExpiredSubscriptionLeavesTheNotesAloneUntilPaid()
+        {
+            // An unpaid user's tree linked to a cloud document of his.
+            using (var service = await TestCloud.SignedInAsync("notes"))
+            {
+                var tree = TestCloud.NewTree();
+                var next = tree.DatabaseManager.NextDB;
+                var syncId = Guid.NewGuid();
+                tree.DatabaseManager.GetTreeVaultJournalProvider().StartJournaling(syncId);
+                var document = TestCloud.State.Api().AddDocument(service.UserEmail, syncId.ToString(), "Smiths");
+                using (var fileSync = service.GetFileSyncService(tree.DatabaseManager, Path.GetDirectoryName(tree.FileName), FTM.Shared.Settings.Default,
+                    next.DbMediaFileManager, next.DbStickyNoteManager))
+                {
+                    var notes = (StickyNoteSyncService)fileSync.StickyNoteSyncService;
+                    await Until(() => service.CloudStateReporter.IsOnline);
+
+                    // The pull is answered SUBSCRIPTION_EXPIRED and let be: nothing merged, nothing pushed.
+                    await notes.StartSyncingAsync();
+                    await notes.SyncNow();
+                    Assert.Empty(document.StickyNotes);
+
+                    // Paid: the next pull (as on reconnecting) finds the sample's note missing on the server.
+                    TestCloud.State.MakePaid(service.UserEmail);
+                    await notes.ForceSyncAsync();
+                    await notes.SyncNow();
+                    Assert.True(document.StickyNotes.ContainsKey(SampleTree.NoteId));
+                }
+                tree.Close();
+            }
+        }
     }
 }
