@@ -100,7 +100,8 @@ namespace Example
             ["upload"] = ("<file.ftm>", "first upload of a local tree (it is then linked)", 1, a => WithTree(a[0], async tree =>
             {
                 var db = tree.DatabaseManager.NextDB;
-                Settings.Default.TreeVaultIncludeMedia ??= true;
+                Settings.Default.TreeVaultIncludeMedia = true; // the host's "include media" choice, kept for the tree's syncs
+                Settings.Default.Save();
                 using var upload = new JaltalorCloudTreeUploadService(Cloud);
                 upload.UploadProgressChanged += (step, count, message) => Console.WriteLine($"  {step}/{count} {message}");
                 using var sync = await upload.Upload(tree, db.DbMediaFileManager, db.DbStickyNoteManager, DocumentType.TreeVaultDoc,
