@@ -409,6 +409,7 @@ namespace Sync.JALTALOR.CloudServices
                 _ssoCustomConfiguration.AuthServiceProvider.AuthService = null;
             FTMCloud.Client.HttpConfiguration.Default.AuthServiceProvider.AuthService = null;
             FTMWeather.Client.HttpConfiguration.Default.AuthServiceProvider.AuthService = null;
+            global::Sync.JALTALOR.AlbumWalkGallery.Client.HttpConfiguration.Default.AuthServiceProvider.AuthService = null;
 
             //Обнуляем состояние залогиненности
             DispatchingEventHandler.InvokeAsync(LoginStateChanged, this, new LoginStateChangedArgs(IsLoggedIn, string.Empty), _eventDispatcher);

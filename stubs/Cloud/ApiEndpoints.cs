@@ -425,7 +425,7 @@ namespace CloudStandIn
                     subscriptionExpireSec = 0,
                     serverTime = ToUnixMs(now),
                     limitToInviteGuests = 0,
-                    isGuestAccount = false,
+                    isGuestAccount = user.Guest,
                     isTrial = false
                 };
             }
@@ -450,7 +450,7 @@ namespace CloudStandIn
                 subscriptionExpireSec = (long)PaidPeriod.TotalSeconds,
                 serverTime = ToUnixMs(now),
                 limitToInviteGuests = 10,
-                isGuestAccount = false,
+                isGuestAccount = user.Guest,
                 isTrial = false
             };
         }

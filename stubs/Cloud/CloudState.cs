@@ -16,6 +16,8 @@ namespace CloudStandIn
         public string LastName { get; set; }
         /// <summary>Unpaid unless a test's own call made the user paid.</summary>
         public bool Paid { get; internal set; }
+        /// <summary>Test-only: a guest account (one invited to view others' trees), as the subscription answer tells it.</summary>
+        public bool Guest { get; set; }
     }
 
     public class CloudState

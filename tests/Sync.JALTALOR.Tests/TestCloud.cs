@@ -7,6 +7,11 @@ using CloudStandIn;
 using FTM.Data.DB.SQLite;
 using Sync.JALTALOR.CloudServices;
 using Sync.JALTALOR.Services.Services;
+using Xunit;
+
+// The engine is one per process, as in the host: its session on the four clients, its request observers
+// and the saved sign-in token are process-wide, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Sync.JALTALOR.Tests
 {
