@@ -39,6 +39,29 @@ namespace Sync.JALTALOR.Tests.Engine
             return raised.Task;
         }
 
+        /// <summary>
+        /// Waits until the engine's notification client has subscribed the user's topics: they are subscribed
+        /// together, so once a user message gets through, the others do too.
+        /// </summary>
+        public static async Task UserTopicsSubscribed(this FtmCloudSyncService service)
+        {
+            var userChanged = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            EventHandler handler = (s, e) => userChanged.TrySetResult();
+            service.CloudStateReporter.UserChanged += handler;
+            try
+            {
+                await Until(() =>
+                {
+                    TestCloud.State.Publish($"tv/{service.Id}/user", CloudStandIn.MqttBroker.Message("tv:user:updated", new { }));
+                    return userChanged.Task.Wait(200);
+                });
+            }
+            finally
+            {
+                service.CloudStateReporter.UserChanged -= handler;
+            }
+        }
+
         /// <summary>A user registered through the engine (not signed in).</summary>
         public static async Task<string> Register(this FtmCloudSyncService service, string prefix)
         {

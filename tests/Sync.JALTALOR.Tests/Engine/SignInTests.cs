@@ -231,14 +231,7 @@ namespace Sync.JALTALOR.Tests.Engine
             {
                 var logoutedByCloud = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
                 service.LogoutedByCloud += (s, e) => logoutedByCloud.TrySetResult();
-                // The user's notification topics are subscribed together: once a user message gets through, so does the profile's.
-                var userChanged = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
-                service.CloudStateReporter.UserChanged += (s, e) => userChanged.TrySetResult();
-                await Engine.Until(() =>
-                {
-                    TestCloud.State.Publish($"tv/{service.Id}/user", CloudStandIn.MqttBroker.Message("tv:user:updated", new { }));
-                    return userChanged.Task.Wait(200);
-                });
+                await service.UserTopicsSubscribed();
 
                 TestCloud.State.Api().DeleteProfile(service.UserEmail);
 
