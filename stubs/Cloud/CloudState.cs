@@ -81,5 +81,8 @@ namespace CloudStandIn
             user.Paid = true;
             Publish($"tv/{user.Id}/subscription", "{\"t\":\"tv:subscription:updated\",\"p\":{}}");
         }
+
+        /// <summary>Test-only: the user's paid period runs out (unpaid again), which the billing announces to nobody.</summary>
+        public void EndPaidPeriod(string email) => Users[email].Paid = false;
     }
 }

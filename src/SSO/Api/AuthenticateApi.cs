@@ -402,7 +402,7 @@ namespace Sync.JALTALOR.SSO.Api
             });
             // There is no form builder here, so a fixed true is passed where the form-based
             // methods pass the builder's CanDataBeCreatedMultitimes.
-            await Configuration.ApiClient.PerformExchange(httpRequester, response => ResponseChecker("Logout", response), resultChecker, localVarQueryAndQueryParams, localVarHeaderParams, null, cancelToken, exceptionFactory ?? ExceptionFactory, true, null);
+            await Configuration.ApiClient.PerformExchange(httpRequester, response => ResponseChecker("Logout", response), resultChecker, localVarQueryAndQueryParams, localVarHeaderParams, Configuration.AuthService, cancelToken, exceptionFactory ?? ExceptionFactory, true, null);
         }
 
         /// <summary>

@@ -145,8 +145,10 @@ namespace Sync.JALTALOR.Tests.Engine
 
                     Assert.True(service.IsLoggedIn);
                     await Engine.Within(loggedIn);
+                    Assert.True(service.HasConnectionError);
                     Assert.Equal(savedToken, TokenOf(service));
                     Assert.Equal(email, (await service.GetUserProfileService().GetProfileAsync()).Email);
+                    Assert.False(service.HasConnectionError);
 
                     SSO.Client.HttpConfiguration.Default.BasePath = ssoPath;
                     await Engine.Until(() =>
@@ -175,16 +177,18 @@ namespace Sync.JALTALOR.Tests.Engine
         }
 
         [Fact]
-        public async Task SignOutForgetsTheSession()
+        public async Task SignOutEndsTheSessionOnTheServerAndHere()
         {
             using (var service = await TestCloud.SignedInAsync("signout"))
             {
+                var token = TokenOf(service);
                 var loggedOut = service.NextLoginState(false);
 
                 await service.SSOLogoutAsync();
 
                 await Engine.Within(loggedOut);
                 AssertSignedOut(service);
+                Assert.Null(TestCloud.State.UserOfAccessToken(token));
             }
         }
 
