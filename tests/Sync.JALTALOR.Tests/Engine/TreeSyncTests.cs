@@ -112,6 +112,9 @@ namespace Sync.JALTALOR.Tests.Engine
                     return Document.Tables.TryGetValue("Person", out var rows) && rows.Any(row => (string)row["FullName"] == name);
             }
 
+            /// <summary>The jobs that brought media bytes to the tree.</summary>
+            public int MediaJobs() => TestCloud.State.Api().Jobs.Values.Count(j => j.SyncId == Document.SyncId && j.MediaUploads.Count > 0);
+
             public bool Failed(FTMCloud.Model.Error.CodeEnum code, string contains = null)
             {
                 lock (Failures)
@@ -141,7 +144,15 @@ namespace Sync.JALTALOR.Tests.Engine
 
                 await Engine.Until(() => linked.HasPerson("Alice Smith"));
                 await Engine.Until(() => linked.Document.StickyNotes.ContainsKey(SampleTree.NoteId));
-                Assert.NotEmpty(linked.Document.Media);
+                // The tree's photo follows in the media passes.
+                await Engine.Until(() => linked.Document.Media.Keys.Any(m => m.MediaId == 1 && m.TypeId != 10000));
+                await Engine.Until(() => !linked.Sync.IsSyncing);
+                // Media once uploaded are not sent again with the next change.
+                var mediaJobs = linked.MediaJobs();
+                linked.AddPerson(11, "Bob Smith");
+                await linked.Sync.SyncNow();
+                Assert.True(linked.HasPerson("Bob Smith"));
+                Assert.Equal(mediaJobs, linked.MediaJobs());
                 Assert.Empty(linked.Failures);
             }
         }
