@@ -82,7 +82,12 @@ namespace CloudStandIn
             Publish($"tv/{user.Id}/subscription", "{\"t\":\"tv:subscription:updated\",\"p\":{}}");
         }
 
-        /// <summary>Test-only: the user's paid period runs out (unpaid again), which the billing announces to nobody.</summary>
-        public void EndPaidPeriod(string email) => Users[email].Paid = false;
+        /// <summary>Test-only: the user's subscription ends; announced as <see cref="MakePaid"/> is.</summary>
+        public void EndSubscription(string email)
+        {
+            var user = Users[email];
+            user.Paid = false;
+            Publish($"tv/{user.Id}/subscription", "{\"t\":\"tv:subscription:updated\",\"p\":{}}");
+        }
     }
 }

@@ -163,7 +163,7 @@ namespace Sync.JALTALOR.Tests.Engine
             using (var service = await TestCloud.SignedInAsync("expired", paid: true))
             using (var linked = await LinkedTree.Upload(service))
             {
-                TestCloud.State.EndPaidPeriod(service.UserEmail);
+                TestCloud.State.EndSubscription(service.UserEmail);
                 linked.AddPerson(10, "Alice Smith");
 
                 await linked.Sync.SyncNow();
