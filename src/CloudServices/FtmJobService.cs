@@ -244,9 +244,10 @@ namespace Sync.JALTALOR.CloudServices
             // stays open, so Cancel or Dispose can try again. The token is checked only before
             // this request.
             JobCancelResponse response = await _jobApi.CancelSyncJobAsync(_jobCreationResponse.JobId, _syncId, cancelJobReason);
-            _cancelContinueJob.Cancel();
+            // A failed Commit has already stopped keep-alive.
+            if (_continueJobTimer != null) _cancelContinueJob.Cancel();
             _cancelContinueJob.Dispose();
-            _continueJobTimer.Dispose();
+            _continueJobTimer?.Dispose();
             _continueJobTimer = null;
             FileUtils.RemoveJobID(Id, IsMediaJob, true);
             _jobIsStopped = true;

@@ -8,6 +8,11 @@ using FTM.Data.DB.SQLite;
 using Sync.JALTALOR.CloudServices;
 using Sync.JALTALOR.Services.Services;
 
+// The engine, like the host program, has one signed-in user: it puts that user's session into the clients'
+// shared default configurations. Tests of several engines signed in at once would send each other's tokens,
+// so the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Sync.JALTALOR.Tests
 {
     /// <summary>
