@@ -13,11 +13,6 @@ using Xunit;
 // and the saved sign-in token are process-wide, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The engine, like the host program, has one signed-in user: it puts that user's session into the clients'
-// shared default configurations. Tests of several engines signed in at once would send each other's tokens,
-// so the tests run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Sync.JALTALOR.Tests
 {
     /// <summary>
