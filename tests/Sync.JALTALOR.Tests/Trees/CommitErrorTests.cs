@@ -52,6 +52,22 @@ namespace Sync.JALTALOR.Tests.Trees
         }
 
         [Fact]
+        public async Task AFailedPendingCommitAwaitedWithoutTheTreesServiceIsCancelledClearedAndThrown()
+        {
+            var cloud = await CloudTree.CreateAsync("trees-commit-error-upload");
+            var job = await MediaJobOverQuotaAsync(cloud);
+            await Assert.ThrowsAsync<HttpApiException>(() => job.BeginCommit());
+            cloud.Journal.PendingJobId = job.Id;
+
+            var error = await Assert.ThrowsAsync<HttpApiException>(() =>
+                new TreeVaultServerCommitResultHandler(cloud.Journal, null).WaitAndHandleResult(CancellationToken.None));
+
+            Assert.True(error.HasErrorCode(Error.CodeEnum.SIZELIMITEXCEEDED));
+            Assert.True(cloud.Api.Jobs[job.Id].Cancelled);
+            Assert.True(string.IsNullOrEmpty(cloud.Journal.PendingJobId));
+        }
+
+        [Fact]
         public async Task ATreeDeletedBeforeItsPendingCommitIsReadEndsTheWaitWithNotFound()
         {
             var cloud = await CloudTree.CreateAsync("trees-commit-gone");

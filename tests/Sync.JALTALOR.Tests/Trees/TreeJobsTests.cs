@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using FTM.Data.DF.DataObjectProvider.Journal;
 using FTM.Data.DF.SQLiteImpl;
+using FTM.Shared;
 using FTM.Shared.TreeVault;
 using Sync.JALTALOR.CloudServices;
 using Sync.JALTALOR.FTMCloud.Model;
@@ -51,6 +53,17 @@ namespace Sync.JALTALOR.Tests.Trees
 
             api.LockedByNextOfKin[service.UserEmail] = true;
             Assert.Equal(CannotCreateDocumentReason.LockedByNok, await service.Documents.CanCreateDocument(1000, 0, 10, none));
+
+            // The server's busy answer comes first (the tests run one at a time).
+            api.ServerBusy = true;
+            try
+            {
+                Assert.Equal(CannotCreateDocumentReason.ServerBusy, await service.Documents.CanCreateDocument(1000, 0, 10, none));
+            }
+            finally
+            {
+                api.ServerBusy = false;
+            }
         }
 
         [Fact]
@@ -234,6 +247,43 @@ namespace Sync.JALTALOR.Tests.Trees
             await cloud.Service.SendErrorLog(cloud.SyncId, failed.Id, 11, "disk I/O error", "at Upload()");
             var log = Assert.Single(cloud.Api.JobLogs, l => l.JobId == failed.Id);
             Assert.Equal((cloud.SyncId, 11L, "disk I/O error", "at Upload()"), (log.SyncId, log.SqlError, log.Message, log.StackTrace));
+        }
+
+        [Fact]
+        public async Task JobsLeftOpenAreCancelledOrCommittedWhenUnusedJobsAreCleared()
+        {
+            var cloud = await CloudTree.CreateAsync("trees-clear");
+            // The program stopped with a data job whose commit failed and a media job holding an upload.
+            var job = await cloud.Document.StartJob(cloud.Journal, false);
+            FileUtils.SetUncleanedJobError(job.Id, false, "NetworkError:timeout", true);
+            var mediaJob = await cloud.Document.StartJob(cloud.Journal, true);
+            await cloud.Document.GetMediaService().UploadMedia(13, 77, new MemoryStream(new byte[100]), mediaJob, false);
+
+            await cloud.Service.ClearUnusedJobs();
+
+            Assert.Equal((true, "NetworkError:timeout"), (cloud.Api.Jobs[job.Id].Cancelled, cloud.Api.Jobs[job.Id].CancelReason));
+            Assert.Equal("completed", cloud.Api.Jobs[mediaJob.Id].Status);
+            Assert.True(cloud.Stored.Media.ContainsKey((13, 77)));
+            Assert.Null(FileUtils.GetUncleanedJobError(job.Id));
+            Assert.Null(FileUtils.GetUncleanedJobError(mediaJob.Id));
+        }
+
+        [Fact]
+        public async Task JobsATreeLeftUnfinishedAreSettledBeforeItsNextUpload()
+        {
+            var cloud = await CloudTree.CreateAsync("trees-unfinished");
+            // A sync was interrupted: its data job after a failed commit, its media job holding an upload.
+            var job = await cloud.Document.StartJob(cloud.Journal, false);
+            FileUtils.SetUncleanedJobError(job.Id, false, "CloudError:500", true);
+            var mediaJob = await cloud.Document.StartJob(cloud.Journal, true);
+            await cloud.Document.GetMediaService().UploadMedia(13, 78, new MemoryStream(new byte[100]), mediaJob, false);
+
+            Assert.True(await cloud.Document.CancelNonCompletedJobs());
+
+            Assert.Equal((true, "CloudError:500"), (cloud.Api.Jobs[job.Id].Cancelled, cloud.Api.Jobs[job.Id].CancelReason));
+            Assert.True(cloud.Stored.Media.ContainsKey((13, 78)));
+            Assert.Null(FileUtils.GetUncleanedJobError(job.Id));
+            Assert.Null(FileUtils.GetUncleanedJobError(mediaJob.Id));
         }
     }
 }
