@@ -68,10 +68,12 @@ namespace Sync.JALTALOR.CloudServices
 				return;
 			}
 
-			// With a document service the failure is handed over to it and nothing is thrown here.
+			// With a document service the failure is handed over to it and nothing is thrown here;
+			// the job it cancelled is no longer pending.
 			if (_docSrv != null)
 			{
 				await _docSrv.AbortCommitAndExitIfNotFound(_jobId, exp);
+				_journalProvider.PendingJobId = null;
 				return;
 			}
 

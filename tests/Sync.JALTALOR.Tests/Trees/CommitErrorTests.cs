@@ -49,6 +49,7 @@ namespace Sync.JALTALOR.Tests.Trees
 
             Assert.Equal((true, "CloudError:400"), (cloud.Api.Jobs[job.Id].Cancelled, cloud.Api.Jobs[job.Id].CancelReason));
             Assert.Equal(merged, cloud.Journal.VersionMergedToCloud);
+            Assert.True(string.IsNullOrEmpty(cloud.Journal.PendingJobId));
         }
 
         [Fact]
