@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using CloudStandIn;
+using FTM.Data.DB.SQLite;
+using Sync.JALTALOR.CloudServices;
+using Sync.JALTALOR.Services;
+using Sync.JALTALOR.Services.DownloadingServices;
+using Xunit;
+
+namespace Sync.JALTALOR.Tests.Transfer
+{
+    public class TreeTransferTests
+    {
+        class Progress : IDownloadProgress
+        {
+            public readonly List<(long, long, string)> Steps = new List<(long, long, string)>();
+            public void DownloadService_DownloadStarted(ITreeDownloadService sender) { }
+            public void DownloadService_DownloadProgressChanged(ITreeDownloadService sender, long current, long total, string description)
+            {
+                lock (Steps) Steps.Add((current, total, description));
+            }
+            public void DownloadService_DownloadFinished(ITreeDownloadService sender, TreeVaultDownloadArgs args) { }
+        }
+
+        /// <summary>Columns not uploaded with the tables (thumbnails travel as media, times come from the files, result sets are made anew).</summary>
+        static readonly string[] Skipped = { "Thumbnail", "ModifiedTime", "ResultSetIsReady" };
+
+        /// <summary>Tables that do not travel as tables: sticky notes have their own sync, CloudMedia is the local media state.</summary>
+        static readonly string[] LocalOnly = { "StickyNote", "CloudMedia" };
+
+        static Dictionary<string, List<string>> ReadTables(string path)
+        {
+            var tables = new Dictionary<string, List<string>>();
+            using (var conn = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = path, Pooling = false }.ToString()))
+            {
+                conn.Open();
+                foreach (var table in TreeSchema.Tables.Select(t => t.Name).Except(LocalOnly))
+                {
+                    var rows = new List<string>();
+                    tables[table] = rows;
+                    if (!FTM.Data.DF.SQLiteImpl.SQLiteHelpers.IsTableExist(conn, table, false))
+                        continue;
+                    using (var cmd = new SQLiteCommand($"SELECT * FROM \"{table}\"", conn))
+                    using (var reader = cmd.ExecuteReader())
+                        while (reader.Read())
+                            rows.Add(string.Join("|", Enumerable.Range(0, reader.FieldCount).Where(i => !Skipped.Contains(reader.GetName(i)))
+                                .Select(i => reader.GetName(i) + "=" + (reader.GetValue(i) is byte[] b ? Convert.ToBase64String(b) : Convert.ToString(reader.GetValue(i), System.Globalization.CultureInfo.InvariantCulture)))));
+                    rows.Sort(StringComparer.Ordinal);
+                }
+            }
+            return tables;
+        }
+
+        [Fact]
+        public async Task UploadThenDownloadGivesTheSameRows()
+        {
+            var service = await TestCloud.SignedInAsync("transfer", paid: true);
+            var tree = TestCloud.NewTree();
+            var dir = Path.GetDirectoryName(tree.FileName);
+            var nextDb = tree.DatabaseManager.NextDB;
+            string syncId;
+            using (var upload = new JaltalorCloudTreeUploadService(service))
+            {
+                var fileSync = await upload.Upload(tree, nextDb.DbMediaFileManager, nextDb.DbStickyNoteManager, DocumentType.TreeVaultDoc,
+                    Path.Combine(dir, "Smiths Media"), null, FTM.Shared.Settings.Default, nextDb.DbDynamicFilterManager);
+                Assert.NotNull(fileSync);
+                syncId = tree.DatabaseManager.GetTreeVaultJournalProvider().SyncId.ToString();
+                Assert.Equal(syncId, fileSync.SyncId);
+            }
+            var document = TestCloud.State.Api().Documents[syncId];
+            Assert.True(document.DatabaseUploaded);
+            Assert.False(string.IsNullOrEmpty(tree.DatabaseManager.GetTreeVaultJournalProvider().VersionMergedToCloud));
+
+            var downloaded = Path.Combine(dir, "Downloaded.ftm");
+            var progress = new Progress();
+            var download = new TreeDownloadAggregatorService().CreateDownloadService(service.Documents.GetDocument(syncId), downloaded, Path.Combine(dir, "Downloaded Media"), progress, false);
+            await download.DownloadAsync();
+
+            var expected = ReadTables(tree.FileName);
+            var actual = ReadTables(downloaded);
+            foreach (var table in expected.Keys)
+                Assert.True(expected[table].SequenceEqual(actual[table]), table + ":\n" + string.Join("\n", expected[table]) + "\n--\n" + string.Join("\n", actual[table]));
+            Assert.NotEmpty(progress.Steps);
+            Console.WriteLine("STEPS " + string.Join("\n", progress.Steps));
+            foreach (var j in TestCloud.State.Api().Jobs.Values.Where(j => j.SyncId == syncId)) Console.WriteLine("JOB " + j.Lock + " " + j.Status + " " + j.ForkId + " " + string.Join(",", j.Tables.Keys)+ " media " + j.MediaUploads.Count);
+            Console.WriteLine("DOC " + string.Join(",", document.Tables.Select(t => t.Key + ":" + t.Value.Count)) + " media " + document.Media.Count);
+        }
+
+        /// <summary>The host's progress of an upload; cancels the upload when the first records have gone up.</summary>
+        class CancelOnFirstRecords : FTM.Shared.Interfaces.IProgressNotificationTV
+        {
+            public JaltalorCloudTreeUploadService Upload;
+            public int Parts;
+            public void Begin() { }
+            public void ResetIteration() { }
+            public void Commit() { }
+            public void Committed() { }
+            public void ContinueLoad(FTM.Shared.TreeVault.ProgressAction action) { }
+            public void PartOfComplete(FTM.Shared.TreeVault.ProgressAction action, int count)
+            {
+                if (Interlocked.Increment(ref Parts) == 1)
+                    _ = Upload.Cancel();
+            }
+            public void SetNumberOfParts(long count) { }
+            public void End() { }
+        }
+
+        [Fact]
+        public async Task CancelDuringUploadDeletesTheCloudDocument()
+        {
+            var service = await TestCloud.SignedInAsync("transfer-cancel", paid: true);
+            var tree = TestCloud.NewTree();
+            var nextDb = tree.DatabaseManager.NextDB;
+            var progress = new CancelOnFirstRecords();
+            string syncId = null;
+            using (var upload = new JaltalorCloudTreeUploadService(service, progress))
+            {
+                progress.Upload = upload;
+                await Assert.ThrowsAnyAsync<OperationCanceledException>(() => upload.Upload(tree, nextDb.DbMediaFileManager, nextDb.DbStickyNoteManager,
+                    DocumentType.TreeVaultDoc, null, null, FTM.Shared.Settings.Default, nextDb.DbDynamicFilterManager, id => syncId = id));
+            }
+            Assert.True(progress.Parts > 0);
+            Assert.NotNull(syncId);
+            Assert.False(TestCloud.State.Api().Documents.ContainsKey(syncId));
+            Assert.False(tree.DatabaseManager.GetTreeVaultJournalProvider().IsJournaling);
+        }
+    }
+}
