@@ -151,16 +151,17 @@ namespace CloudStandIn
                 };
             }));
 
-            // ?errorCode: the reason is kept with the job. -> JobCancelResponse {jobs: [{job_id}]}
+            // ?errorCode: the reason is kept with the job. -> JobCancelResponse {jobs: [{job_id}]}. A job whose commit
+            // failed is cancelled too (the client cancels it after reading the failed status); it keeps its commit error.
             group.MapPost("jobs/{jobId}/cancel", (HttpRequest request, string jobId) => Authorized(state, request, user =>
                 ChangeJob(api, user, jobId, job =>
                 {
+                    job.CommitError ??= new JsonObject { ["code"] = "BAD_REQUEST", ["error"] = "The job was cancelled: " + request.Query["errorCode"] };
                     job.Status = "error";
                     job.Cancelled = true;
                     job.CancelReason = request.Query["errorCode"];
-                    job.CommitError = new JsonObject { ["code"] = "BAD_REQUEST", ["error"] = "The job was cancelled: " + job.CancelReason };
                     return Json(new { jobs = new[] { new { job_id = job.Id } } });
-                }, readOnlyAllowed: true)));
+                }, readOnlyAllowed: true, failedAllowed: true)));
 
             group.MapPost("jobs/{jobId}/keep-alive", (HttpRequest request, string jobId) => Authorized(state, request, user =>
                 ChangeJob(api, user, jobId, job => null, readOnlyAllowed: true)));
@@ -208,10 +209,10 @@ namespace CloudStandIn
         }
 
         /// <summary>
-        /// Runs the change on the user's job while it is in progress (and, unless allowed, not read-only),
-        /// under its document's lock; the change answers null for a plain 200.
+        /// Runs the change on the user's job while it is in progress (or, where allowed, failed; and, unless allowed,
+        /// not read-only), under its document's lock; the change answers null for a plain 200.
         /// </summary>
-        private static IResult ChangeJob(ApiState api, CloudUser user, string jobId, Func<ApiJob, IResult> change, bool readOnlyAllowed = false)
+        private static IResult ChangeJob(ApiState api, CloudUser user, string jobId, Func<ApiJob, IResult> change, bool readOnlyAllowed = false, bool failedAllowed = false)
         {
             var job = api.JobOf(user, jobId);
             var document = job == null ? null : api.DocumentOf(user, job.SyncId);
@@ -219,7 +220,7 @@ namespace CloudStandIn
                 return NotFound("Job");
             lock (document.SyncRoot)
             {
-                if (!job.InProgress)
+                if (!job.InProgress && !(failedAllowed && job.Status == "error"))
                     return Error(400, "BAD_REQUEST", "The job is not in progress");
                 if (job.Lock == "readonly" && !readOnlyAllowed)
                     return Error(400, "ATTEMTP_TO_WRITE_IN_READ_ONLY_JOB", "The job is read-only");

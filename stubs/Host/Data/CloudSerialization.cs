@@ -12,8 +12,8 @@ using Newtonsoft.Json.Linq;
 namespace FTM.Shared.CloudSerialization
 {
     /// <summary>
-    /// A row of one table as a JSON object of column to value. BLOB values travel as base64, DATETIME values as
-    /// ISO 8601 text; reading turns each value back into its column's type.
+    /// A row of one table as a JSON object of column to value. BLOB values travel as base64, GUID values as the
+    /// base64 of their 16 bytes, DATETIME values as ISO 8601 text; reading turns each value back into its column's type.
     /// </summary>
     public class ValuesDataConverter : JsonConverter
     {
@@ -32,7 +32,7 @@ namespace FTM.Shared.CloudSerialization
             foreach (var column in (IDictionary<string, object>)value)
             {
                 writer.WritePropertyName(column.Key);
-                writer.WriteValue(column.Value);
+                writer.WriteValue(column.Value is Guid guid ? Convert.ToBase64String(guid.ToByteArray()) : column.Value);
             }
             writer.WriteEndObject();
         }
@@ -85,6 +85,8 @@ namespace FTM.Shared.CloudSerialization
                     return Convert.ToString(value, CultureInfo.InvariantCulture);
                 case "BLOB":
                     return value is string text ? Convert.FromBase64String(text.StartsWith("base64:", StringComparison.OrdinalIgnoreCase) ? text.Substring(7) : text) : value;
+                case "GUID":
+                    return value is string uid ? new Guid(Convert.FromBase64String(uid.StartsWith("base64:", StringComparison.OrdinalIgnoreCase) ? uid.Substring(7) : uid)) : value;
                 case "DATETIME":
                     return value is string date ? DateTime.Parse(date, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind) : value;
                 default:

@@ -10,6 +10,8 @@ using FTM.Data.DB.SQLite;
 using Sync.JALTALOR.CloudServices;
 using Sync.JALTALOR.Services;
 using Sync.JALTALOR.Services.DownloadingServices;
+using Sync.JALTALOR.Services.GeneralClient;
+using Sync.JALTALOR.Utils;
 using Xunit;
 
 namespace Sync.JALTALOR.Tests.Transfer
@@ -85,10 +87,56 @@ namespace Sync.JALTALOR.Tests.Transfer
             var actual = ReadTables(downloaded);
             foreach (var table in expected.Keys)
                 Assert.True(expected[table].SequenceEqual(actual[table]), table + ":\n" + string.Join("\n", expected[table]) + "\n--\n" + string.Join("\n", actual[table]));
-            Assert.NotEmpty(progress.Steps);
-            Console.WriteLine("STEPS " + string.Join("\n", progress.Steps));
-            foreach (var j in TestCloud.State.Api().Jobs.Values.Where(j => j.SyncId == syncId)) Console.WriteLine("JOB " + j.Lock + " " + j.Status + " " + j.ForkId + " " + string.Join(",", j.Tables.Keys)+ " media " + j.MediaUploads.Count);
-            Console.WriteLine("DOC " + string.Join(",", document.Tables.Select(t => t.Key + ":" + t.Value.Count)) + " media " + document.Media.Count);
+            foreach (var table in FTM.Data.DF.SQLiteImpl.DataObjectProvider.SqLiteJournalProvider.CommonTablesWithUidStrings)
+                Assert.Contains(progress.Steps, step => step.Item3 == table && step.Item1 <= step.Item2);
+
+            var copy = new SQLiteStorageProviderNext(downloaded);
+            copy.Open();
+            try
+            {
+                var journal = copy.IDatabaseManager().GetTreeVaultJournalProvider();
+                Assert.Equal(syncId, journal.SyncId.ToString());
+                Assert.Equal(document.Version.ToString(), journal.VersionMergedToCloud);
+            }
+            finally
+            {
+                copy.Close();
+            }
+            Assert.Equal("", await service.Documents.GetDocument(syncId).CompareWithLocalVersion(tree.DatabaseManager));
+        }
+
+        /// <summary>The upload asks the busy server again only after 30 seconds: this test takes that long.</summary>
+        [Fact]
+        public async Task UploadWaitsWhileTheServerIsBusyAndGoesOnWhenItIsFree()
+        {
+            var service = await TestCloud.SignedInAsync("transfer-busy", paid: true);
+            var tree = TestCloud.NewTree();
+            var nextDb = tree.DatabaseManager.NextDB;
+            var api = TestCloud.State.Api();
+            string syncId = null;
+            using (var upload = new JaltalorCloudTreeUploadService(service))
+            {
+                var waiting = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+                upload.UploadStartWaitingChanged += () => { if (upload.IsWaitingForUploading) waiting.TrySetResult(); };
+                Task<IFileSyncJaltalorCloudService> uploading;
+                api.ServerBusy = true;
+                try
+                {
+                    uploading = upload.Upload(tree, nextDb.DbMediaFileManager, nextDb.DbStickyNoteManager, DocumentType.TreeVaultDoc,
+                        null, null, FTM.Shared.Settings.Default, nextDb.DbDynamicFilterManager, id => syncId = id);
+                    Assert.Same(waiting.Task, await Task.WhenAny(waiting.Task, Task.Delay(TimeSpan.FromSeconds(20))));
+                }
+                finally
+                {
+                    api.ServerBusy = false;
+                }
+                Assert.Null(syncId);
+                Assert.False(tree.DatabaseManager.GetTreeVaultJournalProvider().IsJournaling);
+
+                Assert.NotNull(await uploading);
+                Assert.False(upload.IsWaitingForUploading);
+            }
+            Assert.True(api.Documents[syncId].DatabaseUploaded);
         }
 
         /// <summary>The host's progress of an upload; cancels the upload when the first records have gone up.</summary>
@@ -127,6 +175,43 @@ namespace Sync.JALTALOR.Tests.Transfer
             Assert.True(progress.Parts > 0);
             Assert.NotNull(syncId);
             Assert.False(TestCloud.State.Api().Documents.ContainsKey(syncId));
+            Assert.False(tree.DatabaseManager.GetTreeVaultJournalProvider().IsJournaling);
+        }
+
+        /// <summary>The host's progress of an upload; when the commit has been sent, the server fails to apply it.</summary>
+        class CommitFailsOnTheServer : FTM.Shared.Interfaces.IProgressNotificationTV
+        {
+            public FTM.Data.DF.IDatabaseManager Tree;
+            public ApiJob Job;
+            public void Begin() { }
+            public void ResetIteration() { }
+            public void Commit() { }
+            public void Committed() { }
+            public void ContinueLoad(FTM.Shared.TreeVault.ProgressAction action) { }
+            public void PartOfComplete(FTM.Shared.TreeVault.ProgressAction action, int count) { }
+            public void SetNumberOfParts(long count) { }
+            public void End()
+            {
+                Job = TestCloud.State.Api().Jobs[Tree.GetTreeVaultJournalProvider().PendingJobId];
+                Job.Status = "error";
+                Job.CommitError = new System.Text.Json.Nodes.JsonObject { ["code"] = "SIZE_LIMIT_EXCEEDED", ["error"] = "Size limit exceeded" };
+            }
+        }
+
+        [Fact]
+        public async Task FailedCommitCancelsTheJobAndEndsTheJournal()
+        {
+            var service = await TestCloud.SignedInAsync("transfer-fail", paid: true);
+            var tree = TestCloud.NewTree();
+            var nextDb = tree.DatabaseManager.NextDB;
+            var progress = new CommitFailsOnTheServer { Tree = tree.DatabaseManager };
+            using (var upload = new JaltalorCloudTreeUploadService(service, progress))
+            {
+                var error = await Assert.ThrowsAsync<HttpApiException>(() => upload.Upload(tree, nextDb.DbMediaFileManager, nextDb.DbStickyNoteManager,
+                    DocumentType.TreeVaultDoc, null, null, FTM.Shared.Settings.Default, nextDb.DbDynamicFilterManager));
+                Assert.True(error.HasErrorCode(Sync.JALTALOR.FTMCloud.Model.Error.CodeEnum.SIZELIMITEXCEEDED));
+            }
+            Assert.True(progress.Job.Cancelled);
             Assert.False(tree.DatabaseManager.GetTreeVaultJournalProvider().IsJournaling);
         }
     }
