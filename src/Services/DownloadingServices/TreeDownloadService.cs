@@ -106,8 +106,6 @@ namespace Sync.JALTALOR.Services.DownloadingServices
             var token = _cts.Token;
             _completionSource = new TaskCompletionSource<bool>();
 
-            // Passing the token means a cancel before the worker runs leaves the completion task
-            // pending, because none of the handlers below run.
             Task.Run(async () =>
             {
                 var docService = DocService;
@@ -226,7 +224,7 @@ namespace Sync.JALTALOR.Services.DownloadingServices
                         _completionSource.SetResult(true);
                 }
 
-            }, token);
+            });
 
             return _completionSource.Task;
         }

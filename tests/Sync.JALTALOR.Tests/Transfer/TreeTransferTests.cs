@@ -65,6 +65,26 @@ namespace Sync.JALTALOR.Tests.Transfer
             var tree = TestCloud.NewTree();
             var dir = Path.GetDirectoryName(tree.FileName);
             var nextDb = tree.DatabaseManager.NextDB;
+            // Residences enough for the Fact table to travel down in two pieces.
+            tree.DatabaseManager.DatabaseQueue.ExecuteSync(conn =>
+            {
+                using (var transaction = conn.BeginTransaction())
+                using (var cmd = new SQLiteCommand("INSERT INTO Fact (ID, PersonID, FactTypeID, Date, PlaceID, Text) VALUES (?, 2, 3, ?, 1, ?)", conn))
+                {
+                    SQLiteParameter id = new SQLiteParameter(), date = new SQLiteParameter(), text = new SQLiteParameter();
+                    cmd.Parameters.Add(id);
+                    cmd.Parameters.Add(date);
+                    cmd.Parameters.Add(text);
+                    for (int i = 100; i < 1300; i++)
+                    {
+                        id.Value = i;
+                        date.Value = (1800 + i % 100).ToString();
+                        text.Value = "Residence " + i;
+                        cmd.ExecuteNonQuery();
+                    }
+                    transaction.Commit();
+                }
+            });
             string syncId;
             using (var upload = new JaltalorCloudTreeUploadService(service))
             {
@@ -80,7 +100,7 @@ namespace Sync.JALTALOR.Tests.Transfer
 
             var downloaded = Path.Combine(dir, "Downloaded.ftm");
             var progress = new Progress();
-            var download = new TreeDownloadAggregatorService().CreateDownloadService(service.Documents.GetDocument(syncId), downloaded, Path.Combine(dir, "Downloaded Media"), progress, false);
+            var download = new TreeDownloadAggregatorService().CreateDownloadService(service.Documents.GetDocument(syncId), downloaded, Path.Combine(dir, "Downloaded Media"), progress, true);
             await download.DownloadAsync();
 
             var expected = ReadTables(tree.FileName);
@@ -213,6 +233,16 @@ namespace Sync.JALTALOR.Tests.Transfer
             }
             Assert.True(progress.Job.Cancelled);
             Assert.False(tree.DatabaseManager.GetTreeVaultJournalProvider().IsJournaling);
+        }
+
+        [Fact]
+        public async Task CompareWithACancelledTokenEndsInsteadOfWaitingForever()
+        {
+            var service = await TestCloud.SignedInAsync("transfer-compare");
+            var tree = TestCloud.NewTree();
+            var comparing = service.Documents.GetDocument(Guid.NewGuid().ToString()).CompareWithLocalVersion(tree.DatabaseManager, null, new CancellationToken(true));
+            Assert.Same(comparing, await Task.WhenAny(comparing, Task.Delay(TimeSpan.FromSeconds(10))));
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => comparing);
         }
     }
 }
