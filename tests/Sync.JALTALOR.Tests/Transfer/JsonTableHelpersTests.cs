@@ -20,7 +20,7 @@ namespace Sync.JALTALOR.Tests.Transfer
 
         static SQLiteDatabaseManager NewDatabase()
         {
-            var dir = Path.Combine(FTM.Shared.FileUtils.DataFolder ?? Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var dir = Path.Combine(Path.GetTempPath(), "Sync.JALTALOR.Tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             var db = new SQLiteDatabaseManager(Path.Combine(dir, "kinds.ftm"), null, true, false);
             db.DatabaseQueue.ExecuteSync(conn => Exec(conn, $"CREATE TABLE Kinds ({Columns})"));

@@ -16,6 +16,11 @@ using Xunit;
 
 namespace Sync.JALTALOR.Tests.Transfer
 {
+    /// <summary>
+    /// A local tree uploaded to the cloud for the first time and a cloud tree downloaded into a new tree file, through
+    /// the upload and download services as the host joins them. One class, so they run one at a time: the engine's
+    /// session is process-wide.
+    /// </summary>
     public class TreeTransferTests
     {
         class Progress : IDownloadProgress
@@ -88,7 +93,7 @@ namespace Sync.JALTALOR.Tests.Transfer
             string syncId;
             using (var upload = new JaltalorCloudTreeUploadService(service))
             {
-                var fileSync = await upload.Upload(tree, nextDb.DbMediaFileManager, nextDb.DbStickyNoteManager, DocumentType.TreeVaultDoc,
+                using var fileSync = await upload.Upload(tree, nextDb.DbMediaFileManager, nextDb.DbStickyNoteManager, DocumentType.TreeVaultDoc,
                     Path.Combine(dir, "Smiths Media"), null, FTM.Shared.Settings.Default, nextDb.DbDynamicFilterManager);
                 Assert.NotNull(fileSync);
                 syncId = tree.DatabaseManager.GetTreeVaultJournalProvider().SyncId.ToString();
@@ -153,7 +158,8 @@ namespace Sync.JALTALOR.Tests.Transfer
                 Assert.Null(syncId);
                 Assert.False(tree.DatabaseManager.GetTreeVaultJournalProvider().IsJournaling);
 
-                Assert.NotNull(await uploading);
+                using var fileSync = await uploading;
+                Assert.NotNull(fileSync);
                 Assert.False(upload.IsWaitingForUploading);
             }
             Assert.True(api.Documents[syncId].DatabaseUploaded);
