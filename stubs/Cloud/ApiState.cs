@@ -72,6 +72,7 @@ namespace CloudStandIn
             OwnerEmail = ownerEmail;
             Name = name;
             CreateDate = ModifyDate = DateTime.UtcNow;
+            ForkId = Guid.NewGuid().ToString();
         }
 
         public object SyncRoot { get; } = new object();
@@ -85,7 +86,7 @@ namespace CloudStandIn
         public bool DatabaseUploaded { get; set; }
         /// <summary>The version of the stored tree: raised by each commit that changed something.</summary>
         public long Version { get; set; }
-        /// <summary>Set anew by each committed full upload; sync jobs must name it.</summary>
+        /// <summary>Given at creation and set anew by each committed full upload; sync jobs must name it.</summary>
         public string ForkId { get; set; }
 
         /// <summary>Table name to its rows, each row the JSON object of column to value as uploaded.</summary>

@@ -55,7 +55,8 @@ namespace Sync.JALTALOR.Tests.Engine
                 var maintenanceChanged = new List<bool>();
                 service.InMaintenanceChanged += (s, e) => { lock (maintenanceChanged) maintenanceChanged.Add(e); };
                 TestCloud.Server.Mqtt.SetMaintenance(true);
-                await Engine.Until(() => { lock (maintenanceChanged) return maintenanceChanged.SequenceEqual(new[] { true, false }); });
+                // Each change is raised on its own pool task, so the two may reach the handler in either order.
+                await Engine.Until(() => { lock (maintenanceChanged) return maintenanceChanged.Contains(true) && maintenanceChanged.Contains(false); });
                 Assert.False(service.InMaintenance);
             }
         }
