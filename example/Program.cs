@@ -40,6 +40,8 @@ namespace Example
             ["login"] = ("<email> <password>", "sign in (kept in the host's settings file for the next runs)", 2, async a =>
             {
                 await Cloud.SSOLoginAsync(a[0], a[1]);
+                Settings.Default.SCldUN = a[0]; // the host keeps the signed-in email for the next start
+                Settings.Default.Save();
                 Console.WriteLine(Cloud.IsLoggedIn ? $"Signed in as {a[0]}, user id {Cloud.Id}." : "Not signed in.");
             }),
             ["logout"] = ("", "sign out", 0, async a =>
