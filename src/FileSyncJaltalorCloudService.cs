@@ -270,6 +270,12 @@ namespace Sync.JALTALOR
 
 		private void UpdateLocalPartOfState()
 		{
+			// The local part is whether the journal holds changes not yet in the cloud; the remote part is kept.
+			var remote = _state.DocumentState == DocumentState.OnlyRemoteChangesPresent || _state.DocumentState == DocumentState.BothChangesPresent;
+			if (JournalProvider.HasChanges)
+				_state.DocumentState = remote ? DocumentState.BothChangesPresent : DocumentState.OnlyLocalChangesPresent;
+			else
+				_state.DocumentState = remote ? DocumentState.OnlyRemoteChangesPresent : DocumentState.NoChanges;
 		}
 
 		public Task SyncNow(bool syncMedia = true)

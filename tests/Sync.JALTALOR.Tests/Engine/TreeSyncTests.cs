@@ -152,6 +152,8 @@ namespace Sync.JALTALOR.Tests.Engine
                 linked.AddPerson(11, "Bob Smith");
                 await linked.Sync.SyncNow();
                 Assert.True(linked.HasPerson("Bob Smith"));
+                await linked.Sync.UpdateState();
+                Assert.Equal(DocumentState.NoChanges, linked.Sync.State.DocumentState);
                 Assert.Equal(mediaJobs, linked.MediaJobs());
                 Assert.Empty(linked.Failures);
             }
@@ -171,6 +173,8 @@ namespace Sync.JALTALOR.Tests.Engine
                 Assert.True(linked.Failed(FTMCloud.Model.Error.CodeEnum.SUBSCRIPTIONEXPIRED));
                 Assert.False(linked.HasPerson("Alice Smith"));
                 Assert.False(linked.Sync.AutoSyncEnabled);
+                await linked.Sync.UpdateState();
+                Assert.Equal(DocumentState.OnlyLocalChangesPresent, linked.Sync.State.DocumentState);
                 await Engine.Until(() => service.IsSubscriptionExpired == true);
 
                 await service.UserTopicsSubscribed();
