@@ -104,6 +104,8 @@ namespace Sync.JALTALOR.CloudServices
                 return; 
             }
             _isStarted = true;
+            // Without a document id the observed one stays: the open tree's sticky-note sync subscribed it.
+            documentId = documentId ?? _observedDocumentId;
             if (_mqttClient?.IsConnected ?? false)
             {
                 // Swaps the subscriptions on the live connection from the previously observed ids

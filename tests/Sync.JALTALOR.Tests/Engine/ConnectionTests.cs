@@ -74,6 +74,17 @@ namespace Sync.JALTALOR.Tests.Engine
 
                 await Engine.Until(() => service.CloudStateReporter.IsOnline);
                 await service.UserTopicsSubscribed();
+
+                // Online again while connected: the open tree's topics stay subscribed.
+                var noteChanged = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+                service.CloudStateReporter.StickyNoteChanged += (s, e) => noteChanged.TrySetResult();
+                await service.CloudStateReporter.UpdateSubscribeOnDocumentDataAsync("tree-1");
+                await service.HandleOnline();
+                await Engine.Until(() =>
+                {
+                    TestCloud.State.Publish("tv/sticky_note/tree-1", CloudStandIn.MqttBroker.Message("tv:sticky_note:updated", new { notes = new[] { "n1" } }));
+                    return noteChanged.Task.Wait(200);
+                });
             }
         }
 
