@@ -105,7 +105,6 @@ namespace Example
                 Settings.Default.TreeVaultIncludeMedia = true; // the host's "include media" choice, kept for the tree's syncs
                 Settings.Default.Save();
                 using var upload = new JaltalorCloudTreeUploadService(Cloud);
-                upload.UploadProgressChanged += (step, count, message) => Console.WriteLine($"  {step}/{count} {message}");
                 using var sync = await upload.Upload(tree, db.DbMediaFileManager, db.DbStickyNoteManager, DocumentType.TreeVaultDoc,
                     FileUtils.GetMediaDirectory(tree.FileName), null, Settings.Default, db.DbDynamicFilterManager);
                 Console.WriteLine($"Uploaded; linked to cloud tree {sync?.SyncId ?? tree.DatabaseManager.GetTreeVaultJournalProvider().SyncId.ToString()}");
