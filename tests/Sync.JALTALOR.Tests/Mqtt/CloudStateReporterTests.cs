@@ -32,17 +32,26 @@ namespace Sync.JALTALOR.Tests.Mqtt
         }
 
         [Fact]
-        public async Task DocumentMessageReachesTheReporterOfThatDocument()
+        public async Task DocumentDeletedThroughTheApiReachesTheReporterOfThatDocument()
         {
             var (user, token) = NewUser();
-            var documentId = Guid.NewGuid().ToString("N");
+            var documentId = Guid.NewGuid().ToString();
+            TestCloud.State.Api().AddDocument(user.Email, documentId, "Lee family");
             using (var reporter = new CloudStateReporter(refresh => Task.FromResult(token)))
             {
+                var subscribed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
                 var updated = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+                reporter.UserChanged += (s, e) => subscribed.TrySetResult();
                 reporter.DocumentSharingInfoUpdated += (s, e) => updated.TrySetResult();
 
                 await reporter.ConnectAsync(user.Id, documentId);
-                await PublishUntilAsync(updated.Task, $"tv/document/{documentId}", MqttBroker.Message("tv:document:updated", new { id = documentId }));
+                // The user's and the document's topics are subscribed together.
+                await PublishUntilAsync(subscribed.Task, $"tv/{user.Id}/user", MqttBroker.Message("tv:user:updated", new { }));
+                var configuration = new FTMCloud.Client.HttpConfiguration { BasePath = TestCloud.Server.ApiPath };
+                configuration.AuthServiceProvider.AuthService = new BearerAuth(token);
+                await new FTMCloud.Api.DocumentsApi(configuration).DeleteDocumentAsync(documentId);
+
+                await WaitAsync(updated.Task);
                 Assert.True(reporter.IsOnline);
             }
         }
