@@ -9,17 +9,17 @@ namespace Sync.JALTALOR.Merge
     public static class ChangeAnalyzer
     {
         /// <summary>
-        /// Reduces journal records per table, since grouping is by table name only. A delete after
-        /// a new record cancels both, along with any value edits between them. A delete of an
-        /// existing record drops earlier edits and yields only the delete.
+        /// Reduces journal records per record of a table. A delete after a new record cancels both,
+        /// along with any value edits between them. A delete of an existing record drops earlier
+        /// edits and yields only the delete.
         /// </summary>
         public static IEnumerable<JournalRecord> AnalyzeChanges(IEnumerable<JournalRecord> changes)
         {
             if (changes == null)
                 yield break;
 
-            List<IGrouping<string, JournalRecord>> byTable = changes.GroupBy(x => x.TableName).ToList();
-            foreach (IGrouping<string, JournalRecord> table in byTable)
+            var byTable = changes.GroupBy(x => new { x.TableName, x.Id }).ToList();
+            foreach (var table in byTable)
             {
                 List<JournalRecord> recordLevelChanges = new List<JournalRecord>();
                 bool hasDataInRecordLevelChanges = false;
@@ -95,8 +95,6 @@ namespace Sync.JALTALOR.Merge
                     if (hasNewRecord)
                         yield return newRecord;
 
-                    // Record-level changes currently produce nothing, so only inserts and deletes
-                    // leave this method.
                     foreach (JournalRecord item in AnalyzeRecordLevelChanges(recordLevelChanges))
                         yield return item;
                 }
@@ -116,9 +114,25 @@ namespace Sync.JALTALOR.Merge
             return res;
         }
 
+        /// <summary>
+        /// The value updates of a record become one update holding each field's last value; the
+        /// list edits follow as they are.
+        /// </summary>
         static IEnumerable<JournalRecord> AnalyzeRecordLevelChanges(IEnumerable<JournalRecord> changes)
         {
-            yield break;
+            List<JournalRecord> updates = changes.Where(x => x.OperationType == OperationType.UpdateValue).ToList();
+            if (updates.Any())
+            {
+                Dictionary<string, object> values = new Dictionary<string, object>();
+                for (int i = updates.Count - 1; i >= 0; i--)
+                    values = MergeDictionary(values, updates[i].ValuesData);
+
+                JournalRecord last = updates.Last();
+                yield return new JournalRecord { Id = last.Id, TableName = last.TableName, OperationType = last.OperationType, ValuesData = values };
+            }
+
+            foreach (JournalRecord change in changes.Where(x => x.OperationType != OperationType.UpdateValue))
+                yield return change;
         }
     }
 }

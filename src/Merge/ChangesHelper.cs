@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using FTM.Data.DF.DataObjectProvider.Journal;
 
 namespace Sync.JALTALOR.Merge
 {
@@ -9,18 +10,28 @@ namespace Sync.JALTALOR.Merge
         private const string FileNameField = "FileName";
 
         /// <summary>
-        /// Both helpers currently ignore their input and return empty results.
+        /// The media files inserted in the changes, each record id with its file name.
         /// </summary>
         public static IDictionary<string, string> InsertedMediaInfosFromChanges(IEnumerable<Change> changes)
         {
             Dictionary<string, string> res = new Dictionary<string, string>();
+            foreach (Change change in changes.Where(x => x.Record.TableName == MediaFileTable && x.Record.OperationType == OperationType.NewRecord))
+            {
+                object fileName;
+                change.Record.ValuesData.TryGetValue(FileNameField, out fileName);
+                res[change.Record.Id.ToString()] = fileName as string;
+            }
 
             return res;
         }
 
+        /// <summary>
+        /// The record ids of the media files deleted in the changes.
+        /// </summary>
         public static IEnumerable<string> MediaUidsToRemoveFromChanges(IEnumerable<Change> changes)
         {
-            return Enumerable.Empty<string>();
+            return changes.Where(x => x.Record.TableName == MediaFileTable && x.Record.OperationType == OperationType.DeleteRecord)
+                .Select(x => x.Record.Id.ToString()).ToList();
         }
     }
 }

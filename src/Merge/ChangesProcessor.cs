@@ -114,11 +114,17 @@ namespace Sync.JALTALOR.Merge
 
             this._remoteTableMaxIds = remoteMaxIds;
 
-            // Inserted-object and removal sets start empty so the Merged* and *ToRemove properties
-            // can be read after an early return.
+            // Inserted-object, media, removal and conflict sets start empty so the Merged*,
+            // *ToRemove and Conflicts properties can be read after an early return.
+            this.Conflicts = new List<Conflict>();
+
             this._localInsertedObjects = Enumerable.Empty<Change>();
 
             this._remoteInsertedObjects = Enumerable.Empty<Change>();
+
+            this._mergedLocalMediaInfos = new Dictionary<string, string>();
+
+            this._mergedRemoteMediaInfos = new Dictionary<string, string>();
 
             this._localMediaUuidsToRemove = Enumerable.Empty<string>();
 
@@ -131,8 +137,6 @@ namespace Sync.JALTALOR.Merge
 
         public void MergeChanges(IManualConflictResolver manualConflictResolver = null)
         {
-            // With both journals empty, the media-info dictionaries are never set, so
-            // MergedLocalMediaInfos and MergedRemoteMediaInfos stay null.
             if (!this._localChanges.Any() && !this._remoteChanges.Any())
             {
                 this._mergeCompleteon = true;
@@ -200,6 +204,8 @@ namespace Sync.JALTALOR.Merge
 
             conflicts.AddRange(o);
 
+            this.Conflicts = conflicts;
+
             // The merge is marked complete only when no conflicts remain. A resolver, if given,
             // receives every conflict.
             if (conflicts.Any())
@@ -217,9 +223,17 @@ namespace Sync.JALTALOR.Merge
 
         public List<Conflict> Conflicts { get; set; }     
         
+        /// <summary>
+        /// Pairs the local and remote changes of the same record; a pair that agrees on every
+        /// checked field is no conflict.
+        /// </summary>
         private IEnumerable<Conflict> GetConflicts()
         {
-            return null;
+            return this._localChanges.Join(
+                this._remoteChanges,
+                x => new { x.Record.TableName, x.Record.Id },
+                x => new { x.Record.TableName, x.Record.Id },
+                ConflictsHelper.ConflictFromLocalChange).Where(x => x != null);
         }
 
         #region Properties
@@ -283,9 +297,20 @@ namespace Sync.JALTALOR.Merge
 
         #region Methods
 
+        /// <summary>
+        /// The inserts are marked processed in the change list, which they leave; the inserted-object
+        /// list gets them as changes of their own, yet to be matched.
+        /// </summary>
         private IEnumerable<Change> CollectInsertedChangesFromChanges(IEnumerable<Change> changes)
         {
-            return null;
+            var inserted = changes.Where(x => x.Record.OperationType == OperationType.NewRecord).ToList();
+
+            foreach (var change in inserted)
+            {
+                change.IsProcessed = true;
+            }
+
+            return inserted.Select(x => new Change { Record = x.Record });
         }
 
         private IEnumerable<Change> ConvertChanges(IEnumerable<JournalRecord> changes)
@@ -310,9 +335,9 @@ namespace Sync.JALTALOR.Merge
 
             var keyFieldsChanges = GetKeyFieldChanges(idChanges);
 
-            // Key fields and link fields are rewritten in the remaining local changes, using the
-            // same old-to-new id mapping.
-            foreach (var change in _localChanges)
+            // Key fields and link fields are rewritten in the local inserts and the remaining local
+            // changes, using the same old-to-new id mapping.
+            foreach (var change in _localInsertedObjects.Concat(_localChanges))
             {
                 ReplaceValueInKeyFields(change, keyFieldsChanges);
 
@@ -397,8 +422,8 @@ namespace Sync.JALTALOR.Merge
         }
 
         /// <summary>
-        /// Each local insert whose ID is below the remote maximum for its table gets the next id
-        /// after that maximum. Example: remote Person max 10 and local inserts 3 and 7 become 11
+        /// Each local insert whose ID is at or below the remote maximum for its table gets the next
+        /// id after that maximum. Example: remote Person max 10 and local inserts 3 and 10 become 11
         /// and 12.
         /// </summary>
         private List<TableFieldChange> GetPrimaryKeyIdChanges()
@@ -408,7 +433,7 @@ namespace Sync.JALTALOR.Merge
             var remoteTableMaxIds = new Dictionary<string, long>(_remoteTableMaxIds);
 
             return this._localInsertedObjects.Where(
-                    x => x.Record.ValuesData.ContainsKey(IdField) && ((long)x.Record.ValuesData[IdField]) < this.GetRemoteTableMaxId(remoteTableMaxIds, x.Record.TableName))
+                    x => x.Record.ValuesData.ContainsKey(IdField) && ((long)x.Record.ValuesData[IdField]) <= this.GetRemoteTableMaxId(remoteTableMaxIds, x.Record.TableName))
                 .Select(
                     x => new TableFieldChange
                     {
@@ -422,7 +447,7 @@ namespace Sync.JALTALOR.Merge
 
         private long GetRemoteTableMaxId(Dictionary<string, long> remoteTableMaxIds, string tableName)
         {
-            // A table with no remote maximum counts as 0, so no id in it is below that bound.
+            // A table with no remote maximum counts as 0, so no id in it reaches that bound.
             long result;
             
             if (!remoteTableMaxIds.TryGetValue(tableName, out result))

@@ -3,6 +3,7 @@ namespace Sync.JALTALOR.Merge
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
+    using FTM.Data.DF.DataObjectProvider.Journal;
 
     /// <summary>
     /// A pair of matching local and remote changes whose checked fields differ, with a Resolved
@@ -24,7 +25,18 @@ namespace Sync.JALTALOR.Merge
 
         private Change CreateResolved(Change local)
         {
-            return null;
+            // A copy, so that resolving a key never alters the side it started from.
+            return new Change
+            {
+                Record = new JournalRecord
+                {
+                    Id = local.Record.Id,
+                    TableName = local.Record.TableName,
+                    OperationType = local.Record.OperationType,
+                    ValuesData = new Dictionary<string, object>(local.Record.ValuesData)
+                },
+                IsProcessed = local.IsProcessed
+            };
         }
         
         #endregion

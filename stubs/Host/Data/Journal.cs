@@ -15,16 +15,24 @@ using Newtonsoft.Json.Linq;
 
 namespace FTM.Data.DF.DataObjectProvider.Journal
 {
-    /// <summary>Modify, CreateObject, UpdateObject and RemoveObject are the object-level names of the same operations.</summary>
+    /// <summary>
+    /// Modify, CreateObject, UpdateObject and RemoveObject are the object-level names of the same operations,
+    /// NewRecord, DeleteRecord and UpdateValue their record-level names; a list value's edits have their own.
+    /// </summary>
     public enum OperationType
     {
         Insert = 1,
         Update = 2,
         Delete = 3,
+        AppendToList = 4,
+        DeleteFromList = 5,
         Modify = Update,
         CreateObject = Insert,
         UpdateObject = Update,
         RemoveObject = Delete,
+        NewRecord = Insert,
+        DeleteRecord = Delete,
+        UpdateValue = Update,
     }
 
     /// <summary>

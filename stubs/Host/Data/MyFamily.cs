@@ -84,6 +84,15 @@ namespace MyFamily.Shared.Interfaces
         IPlace Place { get; }
     }
 
+    /// <summary>What a HistoryList entry is about.</summary>
+    public enum HistoryEntryType
+    {
+        People,
+        Place,
+        Media,
+        Source,
+    }
+
     public interface IPersonName
     {
         string GivenName { get; }

@@ -1,5 +1,5 @@
 // Stands in for the host program (FTM.Data): small data-layer helpers the sync engine calls (value unboxing,
-// where person pictures and media backups are kept, the tree file keys).
+// where person pictures and media backups are kept, the tree file keys, the tables' numbers).
 using System;
 using System.IO;
 
@@ -59,5 +59,18 @@ namespace FTM.Data.NextDB
         /// are plain SQLite: the key is only carried along and decodes nothing.
         /// </summary>
         public static byte[] GetB(int index) => BitConverter.GetBytes(index);
+
+        /// <summary>A table's number: its place in the tree's schema, from 1; 0 for a table the schema does not hold.</summary>
+        public static int GetTableID(string tableName) =>
+            Array.FindIndex(FTM.Data.DB.SQLite.TreeSchema.Tables, t => string.Equals(t.Name, tableName, StringComparison.OrdinalIgnoreCase)) + 1;
+    }
+}
+
+namespace FTM.Data.DB
+{
+    public static class DbUtil
+    {
+        /// <summary>The same numbering as <see cref="FTM.Data.NextDB.NextDbUtil.GetTableID"/>.</summary>
+        public static int GetTableID(string tableName) => FTM.Data.NextDB.NextDbUtil.GetTableID(tableName);
     }
 }
