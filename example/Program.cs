@@ -108,6 +108,10 @@ namespace Example
                 using var sync = await upload.Upload(tree, db.DbMediaFileManager, db.DbStickyNoteManager, DocumentType.TreeVaultDoc,
                     FileUtils.GetMediaDirectory(tree.FileName), null, Settings.Default, db.DbDynamicFilterManager);
                 Console.WriteLine($"Uploaded; linked to cloud tree {sync?.SyncId ?? tree.DatabaseManager.GetTreeVaultJournalProvider().SyncId.ToString()}");
+                if (sync == null)
+                    return; // signed out meanwhile: the engine hands back no sync service
+                // The host keeps the tree's sync service running, and its first sync sends the media: run it once, as sync does.
+                await SyncOnce(Host.BuildUp(sync), tree);
             })),
             ["trees"] = ("", "list the user's cloud trees", 0, async a =>
             {
@@ -137,11 +141,7 @@ namespace Example
             ["sync"] = ("<file.ftm>", "sync a linked tree's changes, its media and sticky notes", 1, a => WithTree(a[0], async tree =>
             {
                 using var sync = FileSync(tree);
-                sync.SyncFailed += Report;
-                sync.SyncFinished += id => Console.WriteLine($"Sync finished ({id})");
-                await sync.ForceSyncNow(true);
-                var journal = tree.DatabaseManager.GetTreeVaultJournalProvider();
-                Console.WriteLine($"Local changes left: {journal.HasChanges}; media uploaded: {journal.IsMediaUploadedToTreeVault}");
+                await SyncOnce(sync, tree);
                 await sync.StickyNoteSyncService.StartSyncingAsync();
                 await Task.Delay(3000); // the sticky-note service pushes local changes every 2 s
                 await sync.StickyNoteSyncService.StopSyncingAsync();
@@ -297,8 +297,15 @@ namespace Example
                         new NodeObject(clientId: Guid.NewGuid().ToString(), objectType: type, customProperties: properties, mediaIds: mediaIds, children: children.ToList());
                     var story = Node(NodeObject.ObjectTypeEnum.APVStory, new() { ["name"] = a[1], ["syncableMediaPrefixPrimaryMedia"] = a[2] }, new() { a[2] });
                     var album = Node(NodeObject.ObjectTypeEnum.APVAlbum, new() { ["albumTitle"] = a[1] }, new(), story);
-                    var albums = Node(NodeObject.ObjectTypeEnum.APVContainer, new() { ["containedType"] = "APVAlbum" }, new(), album);
-                    await gallery.CreateNodesAsync(Node(NodeObject.ObjectTypeEnum.RootNode, new(), new(), albums));
+                    // The gallery reads the user's one root node: the album joins its albums and the root is sent again
+                    // with the server ids of its nodes (the gallery replaces it); a new root only when there is none.
+                    var root = (await gallery.GetListOfNodesAsync())?.FirstOrDefault(n => n.ObjectType == NodeObject.ObjectTypeEnum.RootNode)
+                        ?? Node(NodeObject.ObjectTypeEnum.RootNode, new(), new());
+                    var albums = root.Children?.FirstOrDefault(n => n.ObjectType == NodeObject.ObjectTypeEnum.APVContainer && n.CustomProperties?.GetValueOrDefault("containedType") == "APVAlbum");
+                    if (albums == null)
+                        (root.Children ??= new()).Add(albums = Node(NodeObject.ObjectTypeEnum.APVContainer, new() { ["containedType"] = "APVAlbum" }, new()));
+                    (albums.Children ??= new()).Add(album);
+                    await gallery.CreateNodesAsync(root);
                     Console.WriteLine($"Album {a[1]} made; nodes now: {(await gallery.GetListOfNodesAsync())?.Count}");
                     break;
                 case "albums":
@@ -335,6 +342,15 @@ namespace Example
             var db = tree.DatabaseManager.NextDB;
             var sync = Cloud.GetFileSyncService(tree.DatabaseManager, FileUtils.GetMediaDirectory(tree.FileName), Settings.Default, db.DbMediaFileManager, db.DbStickyNoteManager, false);
             return Host.BuildUp(sync);
+        }
+
+        static async Task SyncOnce(IFileSyncJaltalorCloudService sync, SQLiteStorageProviderNext tree)
+        {
+            sync.SyncFailed += Report;
+            sync.SyncFinished += id => Console.WriteLine($"Sync finished ({id})");
+            await sync.ForceSyncNow(true);
+            var journal = tree.DatabaseManager.GetTreeVaultJournalProvider();
+            Console.WriteLine($"Local changes left: {journal.HasChanges}; media uploaded: {journal.IsMediaUploadedToTreeVault}");
         }
 
         static void PrintTree(SQLiteStorageProviderNext tree)
