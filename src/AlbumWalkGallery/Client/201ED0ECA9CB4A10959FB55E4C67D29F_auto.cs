@@ -436,8 +436,8 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Client
 
         #region Private Members
 
-        private IDictionary<string, string> _apiKey;
-        private IDictionary<string, string> _apiKeyPrefix;
+        private IDictionary<string, string> _apiKey = new ConcurrentDictionary<string, string>();
+        private IDictionary<string, string> _apiKeyPrefix = new ConcurrentDictionary<string, string>();
         private HttpApiClient _apiClient;
         private string _basePath;
         private IDelegatingHandlerFactory _customMsgHandlerFactory;

@@ -18,8 +18,8 @@ namespace Sync.JALTALOR.FTMWeather.Client
     /// </summary>
     public class HttpConfiguration : IHttpReadableConfiguration, IHttpMessageHandlerProvider
     {
-        private IDictionary<string, string> _apiKey;
-        private IDictionary<string, string> _apiKeyPrefix;
+        private IDictionary<string, string> _apiKey = new ConcurrentDictionary<string, string>();
+        private IDictionary<string, string> _apiKeyPrefix = new ConcurrentDictionary<string, string>();
         private HttpApiClient _apiClient;
         private string _basePath;
         private string _dateTimeFormat = "o";
@@ -226,8 +226,7 @@ namespace Sync.JALTALOR.FTMWeather.Client
         {
             var apiKeyValue = "";
 
-            // _apiKey and _apiKeyPrefix are never initialized here, so this throws until both
-            // dictionaries have been assigned. A missing key leaves apiKeyValue null.
+            // A missing key leaves apiKeyValue null.
             ApiKey.TryGetValue(apiKeyIdentifier, out apiKeyValue);
 
             var apiKeyPrefix = "";

@@ -145,9 +145,9 @@ namespace Sync.JALTALOR.SSO.Client
         #endregion Static Members
 
         #region Instance Members
-        private IDictionary<string, string> _apiKey;
+        private IDictionary<string, string> _apiKey = new ConcurrentDictionary<string, string>();
 
-        private IDictionary<string, string> _apiKeyPrefix;
+        private IDictionary<string, string> _apiKeyPrefix = new ConcurrentDictionary<string, string>();
 
 
         private HttpApiClient _apiClient;
@@ -293,8 +293,7 @@ namespace Sync.JALTALOR.SSO.Client
         public string GetApiKeyWithPrefix(string apiKeyIdentifier)
         {
             // A missing key yields null. A prefix is joined with one space, e.g. prefix "Bearer"
-            // and key "abc" give "Bearer abc". ApiKey and ApiKeyPrefix must be assigned before
-            // this is called, because their fields start out null.
+            // and key "abc" give "Bearer abc".
             var apiKeyValue = "";
             ApiKey.TryGetValue(apiKeyIdentifier, out apiKeyValue);
             var apiKeyPrefix = "";
