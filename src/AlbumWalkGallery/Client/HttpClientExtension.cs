@@ -13,10 +13,9 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Client
     {
         public static Task<HttpResponseMessage> POSTAsync<T>(this HttpClient httpClient, string requestUri, T data, CancellationToken cancellationToken) 
         {
-            // Type check on T, not on the runtime value, so HttpContent passed as a base-typed T
-            // is sent as JSON. T equal to HttpContent itself is not a subclass and takes the JSON
-            // path too.
-            if (typeof(T).IsSubclassOf(typeof(HttpContent)))
+            // Content that is an HttpContent goes as is, whatever T is; anything else is sent as
+            // JSON.
+            if (data is HttpContent)
             {
                 return POSTAsync(httpClient, requestUri, data as HttpContent, cancellationToken);
             }
@@ -69,13 +68,13 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Client
 
         public static Task<HttpResponseMessage> DELETEAsync<T> (this HttpClient httpClient, string requestUri, T data, CancellationToken cancellationToken)
         {
-            // Content that is an HttpContent goes as is; anything else is sent as UTF-8 JSON. The
-            // URI is relative, so the client needs a BaseAddress, otherwise SendAsync fails.
+            // Content that is an HttpContent goes as is; anything else is sent as UTF-8 JSON. A
+            // relative URI needs a BaseAddress on the client, otherwise SendAsync fails.
             var request = new HttpRequestMessage
             {
-                Content = typeof(T).IsSubclassOf(typeof(HttpContent)) ? data as HttpContent : new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json"),
+                Content = data as HttpContent ?? new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json"),
                 Method = HttpMethod.Delete,
-                RequestUri = new Uri(requestUri, UriKind.Relative)
+                RequestUri = new Uri(requestUri, UriKind.RelativeOrAbsolute)
             };
             return httpClient.SendAsync(request, cancellationToken);
         }
