@@ -107,7 +107,11 @@ namespace Sync.JALTALOR.CloudServices
             // The item is registered, then uploaded, then marked complete, and each step waits for
             // the last; a failure in any step leaves the earlier steps in place on the server.
             await _mediaApi.CreateMediaAsync(createMediaRequest, cancelToken);
-            await _mediaApi.UploadMediaAsync(mediaId,cancelToken:cancelToken);
+            // The data goes to the storage URL that the upload call hands out.
+            var uploadUrl = await _mediaApi.UploadMediaAsync(mediaId, cancelToken:cancelToken);
+            using (var storageClient = new System.Net.Http.HttpClient())
+            using (var response = await storageClient.PutAsync(uploadUrl.Url, new System.Net.Http.StreamContent(mediaData), cancelToken))
+                response.EnsureSuccessStatusCode();
             await _mediaApi.CompleteMediaUploadAsync(mediaId, cancelToken);
         }
 
