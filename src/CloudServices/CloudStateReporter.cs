@@ -114,6 +114,12 @@ namespace Sync.JALTALOR.CloudServices
                 await UpdateSubscribeOnDocumentDataAsync(documentId);
                 Log("MQTT:CONNECT already connected");
             }
+            else if (_mqttClient?.IsStarted ?? false)
+            {
+                // Started but reconnecting: store the new ids so OnConnectHandler subscribes them.
+                _observedUserId = usedId;
+                _observedDocumentId = documentId;
+            }
             else if (!(_mqttClient?.IsStarted ?? false))
             {
                 _observedUserId = usedId;
