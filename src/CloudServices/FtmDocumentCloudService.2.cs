@@ -708,7 +708,7 @@ namespace Sync.JALTALOR.CloudServices
                                 {
                                     var journalProvider = GetJournalProvider(databaseManager);
 
-                                    await InitialDownloadMedias(databaseManager, pathToMediaDirectory, job, false, cancelToken, mprogress);
+                                    await InitialDownloadMedias(databaseManager, pathToMediaDirectory, mediaJob, false, cancelToken, mprogress);
 
                                     var mediaJobResult = await mediaJob.Commit(cancelToken);
                                     OnInitialJobFinishing(mediaJobResult, journalProvider);
