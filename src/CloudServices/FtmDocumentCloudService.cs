@@ -265,7 +265,7 @@ namespace Sync.JALTALOR.CloudServices
                 isUnitedResultSetExists = SQLiteHelpers.IsTableExist(conn, unitedResultSetTableName, false);
                 UploadStickyNotesCount = 0;
                 сloudSpecificTables = SqLiteJournalProvider.CloudSpecificDynamicJournaledTables.Concat(SqLiteJournalProvider.CloudSpecificTables).
-                  Where(t => SQLiteHelpers.IsTableExist(conn, t, false));
+                  Where(t => SQLiteHelpers.IsTableExist(conn, t, false)).ToList();
             });
 
             string unitedResultSetPartialTableName = null;
@@ -644,7 +644,7 @@ namespace Sync.JALTALOR.CloudServices
                             {
                                 journalProvider = GetJournalProvider(databaseManager);
 
-                                await InitialDownloadMedias(databaseManager, pathToMediaDirectory, job, false, cancelToken, mprogress);
+                                await InitialDownloadMedias(databaseManager, pathToMediaDirectory, mediaJob, false, cancelToken, mprogress);
                                 var mediaJobResult = await mediaJob.Commit(cancelToken);
                                 OnInitialJobFinishing(mediaJobResult, journalProvider);
                             }
