@@ -318,6 +318,12 @@ namespace Sync.JALTALOR.CloudServices
 		    {
 			    throw;
 		    }
+			catch (HttpApiException e) when (e.HasErrorCode(Error.CodeEnum.SIZELIMITEXCEEDED))
+			{
+				FileUtils.RemoveJobID(Id, IsMediaJob, true);
+				_jobIsStopped = true;
+				throw;
+			}
 			catch (Exception)
 			{}
 
@@ -340,16 +346,16 @@ namespace Sync.JALTALOR.CloudServices
 
 			_jobIsStopped = true;
 
+			_lastComittedVersion = jobStatResp.Version;
+			_lastForkId = jobStatResp.ForkId;
+
 			try
 			{
-				// This callback gets the previous version, which is null on a first commit,
-				// because the fields are updated only after it runs.
+				// This callback gets the newly committed version, because the fields are
+				// updated before it runs.
 				_onStopJob?.Invoke(this, _lastComittedVersion);
 			}
 			catch { }
-
-			_lastComittedVersion = jobStatResp.Version;
-			_lastForkId = jobStatResp.ForkId;
 
 			return new JobResult(_lastComittedVersion, _lastForkId);
 		}
