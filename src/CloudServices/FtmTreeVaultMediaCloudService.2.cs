@@ -895,7 +895,7 @@ namespace Sync.JALTALOR.CloudServices
             // GetCachedMediaInfoList call see an age of at least 240 seconds, which is past the
             // 120-second window, so it always refetches from the server.
             _mediaListTime = DateTime.UtcNow.AddSeconds(-240.0);
-            _lastGotMediaListFromServer.Clear();
+            _lastGotMediaListFromServer = null;
         }
     }
 }
