@@ -60,7 +60,7 @@ namespace Sync.JALTALOR.CloudServices.Media
 			return MediaHelpers
 				.Where(x => mediaType == MediaType.All || x.MediaType.HasFlag(mediaType))
 				.SelectMany(x => x.MediaInfoToSync(databaseManager, pathToMediaDirectory)
-					.Select(mediaInfo => (mediaType: x.TypeId, mediaInfo.Id, mediaInfo.Exists)));
+					.Select(mediaInfo => (mediaType: x.TypeId, id: mediaInfo.Item1, exists: mediaInfo.Item2)));
 		}
 
 		public static IEnumerable<(ITreeVaultMediaHelperService service, long id)> MediaIdToDownload(IDatabaseManager databaseManager) =>
