@@ -367,6 +367,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                             // under the same key.
                             tmpFileInfo.Item1.Dispose();
                             tmpFileInfo.Item1 = new EncryptedFileStreamWriterProvider(tmpFileInfo.Item2);
+                            if (tmpFileInfo.Item2 == tmpFileInfo1.Item2) tmpFileInfo1 = tmpFileInfo; else tmpFileInfo2 = tmpFileInfo;
                         }
 
                         // The loop leaves the last piece's insert running; it is awaited here so
@@ -491,6 +492,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                                     // awaited earlier in this pass.
                                     tmpFileInfo.Item1.Dispose();
                                     tmpFileInfo.Item1 = new EncryptedFileStreamWriterProvider(tmpFileInfo.Item2);
+                                    if (tmpFileInfo.Item2 == tmpFileInfo1.Item2) tmpFileInfo1 = tmpFileInfo; else tmpFileInfo2 = tmpFileInfo;
                                 }
 
                                 if (saveToDbTask != null)
