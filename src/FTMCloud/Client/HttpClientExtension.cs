@@ -13,11 +13,9 @@ namespace Sync.JALTALOR.FTMCloud.Client
   {
     public static Task<HttpResponseMessage> POSTAsync<T>(this HttpClient httpClient, string requestUri, T data, CancellationToken cancellationToken)
     {
-      var ttype = typeof(T);
-
-      // Dispatch uses the static type T, so an HttpContent passed through a variable of type
-      // object is serialized as JSON instead of being sent as is.
-      if (ttype.IsSubclassOf(typeof(HttpContent)))
+      // Dispatch uses the runtime type of data, so an HttpContent passed through a variable of type
+      // object is sent as is.
+      if (data is HttpContent)
         return POSTAsync(httpClient, requestUri, (data as HttpContent), cancellationToken);
       else
         return httpClient.PostAsJsonAsync(requestUri, data, cancellationToken);
@@ -25,9 +23,7 @@ namespace Sync.JALTALOR.FTMCloud.Client
 
     public static Task<HttpResponseMessage> POSTAsync<T>(this HttpClient httpClient, string requestUri, T data, MediaTypeFormatter formatter, MediaTypeHeaderValue mediaType, CancellationToken cancellationToken)
     {
-      var ttype = typeof(T);
-
-      if (ttype.IsSubclassOf(typeof(HttpContent)))
+      if (data is HttpContent)
         return POSTAsync(httpClient, requestUri, (data as HttpContent), formatter, mediaType, cancellationToken);
       else
         return httpClient.PostAsync<T>(requestUri, data, formatter, mediaType, cancellationToken);
@@ -51,7 +47,7 @@ namespace Sync.JALTALOR.FTMCloud.Client
 
     public static Task<HttpResponseMessage> POSTAsync(this HttpClient httpClient, string requestUri, HttpContent content, MediaTypeFormatter formatter, MediaTypeHeaderValue mediaType, CancellationToken cancellationToken)
     {
-      return httpClient.PostAsync(requestUri, content, formatter, mediaType, cancellationToken);
+      return httpClient.PostAsync(requestUri, content, cancellationToken);
     }
 
     public static Task<HttpResponseMessage> PUTAsync<T>(this HttpClient httpClient, string requestUri, T data, CancellationToken cancellationToken)
@@ -83,11 +79,9 @@ namespace Sync.JALTALOR.FTMCloud.Client
 
     public static Task<HttpResponseMessage> DELETEAsync<T>(this HttpClient httpClient, string requestUri, T data, CancellationToken cancellationToken)
     {
-      var ttype = typeof(T);
-
       // Non-content data is serialized with Newtonsoft as UTF-8 JSON, since DeleteAsync accepts no
       // body.
-      var content = ttype.IsSubclassOf(typeof(HttpContent))
+      var content = data is HttpContent
         ? data as HttpContent
         : new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json");
 
@@ -95,7 +89,7 @@ namespace Sync.JALTALOR.FTMCloud.Client
       {
         Content = content,
         Method = HttpMethod.Delete,
-        RequestUri = new Uri(requestUri, UriKind.Relative)
+        RequestUri = new Uri(requestUri, UriKind.RelativeOrAbsolute)
       };
 
       // The cancellation token is not passed on, so this request cannot be cancelled through it.
