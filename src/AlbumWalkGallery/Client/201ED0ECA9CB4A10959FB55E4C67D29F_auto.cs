@@ -102,9 +102,8 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Client
             foreach (var keyValuePair in defaultHeader)
             {
                 // The chained constructor already added Accept-Version, User-Agent and
-                // Accept-Encoding. Passing any of these keys again makes Add throw instead of
-                // overwriting.
-                DefaultHeader.Add(keyValuePair);
+                // Accept-Encoding. Passing any of these keys again overwrites its value.
+                DefaultHeader[keyValuePair.Key] = keyValuePair.Value;
             }
 
             // This replaces the pool so it uses the overridden address.

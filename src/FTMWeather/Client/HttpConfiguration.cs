@@ -172,9 +172,9 @@ namespace Sync.JALTALOR.FTMWeather.Client
 
             foreach(var p in defaultHeader)
             {
-                // Add throws on a duplicate key, so passing a header already set by default, such
-                // as User-Agent, throws an ArgumentException.
-                DefaultHeader.Add(p);
+                // A header already set by default, such as User-Agent, is replaced by the
+                // provided value.
+                DefaultHeader[p.Key] = p.Value;
             }
 
             _clientPool = new NoPersistentConnectionHttpClientPool(new Uri($"{BasePath}"), System.Net.DecompressionMethods.GZip | System.Net.DecompressionMethods.Deflate, this);

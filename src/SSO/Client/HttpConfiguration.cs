@@ -214,11 +214,11 @@ namespace Sync.JALTALOR.SSO.Client
             // is replaced below.
             BasePath = basePath;
 
-            // Add throws ArgumentException for a key already present, such as User-Agent or
-            // Accept-Version from this(). AddDefaultHeader overwrites instead.
+            // A key already present, such as User-Agent or Accept-Version from this(), is
+            // overwritten, as AddDefaultHeader does.
             foreach (var keyValuePair in defaultHeader)
             {
-                DefaultHeader.Add(keyValuePair);
+                DefaultHeader[keyValuePair.Key] = keyValuePair.Value;
             }
 
             // The pool is rebuilt from the overriding basePath. A relative or malformed basePath
