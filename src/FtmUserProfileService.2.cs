@@ -69,9 +69,9 @@ namespace Sync.JALTALOR
         {
             var userSizeValue = await GetUserSizeAsync(acceptableCachePeriod, cancelToken);
 
-            // Uses the first size present of DocumentsDBSize, DocumentsMediaSize and
-            // AlbumWalkMediaSize, else 0.
-            var docDbSize = userSizeValue.DocumentsDBSize ?? (userSizeValue.DocumentsMediaSize ?? (userSizeValue.AlbumWalkMediaSize ?? 0));
+            // Sums DocumentsDBSize, DocumentsMediaSize and AlbumWalkMediaSize, counting a
+            // missing size as 0.
+            var docDbSize = (userSizeValue.DocumentsDBSize ?? 0) + (userSizeValue.DocumentsMediaSize ?? 0) + (userSizeValue.AlbumWalkMediaSize ?? 0);
             var maxSize = userSizeValue.MaxSizeAvailable ?? DefaultMaxSizeAvailableKb;
             // No dead limit in the reply means no effective limit.
             var deadLimitSize = userSizeValue.DeadLimitSize ?? Int32.MaxValue;
