@@ -590,14 +590,14 @@ namespace Sync.JALTALOR.SSO.Client
     static class HttpClientExtension
     {
         /// <summary>
-        /// The type test uses the static type T; a derived HttpContent passed as T = HttpContent
-        /// itself fails IsSubclassOf and is JSON-serialized.
+        /// An HttpContent is sent as is, also when T is HttpContent itself; anything else is
+        /// sent as JSON.
         /// </summary>
         public static Task<HttpResponseMessage> POSTAsync<T>(this HttpClient httpClient, string requestUri, T data,
                                                                       CancellationToken cancellationToken)
         {
 
-            return typeof(T).IsSubclassOf(typeof(HttpContent))
+            return typeof(HttpContent).IsAssignableFrom(typeof(T))
                 ? POSTAsync(httpClient, requestUri, data as HttpContent, cancellationToken)
                 : httpClient.PostAsJsonAsync(requestUri, data, cancellationToken);
         }
@@ -652,13 +652,13 @@ namespace Sync.JALTALOR.SSO.Client
         public static Task<HttpResponseMessage> DELETEAsync<T>(this HttpClient httpClient, string requestUri,
     T data, CancellationToken cancellationToken)
         {
-            // The URI is marked relative, so it needs the client's BaseAddress to be set; the
-            // cancellation token is not passed to SendAsync.
+            // A relative URI needs the client's BaseAddress to be set; the cancellation token is
+            // not passed to SendAsync.
             var request = new HttpRequestMessage()
             {
-                Content = typeof(T).IsSubclassOf(typeof(HttpContent)) ? data as HttpContent : new StringContent(JsonConvert.SerializeObject(data), System.Text.Encoding.UTF8, "application/json"),
+                Content = typeof(HttpContent).IsAssignableFrom(typeof(T)) ? data as HttpContent : new StringContent(JsonConvert.SerializeObject(data), System.Text.Encoding.UTF8, "application/json"),
                 Method = HttpMethod.Delete,
-                RequestUri = new Uri(requestUri, System.UriKind.Relative)
+                RequestUri = new Uri(requestUri, System.UriKind.RelativeOrAbsolute)
             };
 
             return httpClient.SendAsync(request);
