@@ -195,7 +195,7 @@ namespace Sync.JALTALOR.SSO.Client
             BasePath = basePath;
 
             foreach (var keyValuePair in defaultHeader)
-                DefaultHeader.Add(keyValuePair);
+                DefaultHeader[keyValuePair.Key] = keyValuePair.Value;
 
             _clientPool = new NoPersistentConnectionHttpClientPool(new Uri(BasePath),
                 DecompressionMethods.GZip | DecompressionMethods.Deflate, this);
