@@ -142,6 +142,14 @@ namespace Sync.JALTALOR.Services.GeneralClient
                     persistent = _acquiredNonPersistentClients.Remove(acquiredClient);
                 }
 
+                if (!persistent)
+                {
+                    lock (_disposeOnFree)
+                    {
+                        persistent = _disposeOnFree.Remove(acquiredClient);
+                    }
+                }
+
                 if (persistent)
                 {
                     acquiredClient.Dispose();
@@ -152,7 +160,7 @@ namespace Sync.JALTALOR.Services.GeneralClient
         public Uri BasePath { get {
                 return _basePath;
             }
-            // Idle clients are repointed in place; clients in use are marked to be disposed when
+            // Idle clients are replaced with new ones; clients in use are marked to be disposed when
             // freed, since their address cannot change mid-request.
             set {
                 CheckDisposed();
@@ -169,11 +177,13 @@ namespace Sync.JALTALOR.Services.GeneralClient
                             }
                         }
 
-                        foreach (var e in _availablePersistentClients)
+                        while (_availablePersistentClients.Count > 0)
                         {
-                            e.BaseAddress = _basePath;
+                            _availablePersistentClients.Pop().Dispose();
                         }
                     }
+
+                    CheckAndManagePersistentConnections();
                 }
             }
         }
