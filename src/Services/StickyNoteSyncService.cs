@@ -332,6 +332,10 @@ namespace Sync.JALTALOR.Services
     {
       // Grouped by person id, so each person gets one pair of events. A null key is reported as
       // person 0 through GetValueOrDefault.
+      var activeLocalByPerson = _dbStickyNoteManager.EnumerateAllObjects()
+        .Where(n => n.ProcessingStatus == ProcessingStatus.Active)
+        .ToLookup(n => n.PersonID);
+
       foreach (var snInfo in values.GroupBy(item => item.Item3))
       {
         IList<IDbStickyNote> stickyNotesAdded = new List<IDbStickyNote>();
@@ -438,7 +442,7 @@ namespace Sync.JALTALOR.Services
         {
           // The new count is the person's active local notes plus added notes minus deleted ones,
           // floored at 0. For example, 3 active plus 2 added gives 5.
-          int personNewNotesCount = snInfo.Count(n => n.Item2 != null && n.Item2.ProcessingStatus == ProcessingStatus.Active)
+          int personNewNotesCount = activeLocalByPerson[snInfo.Key].Count()
             + stickyNotesAdded.Count - stickyNotesDeleted.Count;
 
 
@@ -936,7 +940,7 @@ namespace Sync.JALTALOR.Services
       {
         if (_syncFinishedTaskSrc != null)
           await _syncFinishedTaskSrc.Task;
-      }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
+      }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default).Unwrap();
     }
   }
 }

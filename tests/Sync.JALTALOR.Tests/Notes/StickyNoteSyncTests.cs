@@ -135,11 +135,21 @@ namespace Sync.JALTALOR.Tests.Notes
             using (var linked = await LinkedTree.UploadAsync())
             {
                 var id = linked.Local(SampleTree.NoteId).ID;
+                // A second note on John Smith, which stays.
+                var other = TestCloud.State.Api().AddStickyNote(linked.FileSync.SyncId, 1, "Which regiment?", "cousin@example.test", "Cousin Joe",
+                    givenName: "John", familyName: "Smith");
+                await Until(() => linked.Local(other) != null);
+                await Until(() => { lock (linked.Counted) return linked.Counted.Any(e => e.PersonId == 1); });
+                lock (linked.Counted)
+                    linked.Counted.Clear();
                 TestCloud.State.Api().DeleteStickyNote(linked.FileSync.SyncId, SampleTree.NoteId);
 
                 await Until(() => linked.Local(SampleTree.NoteId).IsDeleted);
                 lock (linked.Changed)
                     Assert.Contains(linked.Changed, e => e.PersonId == 1 && e.Deleted.Contains(id));
+                await Until(() => { lock (linked.Counted) return linked.Counted.Any(e => e.PersonId == 1); });
+                lock (linked.Counted)
+                    Assert.Equal(1, linked.Counted.Single(e => e.PersonId == 1).Count);
                 // Not uploaded again by the next push.
                 await linked.Notes.SyncNow();
                 Assert.False(linked.Document.StickyNotes.ContainsKey(SampleTree.NoteId));
