@@ -48,7 +48,7 @@ namespace Sync.JALTALOR.Utils
             MessageBoxService.ButtonInfoClicked action = null)
         {
             var info = ex is AggregateException aggregateException
-                ? ProcessAggregateException(aggregateException, messageBoxService)
+                ? ProcessAggregateException(aggregateException, messageBoxService, action)
                 : ProcessException(ex, messageBoxService, action);
 
             // if no recognized exception, go deeper
@@ -79,7 +79,7 @@ namespace Sync.JALTALOR.Utils
         }
 
         private static MessageShowerInfo ProcessAggregateException(AggregateException ae,
-            IMessageBoxService messageBoxService)
+            IMessageBoxService messageBoxService, MessageBoxService.ButtonInfoClicked action = null)
         {
             // Server-side errors win over API errors, and API errors win over anything else,
             // whatever their order in the flattened list.
@@ -88,7 +88,7 @@ namespace Sync.JALTALOR.Utils
                      list.FirstOrDefault(ie => ie is HttpApiException) ??
                      list.FirstOrDefault();
             
-            return ProcessException(ex, messageBoxService);
+            return ProcessException(ex, messageBoxService, action);
         }
 
         /// <summary>

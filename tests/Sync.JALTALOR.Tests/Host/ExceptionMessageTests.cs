@@ -38,11 +38,11 @@ namespace Sync.JALTALOR.Tests.Host
             }
         }
 
-        static RecordingMessageBoxes Report(Exception ex)
+        static RecordingMessageBoxes Report(Exception ex, MessageBoxService.ButtonInfoClicked getAssistance = null)
         {
             var boxes = new RecordingMessageBoxes();
             ExceptionToUserMessageAdapter.DefaultMessageBoxService = boxes;
-            ExceptionToUserMessageAdapter.Process(ex);
+            ExceptionToUserMessageAdapter.Process(ex, getAssistance);
             return boxes;
         }
 
@@ -77,12 +77,14 @@ namespace Sync.JALTALOR.Tests.Host
         [Fact]
         public void UnavailableServerInATasksFailureIsReportedWithAssistance()
         {
-            var box = Assert.Single(Report(new AggregateException(new InvalidOperationException("other"), new HttpApiException(503, "Service unavailable"))).Shown);
+            MessageBoxService.ButtonInfoClicked getAssistance = (messageBox, buttonIndex) => { };
+            var box = Assert.Single(Report(new AggregateException(new InvalidOperationException("other"), new HttpApiException(503, "Service unavailable")), getAssistance).Shown);
 
             Assert.Equal(GlobalStrings.ServerUnavaiableTV_Title, box.message);
             Assert.StartsWith(GlobalStrings.ServerUnavaiableTreeVault_Description, box.details);
             Assert.Equal(MessageBoxService.Image.Error, box.image);
             Assert.Equal(2, box.buttons.Length);
+            Assert.Same(getAssistance, box.buttons[0].Clicked);
         }
 
         [Fact]
