@@ -17,8 +17,8 @@ namespace Sync.JALTALOR.Utils
             long currPos = 0;
             do
             {
-                // The loop stops after any read shorter than the buffer. A stream that returns
-                // partial reads before its end will be cut short.
+                // The loop stops when a read returns no bytes, at the end of the source.
+                // Reads shorter than the buffer before the end are handled.
                 readCnt = await sourceStream.ReadAsync(buf, 0, 10240, cancelToken);
 
                 // A zero-length read still issues a write of zero bytes.
@@ -26,7 +26,7 @@ namespace Sync.JALTALOR.Utils
 
                 currPos += readCnt;
             }
-            while (readCnt == 10240);
+            while (readCnt > 0);
         }
     }
 }
