@@ -21,7 +21,7 @@ namespace Sync.JALTALOR.Utils
                 await gzipStream.WriteAsync(buf, 0, readCnt, cancelToken);
 
                 currPos += readCnt;
-            } while (readCnt == (10 * 1024));
+            } while (readCnt > 0);
         }
     }
 }
