@@ -581,9 +581,9 @@ namespace Sync.JALTALOR.FTMWeather.Client
            , T data
            , CancellationToken cancellationToken)
         {
-            // Only strict subclasses of HttpContent are detected, so T must be the concrete
-            // content type. Everything else is sent as JSON by the Web API client formatter.
-            if (typeof(T).IsSubclassOf(typeof(HttpContent))) return POSTAsync(httpClient, requestUri, data as HttpContent, cancellationToken);
+            // Content that is an HttpContent goes as is, whatever T is. Everything else is sent as
+            // JSON by the Web API client formatter.
+            if (data is HttpContent) return POSTAsync(httpClient, requestUri, data as HttpContent, cancellationToken);
 
             return HttpClientExtensions.PostAsJsonAsync(httpClient, requestUri, data, cancellationToken);
         }
