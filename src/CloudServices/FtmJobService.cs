@@ -321,6 +321,9 @@ namespace Sync.JALTALOR.CloudServices
                 response = await WaitCommitResultByRequestingStatus(_jobApi, _syncId, _jobCreationResponse.JobId, IsMediaJob, timeMS, cancelToken);
             }
 
+            _lastComittedVersion = response.Version;
+            _lastForkId = response.ForkId;
+
             // Marked stopped before the callback, so a Commit or Cancel made from inside it
             // returns early.
             _jobIsStopped = true;
@@ -330,8 +333,6 @@ namespace Sync.JALTALOR.CloudServices
             }
             catch { }
 
-            _lastComittedVersion = response.Version;
-            _lastForkId = response.ForkId;
             return new Services.Model.JobResult(_lastComittedVersion, _lastForkId);
         }
 
