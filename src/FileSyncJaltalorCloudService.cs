@@ -872,7 +872,7 @@ namespace Sync.JALTALOR
                 {
                     await _stickyNoteSyncService.Cancel();
                 }
-			}, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
+			}, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default).Unwrap();
 		}
 
 		/// <summary>
