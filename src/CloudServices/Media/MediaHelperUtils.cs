@@ -74,7 +74,7 @@ namespace Sync.JALTALOR.CloudServices.Media {
 
         public static IEnumerable<ITreeVaultMediaHelperService> GetHelpersByChange(JournalRecord change) => MediaHelpers.Where(helper => helper.IsMediaChange(change));
 
-        public static (IReadOnlyList<(int MediaType, int? SubType, long MediaId)> service, IReadOnlyList<(int MediaType, int? SubType, long MediaId)> notService) SplitMediaByIsService(this IEnumerable<(int mediaType, int? mediaSubType, long id)> source) {
+        public static (IReadOnlyList<(int MediaType, int? SubType, long MediaId)> notService, IReadOnlyList<(int MediaType, int? SubType, long MediaId)> service) SplitMediaByIsService(this IEnumerable<(int mediaType, int? mediaSubType, long id)> source) {
             // GetHelperByType may return null. IsService then gives false, so unknown types fall
             // under the false key.
             var items = source.ToLookup(x => GetHelperByType(x.mediaType, x.mediaSubType).IsService());
