@@ -165,7 +165,7 @@ namespace Sync.JALTALOR.CloudServices
             CloudStateReporter = new CloudStateReporter(GetOAuthTokenAsync, _eventDispatcher);
             CloudStateReporter.SubscriptionChanged += CloudStateReporter_SubcriptionChanged;
             CloudStateReporter.ConnectedToServer += CloudStateReporter_ConnectedToServer;
-            CloudStateReporter.ProfileChanged += СloudStateReporter_ProfileChanged;
+            CloudStateReporter.ProfileChanged += CloudStateReporter_ProfileChanged;
             CloudStateReporter.DisconnectedFromServer += CloudStateReporter_DisconnectedFromServer;
             ((CloudStateReporter)CloudStateReporter).InMaintenanceChanged += FtmCloudSyncService_InMaintenanceChanged;
 
@@ -1212,7 +1212,7 @@ namespace Sync.JALTALOR.CloudServices
             }
         }
 
-        private void СloudStateReporter_ProfileChanged(object sender, bool e)
+        private void CloudStateReporter_ProfileChanged(object sender, bool e)
         {
             if (e)
                 OnLogoutedByCloud();
@@ -1336,20 +1336,20 @@ namespace Sync.JALTALOR.CloudServices
                 _updateStoredAccessTokenTimer.AutoReset = true;
                 _updateStoredAccessTokenTimer.Start();
 
-                _сonnectivityWatcher = new InternetConnectivityWatcher();
+                _connectivityWatcher = new InternetConnectivityWatcher();
 
                 // The watcher is started on a pool thread. If Start fails, the watcher is dropped
                 // and only the timer keeps retrying.
                 Task.Run(() =>
                 {
-                    if (_сonnectivityWatcher.Start())
+                    if (_connectivityWatcher.Start())
                     {
-                        _сonnectivityWatcherWaitingHandlers = 0;
-                        _сonnectivityWatcher.ConnectionStateChanged += ConnectivityWatcher_ConnectionStateChanged;
+                        _connectivityWatcherWaitingHandlers = 0;
+                        _connectivityWatcher.ConnectionStateChanged += ConnectivityWatcher_ConnectionStateChanged;
                     }
                     else
                     {
-                        _сonnectivityWatcher = null;
+                        _connectivityWatcher = null;
                     }
                 });
             }
@@ -1371,7 +1371,7 @@ namespace Sync.JALTALOR.CloudServices
                     updateStoredAccessTokenTimer.Stop();
                     updateStoredAccessTokenTimer.Dispose();
                 }
-                var cw = Interlocked.Exchange(ref _сonnectivityWatcher, null);
+                var cw = Interlocked.Exchange(ref _connectivityWatcher, null);
                 if (cw != null)
                 {
                     cw.Stop();
@@ -1445,7 +1445,7 @@ namespace Sync.JALTALOR.CloudServices
             // run on a pool thread and are awaited before returning.
             if (oauthService == null || _tokenWasReceivedFirstTime)
             {
-                var watcher = Interlocked.Exchange(ref _сonnectivityWatcher, null);
+                var watcher = Interlocked.Exchange(ref _connectivityWatcher, null);
                 if (watcher != null)
                     await Task.Run(() =>
                     {
@@ -1464,7 +1464,7 @@ namespace Sync.JALTALOR.CloudServices
                     {
                         // The inner section runs only while fewer than three handlers are counted.
                         // This counter is decremented below whether or not the section ran.
-                        if (Interlocked.Increment(ref _сonnectivityWatcherWaitingHandlers) < 3)
+                        if (Interlocked.Increment(ref _connectivityWatcherWaitingHandlers) < 3)
                         {
                             var waitingTask = new TaskCompletionSource<bool>();
                             TaskCompletionSource<bool> prevWaitingTask;
@@ -1474,7 +1474,7 @@ namespace Sync.JALTALOR.CloudServices
                                 // empty. Otherwise it awaits the current holder's task and tries
                                 // again, so refreshes started from connectivity changes run one
                                 // after another.
-                                prevWaitingTask = Interlocked.CompareExchange(ref _сonnectivityWatcherHandled, waitingTask, null);
+                                prevWaitingTask = Interlocked.CompareExchange(ref _connectivityWatcherHandled, waitingTask, null);
                                 if (prevWaitingTask != null)
                                 {
                                     await prevWaitingTask.Task;
@@ -1492,11 +1492,11 @@ namespace Sync.JALTALOR.CloudServices
                             {
                                 // The slot is cleared before SetResult, so waiters that wake up in
                                 // the loop above find it empty and can claim it.
-                                Interlocked.Exchange(ref _сonnectivityWatcherHandled, null);
+                                Interlocked.Exchange(ref _connectivityWatcherHandled, null);
                                 waitingTask.SetResult(true);
                             }
                         }
-                        Interlocked.Decrement(ref _сonnectivityWatcherWaitingHandlers);
+                        Interlocked.Decrement(ref _connectivityWatcherWaitingHandlers);
                     }
                     finally
                     {
@@ -1506,9 +1506,9 @@ namespace Sync.JALTALOR.CloudServices
             }
         }
 
-        InternetConnectivityWatcher _сonnectivityWatcher;
-        TaskCompletionSource<bool> _сonnectivityWatcherHandled;
-        int _сonnectivityWatcherWaitingHandlers;
+        InternetConnectivityWatcher _connectivityWatcher;
+        TaskCompletionSource<bool> _connectivityWatcherHandled;
+        int _connectivityWatcherWaitingHandlers;
         int _initialUpdateSessionTokenCounter;
 
         /// <summary>
@@ -1582,7 +1582,7 @@ namespace Sync.JALTALOR.CloudServices
                         {
                             ((CloudStateReporter)CloudStateReporter).InMaintenanceChanged -= FtmCloudSyncService_InMaintenanceChanged;
                             CloudStateReporter.DisconnectedFromServer -= CloudStateReporter_DisconnectedFromServer;
-                            CloudStateReporter.ProfileChanged -= СloudStateReporter_ProfileChanged;
+                            CloudStateReporter.ProfileChanged -= CloudStateReporter_ProfileChanged;
                             CloudStateReporter.ConnectedToServer -= CloudStateReporter_ConnectedToServer;
                             CloudStateReporter.SubscriptionChanged -= CloudStateReporter_SubcriptionChanged;
                             

@@ -255,7 +255,7 @@ namespace Sync.JALTALOR.CloudServices
             bool isUnitedResultSetExists = false;
             String unitedResultSetTableName = sqlDB.DynamicFilterProvider.DynamicFilterIdProviderFactory.GetTableName();
             //Getting information and create temp tables
-            IEnumerable<string> сloudSpecificTables = Enumerable.Empty<string>();
+            IEnumerable<string> cloudSpecificTables = Enumerable.Empty<string>();
             sqlDB.LongOperationsDatabaseQueue.ExecuteSync(conn =>
             {
                 // Without a connection the defaults stay in place: no united result set and no
@@ -264,7 +264,7 @@ namespace Sync.JALTALOR.CloudServices
                     return;
                 isUnitedResultSetExists = SQLiteHelpers.IsTableExist(conn, unitedResultSetTableName, false);
                 UploadStickyNotesCount = 0;
-                сloudSpecificTables = SqLiteJournalProvider.CloudSpecificDynamicJournaledTables.Concat(SqLiteJournalProvider.CloudSpecificTables).
+                cloudSpecificTables = SqLiteJournalProvider.CloudSpecificDynamicJournaledTables.Concat(SqLiteJournalProvider.CloudSpecificTables).
                   Where(t => SQLiteHelpers.IsTableExist(conn, t, false)).ToList();
             });
 
@@ -279,7 +279,7 @@ namespace Sync.JALTALOR.CloudServices
             }
 
             var tablesToUpload = SqLiteJournalProvider.CommonTablesWithUidStrings.
-              Concat(isDatabaseSyncTablesExist ? SqLiteJournalProvider.SyncTablesWithIdStrings : Enumerable.Empty<string>()).Concat(сloudSpecificTables).ToList();
+              Concat(isDatabaseSyncTablesExist ? SqLiteJournalProvider.SyncTablesWithIdStrings : Enumerable.Empty<string>()).Concat(cloudSpecificTables).ToList();
             //Now we will generate unitedResultSet TempTable
             Dictionary<string, string> tableToNameMap = null;
             if (isUnitedResultSetExists)
