@@ -124,14 +124,14 @@ namespace Sync.JALTALOR.Services
                         dbDynamicFilterManager.ResumeFiltersUpdate();
                     }
                     var copyDbManager = copyDbStorage.IDatabaseManager();
-                    var (documentSize, mediaSize) = copyDbStorage.GetTreeSizeInfo();
+                    var (documentSize, totalRecordCount) = copyDbStorage.GetTreeSizeInfo();
                         await _cloudSyncSrv.Documents.CreateDocument2(fileNameTree, docType, copyDbManager, actualPathToMediaDirectory,
                             settings.TreeVaultIncludeMedia == true, jobId =>
                             {
                                 // The server job id is stored on the journal so an interrupted
                                 // upload can be resumed later through ContinueUploading.
                                 journalProvider.PendingJobId = jobId;
-                            }, _progressNotifycation, transferId.ToString(),documentSize,mediaSize, _cancellationUpload.Token);
+                            }, _progressNotifycation, transferId.ToString(),documentSize,totalRecordCount, _cancellationUpload.Token);
                         // From here on the document has been sent; a cancellation after this point
                         // keeps the journal so the upload can still be resumed.
                         isWaitingCommit = true;

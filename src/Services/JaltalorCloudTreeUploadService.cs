@@ -144,7 +144,7 @@ namespace Sync.JALTALOR.Services
                     snapshotName = fileNameTree + "_" + now.Year + "-" + TwoDigit(now.Month) + "-" + TwoDigit(now.Day);
                 }
 
-                IFileSyncJaltalorCloudService fssmkCloudSrv = null;
+                IFileSyncJaltalorCloudService fileSyncService = null;
                 IFtmFileDatabase tempDb = null;
                 FTM.Data.DF.DataObjectProvider.Journal.ITreeVaultJournalProvider journalProvider = null;
                 bool isWaitingCommit = false;
@@ -180,17 +180,17 @@ namespace Sync.JALTALOR.Services
 
                     var tempDbMan = tempDb.IDatabaseManager();
 
-                    var (documentSize, mediaSize) = tempDb.GetTreeSizeInfo();
+                    var (documentSize, totalRecordCount) = tempDb.GetTreeSizeInfo();
 
                     // The job id is stored on the journal as soon as it is known.
                     // UploadingCanBeContinued and ContinueUploading rely on this PendingJobId.
                     await _cloudSyncSrv.Documents
-                        .CreateDocument2(fileNameTree, (CloudServices.DocumentType)docType, tempDbMan, pathToMediaDirectoryChked, settings.TreeVaultIncludeMedia.GetValueOrDefault(), (jobId) => journalProvider.PendingJobId = jobId, _progressNotifycation, guid.ToString(), documentSize, mediaSize, syncIdHasBeenCreatedCallback, _cancellationUpload.Token);
+                        .CreateDocument2(fileNameTree, (CloudServices.DocumentType)docType, tempDbMan, pathToMediaDirectoryChked, settings.TreeVaultIncludeMedia.GetValueOrDefault(), (jobId) => journalProvider.PendingJobId = jobId, _progressNotifycation, guid.ToString(), documentSize, totalRecordCount, syncIdHasBeenCreatedCallback, _cancellationUpload.Token);
 
                     // From here on, a cancel by this upload's token keeps the journal, so the
                     // commit wait can be resumed later.
                     isWaitingCommit = true;
-                    fssmkCloudSrv = await WaitingForCommitResult(dbStorage.IDatabaseManager(), mediaFileManager, snManager, pathToMediaDirectory, settings, _progressNotifycation);
+                    fileSyncService = await WaitingForCommitResult(dbStorage.IDatabaseManager(), mediaFileManager, snManager, pathToMediaDirectory, settings, _progressNotifycation);
                 }
                 catch (Exception ex)
                 {
@@ -219,7 +219,7 @@ namespace Sync.JALTALOR.Services
                     }
                 }
 
-                return fssmkCloudSrv;
+                return fileSyncService;
             });
         }
 
@@ -323,8 +323,8 @@ namespace Sync.JALTALOR.Services
                     // The commit stage is reported at once, because the document was created by
                     // the earlier upload.
                     progressUpload?.Commit();
-                    var fssmkCloudSrv = await WaitingForCommitResult(databaseManager, mediaFileManager, snManager, pathToMediaDirectory, settings, progressUpload);
-                    return fssmkCloudSrv;
+                    var fileSyncService = await WaitingForCommitResult(databaseManager, mediaFileManager, snManager, pathToMediaDirectory, settings, progressUpload);
+                    return fileSyncService;
                 }
                 catch (GeneralClient.HttpApiException ex)
                 {
@@ -357,7 +357,7 @@ namespace Sync.JALTALOR.Services
 
             // Committed is reported only when the wait completed without throwing.
             progressUpload?.Committed();
-            var fssmkCloudSrv = _cloudSyncSrv.GetFileSyncService(
+            var fileSyncService = _cloudSyncSrv.GetFileSyncService(
                 databaseManager,
                 pathToMediaDirectory,
                 settings,
@@ -366,7 +366,7 @@ namespace Sync.JALTALOR.Services
                 suspendByCreate: false,
                 progressNotification: progressUpload);
 
-            return fssmkCloudSrv;
+            return fileSyncService;
         }
 
         private string CheckAndGetPathToMediaDirectory(string pathToMediaDirectory, ITreeVaultSettings settings)
@@ -464,11 +464,11 @@ namespace Sync.JALTALOR.Services
 
             // 250 × 1024 × 1024 = 262,144,000 bytes in a 64-bit process, and 52,428,800 bytes in a
             // 32-bit one.
-            int l4Gb = (Environment.Is64BitProcess ? 250 : 50) * 1024 * 1024;
+            int maxPhysicalDbSizeToAllocateInMemory = (Environment.Is64BitProcess ? 250 : 50) * 1024 * 1024;
             
             // Files above the limit, or whose size can't be read, are backed up to a temp file
             // instead of being loaded into memory.
-            if (!fileSize.HasValue || fileSize.Value > l4Gb) //if the size cannot be determined or exceeds the limit, then use a temp file
+            if (!fileSize.HasValue || fileSize.Value > maxPhysicalDbSizeToAllocateInMemory) //if the size cannot be determined or exceeds the limit, then use a temp file
             {
                 //if fileSize unknown, then use temp-backup
                 //generate temp filename

@@ -243,9 +243,9 @@ namespace Sync.JALTALOR.FTMCloud.Api {
                 var e = await ExceptionFactory.Invoke(response).ConfigureAwait(false);
                 // Only an HttpApiException gets the call's parameters attached. Any other
                 // exception type, or null, is returned as produced.
-                if (e is Services.GeneralClient.HttpApiException csfAhEx)
+                if (e is Services.GeneralClient.HttpApiException httpApiException)
                 {
-                    csfAhEx.OperationParameters = new Dictionary<string, object>
+                    httpApiException.OperationParameters = new Dictionary<string, object>
                     {
                                 { "documentSize", documentSize},
                                 { "mediaSize", mediaSize},
@@ -374,9 +374,9 @@ namespace Sync.JALTALOR.FTMCloud.Api {
                 // Same fallback as in the other methods: the configured factory decides, and only
                 // an HttpApiException gets the body attached.
                 var e = await ExceptionFactory.Invoke(response).ConfigureAwait(false);
-                if (e is Services.GeneralClient.HttpApiException csfAhEx)
+                if (e is Services.GeneralClient.HttpApiException httpApiException)
                 {
-                    csfAhEx.OperationParameters = new Dictionary<string, object>
+                    httpApiException.OperationParameters = new Dictionary<string, object>
                     {
                                 { "body", body},
                     };
@@ -502,9 +502,9 @@ namespace Sync.JALTALOR.FTMCloud.Api {
                             }, await response.Content.ReadAsAsync<Error>(cancelToken));
                 }
                 var e = await ExceptionFactory.Invoke(response).ConfigureAwait(false);
-                if (e is Services.GeneralClient.HttpApiException csfAhEx)
+                if (e is Services.GeneralClient.HttpApiException httpApiException)
                 {
-                    csfAhEx.OperationParameters = new Dictionary<string, object>
+                    httpApiException.OperationParameters = new Dictionary<string, object>
                     {
                                 { "syncId", syncId},
                                 { "replace", replace},
@@ -617,9 +617,9 @@ namespace Sync.JALTALOR.FTMCloud.Api {
                             }, await response.Content.ReadAsAsync<Error>(cancelToken));
                 }
                 var e = await ExceptionFactory.Invoke(response).ConfigureAwait(false);
-                if (e is Services.GeneralClient.HttpApiException csfAhEx)
+                if (e is Services.GeneralClient.HttpApiException httpApiException)
                 {
-                    csfAhEx.OperationParameters = new Dictionary<string, object>
+                    httpApiException.OperationParameters = new Dictionary<string, object>
                     {
                                 { "syncId", syncId},
                     };
@@ -729,9 +729,9 @@ namespace Sync.JALTALOR.FTMCloud.Api {
                             }, await response.Content.ReadAsAsync<Error>(cancelToken));
                 }
                 var e = await ExceptionFactory.Invoke(response).ConfigureAwait(false);
-                if (e is Services.GeneralClient.HttpApiException csfAhEx)
+                if (e is Services.GeneralClient.HttpApiException httpApiException)
                 {
-                    csfAhEx.OperationParameters = new Dictionary<string, object>
+                    httpApiException.OperationParameters = new Dictionary<string, object>
                     {
                                 { "syncId", syncId},
                     };
@@ -950,9 +950,9 @@ namespace Sync.JALTALOR.FTMCloud.Api {
                 // For non-JSON errors, both arguments are attached only when the configured
                 // factory returns an HttpApiException.
                 var e = await ExceptionFactory.Invoke(response).ConfigureAwait(false);
-                if (e is Services.GeneralClient.HttpApiException csfAhEx)
+                if (e is Services.GeneralClient.HttpApiException httpApiException)
                 {
-                    csfAhEx.OperationParameters = new Dictionary<string, object>
+                    httpApiException.OperationParameters = new Dictionary<string, object>
                     {
                                 { "syncId", syncId},
                                 { "body", body},
