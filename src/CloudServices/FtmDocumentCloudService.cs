@@ -289,9 +289,9 @@ namespace Sync.JALTALOR.CloudServices
                 tableToNameMap[unitedResultSetPartialTableName] = unitedResultSetTableName;
             }
 
-            var isFilterItemsSetTableExistsTable = sqlDB.DynamicFilterItemProvider.GenerateListOfFilterItemsSetTable();
+            var filterItemsSetTables = sqlDB.DynamicFilterItemProvider.GenerateListOfFilterItemsSetTable();
 
-            tablesToUpload.AddRange(isFilterItemsSetTableExistsTable.Select(item => item.Item1));
+            tablesToUpload.AddRange(filterItemsSetTables.Select(item => item.Item1));
 
             #endregion
 

@@ -344,95 +344,95 @@ namespace Sync.JALTALOR.Services
 
         foreach (var item in snInfo)
         {
-          var note1 = item.Item1;
-          var note2 = item.Item2;
+          var serverNote = item.Item1;
+          var localNote = item.Item2;
 
-          if (note1 != null && note2 != null)
+          if (serverNote != null && localNote != null)
           {
             // The server copy wins only when its Modified is strictly later than the local
             // UpdateDate. With equal timestamps the local side is kept.
-            bool d = note1.Modified > note2.UpdateDate;
-            if (d && !NotesEqual(note1, note2)) // Play with creating new sticky note if need...
+            bool d = serverNote.Modified > localNote.UpdateDate;
+            if (d && !NotesEqual(serverNote, localNote)) // Play with creating new sticky note if need...
             {
               PersonName fullName = null;
-              if (!string.IsNullOrEmpty(note1.GivenName) || !string.IsNullOrEmpty(note1.FamilyName))
-                fullName = new PersonName(note1.GivenName ?? string.Empty, note1.FamilyName ?? string.Empty, note1.NameSuffix ?? string.Empty);
+              if (!string.IsNullOrEmpty(serverNote.GivenName) || !string.IsNullOrEmpty(serverNote.FamilyName))
+                fullName = new PersonName(serverNote.GivenName ?? string.Empty, serverNote.FamilyName ?? string.Empty, serverNote.NameSuffix ?? string.Empty);
 
               // The local note was deleted but the server copy has since changed. A fresh local
               // note is created from the server data and the old one is flagged deleted, rather
               // than reviving it.
-              if (note2.ProcessingStatus == ProcessingStatus.Deleted)
+              if (localNote.ProcessingStatus == ProcessingStatus.Deleted)
               {
-                var x = _dbStickyNoteManager.CreateStickyNote(note1.PersonId, fullName?.FullName, note1.NoteId, note1.Note, note1.Email, note1.Alias, note1.AuthorId, note1.AuthorPersonId, note1.IsDeleted ?? false, note1.Created, note1.Modified);
+                var x = _dbStickyNoteManager.CreateStickyNote(serverNote.PersonId, fullName?.FullName, serverNote.NoteId, serverNote.Note, serverNote.Email, serverNote.Alias, serverNote.AuthorId, serverNote.AuthorPersonId, serverNote.IsDeleted ?? false, serverNote.Created, serverNote.Modified);
                 stickyNotesAdded.Add(x);
 
-                note2.IsDeleted = true;
-                note2.SaveWithoutTimeStamp();
+                localNote.IsDeleted = true;
+                localNote.SaveWithoutTimeStamp();
               }
-              else if (note2.ProcessingStatus == ProcessingStatus.Active)
+              else if (localNote.ProcessingStatus == ProcessingStatus.Active)
               {
-                if (string.IsNullOrEmpty(note2.PersonName) && fullName != null)
-                  note2.PersonName = fullName.FullName;
-                note2.Text = note1.Note;
-                note2.UpdateDate = note1.Modified;
-                note2.CreatorEmail = note1.Email;
-                note2.CreatorAlias = note1.Alias;
-                note2.AuthorID = note1.AuthorId;
-                note2.AuthorPersonID = note1.AuthorPersonId;
-                note2.IsLiked = note1.Liked ?? false;
-                note2.SaveWithoutTimeStamp();
-                stickyNotesChanged.Add(note2);
+                if (string.IsNullOrEmpty(localNote.PersonName) && fullName != null)
+                  localNote.PersonName = fullName.FullName;
+                localNote.Text = serverNote.Note;
+                localNote.UpdateDate = serverNote.Modified;
+                localNote.CreatorEmail = serverNote.Email;
+                localNote.CreatorAlias = serverNote.Alias;
+                localNote.AuthorID = serverNote.AuthorId;
+                localNote.AuthorPersonID = serverNote.AuthorPersonId;
+                localNote.IsLiked = serverNote.Liked ?? false;
+                localNote.SaveWithoutTimeStamp();
+                stickyNotesChanged.Add(localNote);
               }
             }
-            else if (d && note2.CreatorAlias != note1.Alias) // Alias changed, need notify that user to make some actions...
+            else if (d && localNote.CreatorAlias != serverNote.Alias) // Alias changed, need notify that user to make some actions...
             {
-              if (string.IsNullOrEmpty(note2.PersonName))
+              if (string.IsNullOrEmpty(localNote.PersonName))
               {
                 PersonName fullName = null;
-                if (!string.IsNullOrEmpty(note1.GivenName) || !string.IsNullOrEmpty(note1.FamilyName))
-                  fullName = new PersonName(note1.GivenName ?? string.Empty, note1.FamilyName ?? string.Empty, note1.NameSuffix ?? string.Empty);
+                if (!string.IsNullOrEmpty(serverNote.GivenName) || !string.IsNullOrEmpty(serverNote.FamilyName))
+                  fullName = new PersonName(serverNote.GivenName ?? string.Empty, serverNote.FamilyName ?? string.Empty, serverNote.NameSuffix ?? string.Empty);
 
                 if (fullName != null)
-                  note2.PersonName = fullName.FullName;
+                  localNote.PersonName = fullName.FullName;
               }
-              note2.CreatorAlias = note1.Alias;
-              note2.UpdateDate = note1.Modified;
-              note2.SaveWithoutTimeStamp();
-              stickyNotesChanged.Add(note2);
+              localNote.CreatorAlias = serverNote.Alias;
+              localNote.UpdateDate = serverNote.Modified;
+              localNote.SaveWithoutTimeStamp();
+              stickyNotesChanged.Add(localNote);
             }
-            else if (note2.PendingChanges != StickyNoteChangesType.None)
+            else if (localNote.PendingChanges != StickyNoteChangesType.None)
             {
-              note2.UpdateDate = note1.Modified;
-              ScheduleUpdateStickyNote(note2, false);
-              note2.SaveWithoutTimeStamp();
-              stickyNotesChanged.Add(note2);
+              localNote.UpdateDate = serverNote.Modified;
+              ScheduleUpdateStickyNote(localNote, false);
+              localNote.SaveWithoutTimeStamp();
+              stickyNotesChanged.Add(localNote);
             }
           }
-          else if (note1 != null && note2 == null)
+          else if (serverNote != null && localNote == null)
           {
             PersonName fullName = null;
-            if (!string.IsNullOrEmpty(note1.GivenName) || !string.IsNullOrEmpty(note1.FamilyName))
-              fullName = new PersonName(note1.GivenName ?? string.Empty, note1.FamilyName ?? string.Empty, note1.NameSuffix ?? string.Empty);
+            if (!string.IsNullOrEmpty(serverNote.GivenName) || !string.IsNullOrEmpty(serverNote.FamilyName))
+              fullName = new PersonName(serverNote.GivenName ?? string.Empty, serverNote.FamilyName ?? string.Empty, serverNote.NameSuffix ?? string.Empty);
 
-            note2 = _dbStickyNoteManager.CreateStickyNote(note1.PersonId, fullName?.FullName, note1.NoteId, note1.Note, note1.Email, note1.Alias, note1.AuthorId, note1.AuthorPersonId, note1.IsDeleted ?? false, note1.Created, note1.Modified);
-            stickyNotesAdded.Add(note2);
+            localNote = _dbStickyNoteManager.CreateStickyNote(serverNote.PersonId, fullName?.FullName, serverNote.NoteId, serverNote.Note, serverNote.Email, serverNote.Alias, serverNote.AuthorId, serverNote.AuthorPersonId, serverNote.IsDeleted ?? false, serverNote.Created, serverNote.Modified);
+            stickyNotesAdded.Add(localNote);
           }
-          else if (note1 == null && deletedOnServer)
+          else if (serverNote == null && deletedOnServer)
           {
-            if (note2 != null && !note2.IsDeleted)
+            if (localNote != null && !localNote.IsDeleted)
             {
-              note2.IsDeleted = true;
-              note2.SaveWithoutTimeStamp();
-              stickyNotesDeleted.Add(note2.ID);
+              localNote.IsDeleted = true;
+              localNote.SaveWithoutTimeStamp();
+              stickyNotesDeleted.Add(localNote.ID);
             }
           }
-          else if (note1 == null)
+          else if (serverNote == null)
           {
-            if (!string.IsNullOrEmpty(note2?.NoteID))
+            if (!string.IsNullOrEmpty(localNote?.NoteID))
             {
               lock (_lockSNToUpdate)
               {
-                _SNToUpdate.GetOrAdd(note2.ID, (note2, false));
+                _SNToUpdate.GetOrAdd(localNote.ID, (localNote, false));
               }
             }
           }
@@ -471,10 +471,10 @@ namespace Sync.JALTALOR.Services
 
       // Alias, liked state, dates and person fields are not compared. A difference only in those
       // does not count as a content change.
-      bool NotesEqual(StickyNoteItem note1, IDbStickyNote note2) => note2.Text == note1.Note &&
-                                                                   note2.CreatorEmail == note1.Email &&
-                                                                   note2.AuthorID == note1.AuthorId &&
-                                                                   note2.AuthorPersonID == note1.AuthorPersonId;
+      bool NotesEqual(StickyNoteItem serverNote, IDbStickyNote localNote) => localNote.Text == serverNote.Note &&
+                                                                             localNote.CreatorEmail == serverNote.Email &&
+                                                                             localNote.AuthorID == serverNote.AuthorId &&
+                                                                             localNote.AuthorPersonID == serverNote.AuthorPersonId;
     }
 
     /// <summary>
