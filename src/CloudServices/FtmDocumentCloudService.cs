@@ -753,8 +753,8 @@ namespace Sync.JALTALOR.CloudServices
 
                 // The reinitializer returns the same buffer rewound to position 0, so every
                 // attempt, including a retry, sends the batch from its first byte.
-                var streamProvider1 = new CustomStreamProviderWrapper(ems1, true, prevStream => { prevStream.Position = 0; return Task.FromResult(prevStream as Stream); }, true);
-                var streamProvider2 = new CustomStreamProviderWrapper(ems2, true, prevStream => { prevStream.Position = 0; return Task.FromResult(prevStream as Stream); }, true);
+                var streamProvider1 = new CustomStreamProviderWrapper(ems1, true, prevStream => { prevStream.Position = 0; return Task.FromResult(prevStream); }, true);
+                var streamProvider2 = new CustomStreamProviderWrapper(ems2, true, prevStream => { prevStream.Position = 0; return Task.FromResult(prevStream); }, true);
 
                 CustomStreamProviderWrapper streamProvider = streamProvider1;
 
@@ -1077,8 +1077,7 @@ namespace Sync.JALTALOR.CloudServices
             try
             {
                 var response = await _sharingApi.GetSharingMailTemplateAsync(cancellationToken);
-                var bytes = Convert.FromBase64String(response.Template);
-                return bytes;
+                return Convert.FromBase64String(response.Template);
             }
             catch (Exception)
             {

@@ -583,9 +583,7 @@ namespace Sync.JALTALOR.CloudServices
                 .Select(x => (MediaType: x.Type, SubType:(int?)null, MediaId: x.ID))
                 .ToList();
 
-            var itemsToUpload = existedLocalMedia.Except(medialist, new IgnoreSubTypeMediaItemsEqualityComparer()).ToList();
-            
-            return itemsToUpload;
+            return existedLocalMedia.Except(medialist, new IgnoreSubTypeMediaItemsEqualityComparer()).ToList();
         }
 
         /// <summary>

@@ -185,7 +185,7 @@ namespace Sync.JALTALOR.Services
                     // The job id is stored on the journal as soon as it is known.
                     // UploadingCanBeContinued and ContinueUploading rely on this PendingJobId.
                     await _cloudSyncSrv.Documents
-                        .CreateDocument2(fileNameTree, (CloudServices.DocumentType)docType, tempDbMan, pathToMediaDirectoryChked, settings.TreeVaultIncludeMedia.GetValueOrDefault(), (jobId) => journalProvider.PendingJobId = jobId, _progressNotifycation, guid.ToString(), documentSize, totalRecordCount, syncIdHasBeenCreatedCallback, _cancellationUpload.Token);
+                        .CreateDocument2(fileNameTree, docType, tempDbMan, pathToMediaDirectoryChked, settings.TreeVaultIncludeMedia.GetValueOrDefault(), (jobId) => journalProvider.PendingJobId = jobId, _progressNotifycation, guid.ToString(), documentSize, totalRecordCount, syncIdHasBeenCreatedCallback, _cancellationUpload.Token);
 
                     // From here on, a cancel by this upload's token keeps the journal, so the
                     // commit wait can be resumed later.

@@ -14,7 +14,6 @@ namespace Sync.JALTALOR.Utils
         {
             var buf = new byte[10240];
             int readCnt = 0;
-            long currPos = 0;
             do
             {
                 // The loop stops when a read returns no bytes, at the end of the source.
@@ -23,8 +22,6 @@ namespace Sync.JALTALOR.Utils
 
                 // A zero-length read still issues a write of zero bytes.
                 await gzipStream.WriteAsync(buf, 0, readCnt, cancelToken);
-
-                currPos += readCnt;
             }
             while (readCnt > 0);
         }

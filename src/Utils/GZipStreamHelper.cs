@@ -14,13 +14,11 @@ namespace Sync.JALTALOR.Utils
             CancellationToken cancelToken = default)
         {
             var buf = new byte[10 * 1024];
-            int readCnt = 0, currPos = 0;
+            int readCnt = 0;
             do
             {
                 readCnt = await sourceStream.ReadAsync(buf, 0, 10 * 1024, cancelToken);
                 await gzipStream.WriteAsync(buf, 0, readCnt, cancelToken);
-
-                currPos += readCnt;
             } while (readCnt > 0);
         }
     }

@@ -185,7 +185,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
                 {
                     // This reads with the caller's cancelToken, not the linked token, because the
                     // linked source is disposed as soon as the send lambda returns.
-                    resultValue = (BulkCreateMediasResponse)await response.Content.ReadAsAsync<BulkCreateMediasResponse>(cancelToken);
+                    resultValue = await response.Content.ReadAsAsync<BulkCreateMediasResponse>(cancelToken);
                     return true;
                 });
                 HttpExceptionFactory exceptionFactory = null;
@@ -320,7 +320,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
             BulkCreateMediasResponse resultValue = default(BulkCreateMediasResponse);
             var _processResponse = new Func<System.Net.Http.HttpClient, System.Net.Http.HttpResponseMessage, System.Threading.Tasks.Task<bool>>(async (client, response) =>
             {
-                resultValue = (BulkCreateMediasResponse)await response.Content.ReadAsAsync<BulkCreateMediasResponse>(cancelToken);
+                resultValue = await response.Content.ReadAsAsync<BulkCreateMediasResponse>(cancelToken);
                 return true;
             });
             HttpExceptionFactory exceptionFactory = null;
@@ -684,7 +684,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
             CompleteMediaResponse resultValue = default(CompleteMediaResponse);
             var _processResponse = new Func<System.Net.Http.HttpClient, System.Net.Http.HttpResponseMessage, System.Threading.Tasks.Task<bool>>(async (client, response) =>
             {
-                resultValue = (CompleteMediaResponse)await response.Content.ReadAsAsync<CompleteMediaResponse>(cancelToken);
+                resultValue = await response.Content.ReadAsAsync<CompleteMediaResponse>(cancelToken);
                 return true;
             });
             HttpExceptionFactory exceptionFactory = null;
@@ -796,7 +796,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
             CreateMediaResponse resultValue = default(CreateMediaResponse);
             var _processResponse = new Func<System.Net.Http.HttpClient, System.Net.Http.HttpResponseMessage, System.Threading.Tasks.Task<bool>>(async (client, response) =>
             {
-                resultValue = (CreateMediaResponse)await response.Content.ReadAsAsync<CreateMediaResponse>(cancelToken);
+                resultValue = await response.Content.ReadAsAsync<CreateMediaResponse>(cancelToken);
                 return true;
             });
             HttpExceptionFactory exceptionFactory = null;
@@ -992,7 +992,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
             GetS3MediaURLsResponse resultValue = default(GetS3MediaURLsResponse);
             var _processResponse = new Func<System.Net.Http.HttpClient, System.Net.Http.HttpResponseMessage, System.Threading.Tasks.Task<bool>>(async (client, response) =>
             {
-                resultValue = (GetS3MediaURLsResponse)await response.Content.ReadAsAsync<GetS3MediaURLsResponse>(cancelToken);
+                resultValue = await response.Content.ReadAsAsync<GetS3MediaURLsResponse>(cancelToken);
                 return true;
             });
             HttpExceptionFactory exceptionFactory = null;
@@ -1229,7 +1229,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
             MediaListResponse resultValue = default(MediaListResponse);
             var _processResponse = new Func<System.Net.Http.HttpClient, System.Net.Http.HttpResponseMessage, System.Threading.Tasks.Task<bool>>(async (client, response) =>
             {
-                resultValue = (MediaListResponse)await response.Content.ReadAsAsync<MediaListResponse>(cancelToken);
+                resultValue = await response.Content.ReadAsAsync<MediaListResponse>(cancelToken);
                 return true;
             });
             HttpExceptionFactory exceptionFactory = null;
@@ -1312,7 +1312,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
             MediaListResponse resultValue = default(MediaListResponse);
             var _processResponse = new Func<System.Net.Http.HttpClient, System.Net.Http.HttpResponseMessage, System.Threading.Tasks.Task<bool>>(async (client, response) =>
             {
-                resultValue = (MediaListResponse)await response.Content.ReadAsAsync<MediaListResponse>(cancelToken);
+                resultValue = await response.Content.ReadAsAsync<MediaListResponse>(cancelToken);
                 return true;
             });
             HttpExceptionFactory exceptionFactory = null;
@@ -1605,7 +1605,7 @@ namespace Sync.JALTALOR.AlbumWalkGallery.Api
             GetMediaURLResponse resultValue = default(GetMediaURLResponse);
             var _processResponse = new Func<System.Net.Http.HttpClient, System.Net.Http.HttpResponseMessage, System.Threading.Tasks.Task<bool>>(async (client, response) =>
             {
-                resultValue = (GetMediaURLResponse)await response.Content.ReadAsAsync<GetMediaURLResponse>(cancelToken);
+                resultValue = await response.Content.ReadAsAsync<GetMediaURLResponse>(cancelToken);
                 return true;
             });
             HttpExceptionFactory exceptionFactory = null;

@@ -459,7 +459,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                                 while (pieceProvider.TryObtainPortionInfo(ref downloadedPieceInfo) && threadFailId==default(int))
                                 {
                                     using (var tableContentStreamProvider =
-                                        await docApi.DownloadTableAsync(syncId, downloadedPieceInfo.Name, (int)downloadedPieceInfo.Count, (int)downloadedPieceInfo.FromIndex, cancelToken))
+                                        await docApi.DownloadTableAsync(syncId, downloadedPieceInfo.Name, downloadedPieceInfo.Count, (int)downloadedPieceInfo.FromIndex, cancelToken))
                                     {
                                         var downloadTask = tableContentStreamProvider.Stream.CopyToAsync(tmpFileInfo.Item1.Stream);
 
