@@ -207,7 +207,6 @@ namespace Sync.JALTALOR.CloudServices
 
             var mediaList = await GetMediaInfoList(cancelToken);
 
-            // Fix issue #45380.
             // Prevent downloading of Media files not referenced on server with valid DBID
             var contentMediaList = new Dictionary<int, HashSet<long>>();
             // Server ids are grouped by media type for NeedToDownload, and duplicates collapse
@@ -868,7 +867,7 @@ namespace Sync.JALTALOR.CloudServices
                                     progressUpload?.PartOfComplete(progressAction, 1);
                                 });
                             }
-                            // issue # 37598: Restrict total media file size on server by limit 
+                            // Restrict total media file size on server by limit 
                             catch (Exception e) when (e.HasErrorCode(Error.CodeEnum.SIZELIMITEXCEEDED))
                             {
                                 WriteToLog(
@@ -1179,7 +1178,7 @@ namespace Sync.JALTALOR.CloudServices
             }
             catch (Exception e)
             {
-                // issue # 38427: To follow the server logic during uploading, by disabling the possibility to load media when the media upload to the server is disabled 
+                // To follow the server logic during uploading, by disabling the possibility to load media when the media upload to the server is disabled 
                 if (e.HasErrorCode(Error.CodeEnum.MEDIAUPLOADDISABLED))
                 {
                     databaseManager.GetTreeVaultJournalProvider().IsMediaAllowed = false;

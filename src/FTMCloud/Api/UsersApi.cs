@@ -96,7 +96,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         public Func<string, HttpResponseMessage, bool> ResponseChecker { get; set; }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F002 - Cancel the user subscription Cancel the user subscription.
+        /// Cancel the user subscription Cancel the user subscription.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -217,7 +217,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F017 - Get me list of my paid resources and their status Get me the list of my paid resources (Drive Space, FTMCloud, etc) and their status in minimal way.
+        /// Get me list of my paid resources and their status Get me the list of my paid resources (Drive Space, FTMCloud, etc) and their status in minimal way.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -318,7 +318,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F011 - Get user copilot information. Get user copilot information.
+        /// Get user copilot information. Get user copilot information.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -412,7 +412,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F006 - Get user used size. Retrieve the storage usage information of the user.
+        /// Get user used size. Retrieve the storage usage information of the user.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -506,7 +506,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F030 - Get user status Get user status.
+        /// Get user status Get user status.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -590,7 +590,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F001 - Get user subscription status Get the status of user subscription.
+        /// Get user subscription status Get the status of user subscription.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -683,7 +683,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F003 - Resume canceled user subscription Resume canceled user subscription.
+        /// Resume canceled user subscription Resume canceled user subscription.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -765,7 +765,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F002 - Update the user subscription Update the user subscription.
+        /// Update the user subscription Update the user subscription.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="body"></param>
@@ -872,7 +872,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F026 - Get list of shared documents Get list of shared documents.
+        /// Get list of shared documents Get list of shared documents.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -965,7 +965,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F030 - Get name of shared document to user in email link Get name of shared document to user in email link.
+        /// Get name of shared document to user in email link Get name of shared document to user in email link.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="linkId"></param>
@@ -1068,7 +1068,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F010 - Get user profile information. Get user profile information.
+        /// Get user profile information. Get user profile information.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="cancelToken">Cancellation token.</param>
@@ -1161,7 +1161,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F028 - Set accepted or not to view document Set accepted or not to view document.
+        /// Set accepted or not to view document Set accepted or not to view document.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="syncId"></param>
@@ -1260,7 +1260,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
         }
 
         /// <summary>
-        /// JALTALOR-API-S011-M005-F027 - Set setting of shared documents Set setting of shared documents.
+        /// Set setting of shared documents Set setting of shared documents.
         /// </summary>
         /// <exception cref="Sync.JALTALOR.Services.GeneralClient.HttpApiException">Thrown when fails to make API call</exception>
         /// <param name="syncId"></param>
