@@ -547,7 +547,7 @@ namespace Sync.JALTALOR.CloudServices
                             // filter item list step reported below. Example: 30 tables, 500 filter
                             // ids and 10,000 records give 31 * 40 + 500 + 10,000 = 11,740.
                             // Multiplying by 1.05 raises this to 12,327.
-                            totalCount += (tablesToDownload.Count() + 1) * 40;
+                            totalCount += (tablesToDownload.Count() + 1) * (int)DownloadWeights.Table;
                             totalCount += case1Steps;
                             totalCount += recordsCountInTables.Aggregate(0L, (cnt, kvp) => { cnt += kvp.Value; return cnt; });
                             totalCount = (long)(totalCount * 1.05);
@@ -581,7 +581,7 @@ namespace Sync.JALTALOR.CloudServices
                             }
                             // Fills the extra 40 units reserved above for the filter item tables,
                             // whose own download is given no progress.
-                            mprogress?.ReportTableProgress("FilterItemList_", 40);
+                            mprogress?.ReportTableProgress("FilterItemList_", (long)DownloadWeights.Table);
                             await InitialDownloadMedias(databaseManager, pathToMediaDirectory, job, true, cancelToken, mprogress);
 
                             await dbQueue.ExecuteAsync(conn =>

@@ -309,7 +309,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
                 // same value of 40 used for completed tables below.
                 if (recordsCount == 0)
                 {
-                    progress?.ReportTableProgress(downloadedTableName, 40);
+                    progress?.ReportTableProgress(downloadedTableName, (long)DownloadWeights.Table);
                     return;
                 }
 
@@ -393,7 +393,7 @@ namespace Sync.JALTALOR.FTMCloud.Api
 
 
                 // Value 40 marks a table as completed, the same as for an empty table above.
-                progress?.ReportTableProgress(downloadedTableName, 40);
+                progress?.ReportTableProgress(downloadedTableName, (long)DownloadWeights.Table);
             }
                             , ServerAcceptedParallelsCount
                             , cancelToken2
