@@ -542,13 +542,13 @@ namespace Sync.JALTALOR.CloudServices
 
                             long totalCount = 0;
                             int mediaCount = mediaList.Count();
-                            long case1Steps = dynamicFilterIdProvider.GetCount(false);
+                            long filterIdCount = dynamicFilterIdProvider.GetCount(false);
                             // Each table reserves 40 progress units, plus one extra 40 for the
                             // filter item list step reported below. Example: 30 tables, 500 filter
                             // ids and 10,000 records give 31 * 40 + 500 + 10,000 = 11,740.
                             // Multiplying by 1.05 raises this to 12,327.
                             totalCount += (tablesToDownload.Count() + 1) * (int)DownloadWeights.Table;
-                            totalCount += case1Steps;
+                            totalCount += filterIdCount;
                             totalCount += recordsCountInTables.Aggregate(0L, (cnt, kvp) => { cnt += kvp.Value; return cnt; });
                             totalCount = (long)(totalCount * 1.05);
 
