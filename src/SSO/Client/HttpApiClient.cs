@@ -590,14 +590,13 @@ namespace Sync.JALTALOR.SSO.Client
     static class HttpClientExtension
     {
         /// <summary>
-        /// An HttpContent is sent as is, also when T is HttpContent itself; anything else is
-        /// sent as JSON.
+        /// An HttpContent is sent as is, whatever T is; anything else is sent as JSON.
         /// </summary>
         public static Task<HttpResponseMessage> POSTAsync<T>(this HttpClient httpClient, string requestUri, T data,
                                                                       CancellationToken cancellationToken)
         {
 
-            return typeof(HttpContent).IsAssignableFrom(typeof(T))
+            return data is HttpContent
                 ? POSTAsync(httpClient, requestUri, data as HttpContent, cancellationToken)
                 : httpClient.PostAsJsonAsync(requestUri, data, cancellationToken);
         }
@@ -656,7 +655,7 @@ namespace Sync.JALTALOR.SSO.Client
             // not passed to SendAsync.
             var request = new HttpRequestMessage()
             {
-                Content = typeof(HttpContent).IsAssignableFrom(typeof(T)) ? data as HttpContent : new StringContent(JsonConvert.SerializeObject(data), System.Text.Encoding.UTF8, "application/json"),
+                Content = data is HttpContent ? data as HttpContent : new StringContent(JsonConvert.SerializeObject(data), System.Text.Encoding.UTF8, "application/json"),
                 Method = HttpMethod.Delete,
                 RequestUri = new Uri(requestUri, System.UriKind.RelativeOrAbsolute)
             };
