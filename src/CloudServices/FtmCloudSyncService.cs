@@ -789,9 +789,9 @@ namespace Sync.JALTALOR.CloudServices
         public async Task<bool> WaitForAuthorizeAsync(CancellationToken ct)
         {
             ThrowCancelIfDisposed();
+            await _authSignal.WaitAsync(ct);
             try
             {
-                await _authSignal.WaitAsync(ct);
                 return IsLoggedIn;
             }
             finally

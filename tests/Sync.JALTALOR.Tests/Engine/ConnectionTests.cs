@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using CloudStandIn;
 using FTM.Shared;
@@ -144,6 +145,12 @@ namespace Sync.JALTALOR.Tests.Engine
                 Assert.True(loggedIn);
                 Assert.True(signingIn.IsCompleted);
                 Assert.False(service.IsAuthorizingNow);
+
+                // A wait given up while the sign-out runs takes no turn from it.
+                var signingOut = service.SSOLogoutAsync();
+                await Assert.ThrowsAnyAsync<OperationCanceledException>(() => service.WaitForAuthorizeAsync(new CancellationToken(true)));
+                Assert.True(service.IsAuthorizingNow);
+                await signingOut;
             }
         }
     }
