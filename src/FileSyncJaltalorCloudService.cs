@@ -360,13 +360,14 @@ namespace Sync.JALTALOR
 			_syncFinishedTaskSrc = new TaskCompletionSource<bool>();
 
 			// CancelSyncing creates the token source if none exists, so a cancel requested before
-			// this run began is seen here. The run then ends at once and frees the source, so the
-			// next run gets an uncancelled one.
+			// this run began is seen here. The run then ends at once and frees the source and the
+			// sync slot, so the next run gets an uncancelled one.
 			if (CreateOrGetCancelSyncTokenSource().IsCancellationRequested)
 			{
 				WriteToLog("SyncNowImpl: if (cancellationSync.IsCancellationRequested)");
 				_syncFinishedTaskSrc.SetResult(false);
 				FreeCancelSyncTokenSource();
+				ReleaseIsSyncing();
 
 				WriteToLog("SyncNowImpl: if (cancellationSync.IsCancellationRequested) - exit");
 				return;

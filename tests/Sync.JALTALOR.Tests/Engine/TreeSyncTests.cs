@@ -245,6 +245,13 @@ namespace Sync.JALTALOR.Tests.Engine
                 linked.Sync.SyncStarted -= cancel;
                 await linked.Sync.SyncNow();
                 Assert.True(linked.HasPerson("Alice Smith"));
+
+                // Cancels made beside runs that start leave the sync free for the next run.
+                for (int i = 0; i < 20; i++)
+                    await Task.WhenAll(linked.Sync.Cancel(), linked.Sync.SyncNow());
+                linked.AddPerson(11, "Bob Smith");
+                await linked.Sync.SyncNow();
+                Assert.True(linked.HasPerson("Bob Smith"));
             }
         }
 
