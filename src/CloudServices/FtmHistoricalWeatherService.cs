@@ -70,9 +70,9 @@ namespace Sync.JALTALOR.CloudServices
         {
             get
             {
-                // A null IsServiceUnavailable (no request seen yet) counts as available, and so
-                // does a null IsExpired.
-                return IsLoggedIn && IsConnected && (IsServiceUnavailable == false) && (IsExpired == false);
+                // A null IsServiceUnavailable (no request seen yet) counts as available; a null
+                // IsExpired does not.
+                return IsLoggedIn && IsConnected && (IsServiceUnavailable != true) && (IsExpired == false);
             }
         }
 
@@ -256,8 +256,7 @@ namespace Sync.JALTALOR.CloudServices
 
         private static DateTime GetDateTime(IDate date)
         {
-            // Safe only after IsDateValid; an impossible date such as 31 February still throws
-            // here.
+            // Safe only after IsDateValid, which rejects an impossible date such as 31 February.
             return new DateTime(date.Year.Value, date.Month.Value, date.Day.Value);
         }
 
@@ -267,7 +266,9 @@ namespace Sync.JALTALOR.CloudServices
             return date?.Year != null &&
                    date.Month != null &&
                    date.Day != null &&
-                   date.Modifier == DateModifier.None;
+                   date.Modifier == DateModifier.None &&
+                   date.Year >= 1 && date.Year <= 9999 && date.Month >= 1 && date.Month <= 12 &&
+                   date.Day >= 1 && date.Day <= DateTime.DaysInMonth(date.Year.Value, date.Month.Value);
         }
 
         private static bool IsPlaceValid(IPlace place)

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using FTM.Connectivity;
+using FTM.Data.NextDB.Entity;
 using FTM.Shared.Services;
 using MyFamily.Shared.HistoricalWeather;
 using Sync.JALTALOR.CloudServices;
@@ -38,13 +39,18 @@ namespace Sync.JALTALOR.Tests.Gallery
                 do
                     await profile.UpdateIsExpired();
                 while (profile.IsExpired != false && clock.Elapsed < TimeSpan.FromSeconds(10));
+                // A service made when no request has been seen yet counts the cloud as available.
+                Assert.True(new FtmHistoricalWeatherService(service, new Online(), new MessageBoxService(), null, null).IsEnabled);
 
-                var answers = (await weather.GetHistoricalWeather(facts)).ToDictionary(r => (int)r.FactId);
+                // A full date that no calendar holds fails alone.
+                var impossible = new DbFact(99, 1, facts[0].Type, DbDate.Parse("1850-02-31"), facts[0].Place);
+                var answers = (await weather.GetHistoricalWeather(facts.Append(impossible))).ToDictionary(r => (int)r.FactId);
                 Assert.Equal(HistoricalWeatherStatus.Succeeded, answers[1].Status);
                 Assert.Contains("London, England (51.507", answers[1].HistoricalWeather);
                 Assert.Contains("1850", answers[1].HistoricalWeather);
                 Assert.Equal(HistoricalWeatherStatus.InvalidInput, answers[2].Status);
                 Assert.Equal(HistoricalWeatherStatus.InvalidInput, answers[5].Status);
+                Assert.Equal(HistoricalWeatherStatus.InvalidInput, answers[99].Status);
             }
         }
     }
