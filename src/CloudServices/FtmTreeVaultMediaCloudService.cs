@@ -482,10 +482,11 @@ namespace Sync.JALTALOR.CloudServices
                     var mediaHelper = MediaHelperUtils.GetHelperByType(media.MediaType, media.SubType);
                     if (mediaHelper.MediaType.HasFlag(MediaType.SpecialDataImportant))
                     {
-                        UploadMediaTask(mediaHelper, media.MediaId, databaseManager, mediaDirectory, job, true, cancelTokenInternal);
+                        var uploaded = UploadMediaTask(mediaHelper, media.MediaId, databaseManager, mediaDirectory, job, true, cancelTokenInternal);
                         lock (uploadedMedia)
                         {
-                            uploadedMedia.Add(media);
+                            if (uploaded)
+                                uploadedMedia.Add(media);
                         }
                         progressUpload?.PartOfComplete(ProgressAction.Upload, 1);
                     }
@@ -633,16 +634,12 @@ namespace Sync.JALTALOR.CloudServices
                 $"FtmTreeVaultMediaCloudService: StartUploadingMedia START  mediaType={mediaType}, docSrv.Id-{docSrv.Id}");
 
             // A new run first cancels and awaits any run in progress, ignoring its exceptions so
-            // they cannot fail the new run. The old stop source is disposed without being
-            // cancelled.
+            // they cannot fail the new run. Only then are the old run's sources let go, and the
+            // old stop source is disposed without being cancelled.
             var uploadingMediaTask = _uploadingMediaTask;
             if (uploadingMediaTask != null)
             {
                 _cancelUploading?.Cancel();
-                _cancelUploading = null;
-
-                _stopUploading?.Dispose();
-                _stopUploading = null;
 
                 try
                 {
@@ -651,12 +648,17 @@ namespace Sync.JALTALOR.CloudServices
                 catch
                 {
                 }
+
+                _cancelUploading = null;
+
+                _stopUploading?.Dispose();
+                _stopUploading = null;
             }
 
             // Fresh sources are made for each run. ClearUploadingFields in the finally block
-            // disposes and nulls them, so CancelUploadingMedia and StopUploadingMedia act only
-            // while a run is active.
-            _cancelUploading = new CancellationTokenSource();
+            // disposes and nulls them unless a newer run has replaced them, so
+            // CancelUploadingMedia and StopUploadingMedia act only while a run is active.
+            var cancelUploading = _cancelUploading = new CancellationTokenSource();
             _stopUploading = new CancellationTokenSource();
 
             // The linked token fires on either cancel or stop. It covers the server listing and
@@ -717,12 +719,13 @@ namespace Sync.JALTALOR.CloudServices
                     isUploadedCommon = true;
                 }
             }
-            catch (OperationCanceledException exc) when (exc.CancellationToken != _cancelUploading.Token)
+            catch (OperationCanceledException exc) when (exc.CancellationToken != cancelUploading.Token)
             {
             }
             finally
             {
-                ClearUploadingFields();
+                if (_cancelUploading == cancelUploading)
+                    ClearUploadingFields();
                 unitedCancellationTokenSource.Dispose();
             }
 

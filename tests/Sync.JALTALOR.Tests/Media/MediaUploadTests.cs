@@ -78,6 +78,14 @@ namespace Sync.JALTALOR.Tests.Media
             await cancelling;
             Assert.DoesNotContain(t.Stored().Keys, k => k.Item1 == 13);
 
+            // A run started while another runs cancels that one and uploads in its place.
+            Task<(bool, bool)> second = null;
+            var restart = new Progress();
+            restart.OnPartOfComplete = () => { lock (restart) second = second ?? media.StartUploadingMedia(t.Db, t.MediaDir, MediaType.All, t.Document); };
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => media.StartUploadingMedia(t.Db, t.MediaDir, MediaType.All, t.Document, restart));
+            Assert.Equal((true, true), await second);
+            Assert.Equal(1 + 44 + 4, t.Stored().Count);
+
             Assert.Equal((true, true), await media.StartUploadingMedia(t.Db, t.MediaDir, MediaType.All, t.Document));
             Assert.Equal(1 + 44 + 4, t.Stored().Count);
         }
