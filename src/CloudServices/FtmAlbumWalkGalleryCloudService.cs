@@ -225,6 +225,8 @@ namespace Sync.JALTALOR.CloudServices
 
 
             var tasks = new List<Task<(bool isAbortedByError, bool showCantDownloadAlert)>>();
+            // One media id is fetched by one task at a time, as they share its cache file.
+            var mediaLocks = mediaIds.Select(x => x.mediaId).Distinct().ToDictionary(x => x, _ => new SemaphoreSlim(1));
             // At most 10 downloads run at once; the semaphore is disposed only after WhenAll, once
             // every task has released it.
             using (var concurrencyLimiter = new SemaphoreSlim(10))
@@ -237,6 +239,7 @@ namespace Sync.JALTALOR.CloudServices
                     {
                         // WaitAsync throws on cancellation before the try block, so Release runs
                         // only for slots actually taken.
+                        await mediaLocks[mediaId].WaitAsync(token);
                         await concurrencyLimiter.WaitAsync(token);
                         try
                         {
@@ -259,6 +262,7 @@ namespace Sync.JALTALOR.CloudServices
                         finally
                         {
                             concurrencyLimiter.Release();
+                            mediaLocks[mediaId].Release();
                         }
                     }
 

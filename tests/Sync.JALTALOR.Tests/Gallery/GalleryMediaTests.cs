@@ -60,6 +60,12 @@ namespace Sync.JALTALOR.Tests.Gallery
                 var afterClear = await gallery.DownloadMedia(photoId, Path.Combine(parallelDir, "again.png"), null, 0, CancellationToken.None);
                 Assert.True(afterClear.isAbortedByError);
                 Assert.False(File.Exists(Path.Combine(parallelDir, "again.png")));
+
+                // One uncached media for two folders reaches both.
+                var twice = await gallery.DownloadMediaParallel(new List<(string, string, bool)> { (soundId, dir, true), (soundId, parallelDir, false) }, CancellationToken.None);
+                Assert.Equal((false, false), twice);
+                Assert.Equal(sound, File.ReadAllBytes(Path.Combine(dir, "voice.m4a")));
+                Assert.Equal(sound, File.ReadAllBytes(Path.Combine(parallelDir, soundId + ".m4a")));
             }
         }
     }
