@@ -443,6 +443,7 @@ namespace Sync.JALTALOR.AlbumWalk
 			}
 
 			var fastZip = new FastZip();
+			var isZipped = false;
 			try
 			{
 				var destPath = Directory.GetParent(tapFilePath)?.FullName;
@@ -452,10 +453,14 @@ namespace Sync.JALTALOR.AlbumWalk
 				}
 
 				fastZip.CreateZip(tapFilePath, tapSourcesDir, true, null);
+				isZipped = true;
 				Directory.Delete(tapSourcesDir, true);
 			}
 			catch (Exception)
 			{
+				// A tap file that could not be written is no result; one whose sources stay undeleted is.
+				if (!isZipped)
+					return null;
 			}
 
 			return tapFilePath;
